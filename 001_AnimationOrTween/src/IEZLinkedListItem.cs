@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IEZLinkedListItem<T>
+{
+	T prev { get; set; }
+	T next { get; set; }
+}

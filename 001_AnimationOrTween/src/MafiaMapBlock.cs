@@ -1,0 +1,17 @@
+using UnityEngine;
+
+
+public class MafiaMapBlock : MonoBehaviour {
+	
+	void Start () {
+		
+	}
+	
+	void Update () {
+		
+	}
+
+	void OnClick(){
+		
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class UnitPanelOne : MonoBehaviour
+{
+    void Start(){}    
+    void Update(){}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public enum eAvaterGender
+{
+    Male    = 0,
+    Female
+}
