@@ -1,0 +1,83 @@
+// The typed commands that stand in for touches (see Program.cs).
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+namespace Host
+{
+	public static class Commands
+	{
+		/// <summary>Runs one command; gives the number of frames to run before the next.</summary>
+		public static int Run(string command, TextWriter output)
+		{
+			string[] words = command.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0) return 0;
+			switch (words[0])
+			{
+				case "frames":
+					return int.Parse(words[1]);
+				case "tap":
+					Tap(Resolve(words[1]));
+					return 0;
+				case "type":
+					Type(Resolve(words[1]), words.Length > 2 ? words[2] : "");
+					return 0;
+				case "show":
+					foreach (GameObject go in words.Length > 1 ? new[] { Resolve(words[1]) } : Player.Objects.Where(g => g.transform.parent == null))
+						Show(go, output);
+					return 0;
+				default:
+					throw new ArgumentException("unknown command: " + words[0]);
+			}
+		}
+
+		/// <summary>A path of names from a root ("Root/Child"), or an object's name.</summary>
+		public static GameObject Resolve(string path)
+		{
+			GameObject found = Player.Objects.Where(g => g.activeInHierarchy).FirstOrDefault(g => PathOf(g) == path || PathOf(g).EndsWith("/" + path))
+				?? Player.Objects.FirstOrDefault(g => PathOf(g) == path || PathOf(g).EndsWith("/" + path));
+			if (found == null) throw new ArgumentException("no object " + path);
+			return found;
+		}
+
+		public static string PathOf(GameObject go)
+		{
+			string path = go.name;
+			for (Transform t = go.transform.parent; t != null; t = t.parent) path = t.gameObject.name + "/" + path;
+			return path;
+		}
+
+		/// <summary>What NGUI's UICamera sends for a touch that presses and releases on the object.</summary>
+		public static void Tap(GameObject go)
+		{
+			go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+			go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		}
+
+		/// <summary>Selects the input, sends the typed text and the return key (submit), as UICamera does.</summary>
+		public static void Type(GameObject go, string text)
+		{
+			go.SendMessage("OnSelect", true, SendMessageOptions.DontRequireReceiver);
+			go.SendMessage("OnInput", text, SendMessageOptions.DontRequireReceiver);
+			go.SendMessage("OnInput", "\n", SendMessageOptions.DontRequireReceiver);
+		}
+
+		/// <summary>Prints each object under go that has a component with text or a sprite name.</summary>
+		public static void Show(GameObject go, TextWriter output)
+		{
+			foreach (Component c in go.GetComponentsInChildren<Component>(true))
+			{
+				foreach (string prop in new[] { "text", "spriteName" })
+				{
+					PropertyInfo p = c.GetType().GetProperty(prop, BindingFlags.Public | BindingFlags.Instance);
+					if (p == null || p.PropertyType != typeof(string)) continue;
+					output.WriteLine("{0}{1} [{2}] {3}: {4}", PathOf(c.gameObject), c.gameObject.activeInHierarchy ? "" : " (inactive)",
+						c.GetType().Name, prop, p.GetValue(c));
+				}
+			}
+		}
+	}
+}
