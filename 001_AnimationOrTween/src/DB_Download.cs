@@ -5,6 +5,8 @@ using System.Text;
 using UnityEngine;
  
 public class DB_Download {
+	public const int ERR_CODE_FORBIDDEN = 403;
+	public const int ERR_CODE_NOT_FOUND = 404;
 	private static bool isErrorDebug = true;
 	private bool isFinish = true;
 	private bool isTimeout;

@@ -1,0 +1,97 @@
+// Stands in for the game's server. Listens on 127.0.0.1, takes the POSTs the game sends (form fields uid, ver,
+// session, data; uid and data encrypted with the game's AESCrypt and key), logs each call's endpoint and decrypted
+// data, and answers returnCode 1 with the endpoint's data from data/ENDPOINT.json, encrypted the same way. An
+// endpoint with no file answers returnCode 404, which the game handles as an error.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Threading;
+
+namespace GameServer
+{
+	public sealed class Server : IDisposable
+	{
+		const string Key = "AES_KEY_16_CHARS";
+		readonly HttpListener m_listener = new HttpListener();
+		readonly string m_dataDir;
+		/// <summary>Each call as logged: endpoint, decrypted uid and data.</summary>
+		public readonly List<string> Log = new List<string>();
+		public int Port { get; private set; }
+
+		public Server(int port, string dataDir = null)
+		{
+			m_dataDir = dataDir ?? Path.Combine(AppContext.BaseDirectory, "data");
+			Port = port;
+			m_listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+			m_listener.Prefixes.Add("http://localhost:" + port + "/");
+		}
+
+		public void Start()
+		{
+			m_listener.Start();
+			new Thread(Serve) { IsBackground = true }.Start();
+		}
+
+		void Serve()
+		{
+			while (m_listener.IsListening)
+			{
+				HttpListenerContext ctx;
+				try { ctx = m_listener.GetContext(); }
+				catch (Exception) { return; }
+				try { Answer(ctx); }
+				catch (Exception e) { Write("error: " + e.Message); ctx.Response.StatusCode = 500; ctx.Response.Close(); }
+			}
+		}
+
+		void Answer(HttpListenerContext ctx)
+		{
+			string endpoint = ctx.Request.Url.AbsolutePath.Trim('/');
+			string body = new StreamReader(ctx.Request.InputStream, Encoding.UTF8).ReadToEnd();
+			Dictionary<string, string> form = new Dictionary<string, string>();
+			foreach (string kv in body.Split('&'))
+			{
+				string[] p = kv.Split(new[] { '=' }, 2);
+				if (p.Length == 2) form[WebUtility.UrlDecode(p[0])] = WebUtility.UrlDecode(p[1]);
+			}
+			string uid = form.TryGetValue("uid", out string u) ? AESCrypt.DecryptString(u, Key) : "";
+			string data = form.TryGetValue("data", out string d) ? AESCrypt.DecryptString(d, Key) : "";
+			Write(endpoint + " uid=" + uid + " ver=" + (form.TryGetValue("ver", out string v) ? v : "")
+				+ " session=" + (form.TryGetValue("session", out string s) ? s : "") + " data=" + data);
+
+			string file = Path.Combine(m_dataDir, endpoint + ".json");
+			Hashtable answer = File.Exists(file) ? (Hashtable)MiniJSON.jsonDecode(File.ReadAllText(file)) : new Hashtable();
+			answer["returnCode"] = File.Exists(file) ? 1 : 404;
+			byte[] bytes = Encoding.UTF8.GetBytes(AESCrypt.EncryptString(MiniJSON.jsonEncode(answer), Key));
+			ctx.Response.ContentType = "text/plain";
+			ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+			ctx.Response.Close();
+		}
+
+		void Write(string line)
+		{
+			lock (Log) Log.Add(line);
+			Console.Out.WriteLine("[server] " + line);
+		}
+
+		public void Dispose() { m_listener.Close(); }
+	}
+
+	public static class Program
+	{
+		/// <summary>Listens on the port of the GANG_SERVER_URL setting (8642 when unset) until killed.</summary>
+		public static void Main(string[] args)
+		{
+			string url = Environment.GetEnvironmentVariable("GANG_SERVER_URL") ?? "http://localhost:8642/";
+			using (Server server = new Server(new Uri(url).Port))
+			{
+				server.Start();
+				Console.Out.WriteLine("game server stand-in on port " + server.Port);
+				Thread.Sleep(Timeout.Infinite);
+			}
+		}
+	}
+}
