@@ -42,6 +42,7 @@ namespace UnityEngine
 
 		public Transform root { get { Transform t = this; while (t.m_parent != null) t = t.m_parent; return t; } }
 		public int childCount { get { return m_children.Count; } }
+		public int GetChildCount() { return m_children.Count; }
 		public Transform GetChild(int index) { return m_children[index]; }
 		public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
 		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.m_parent) if (t == p) return true; return false; }
@@ -98,6 +99,8 @@ namespace UnityEngine
 		public void Rotate(float x, float y, float z, Space relativeTo) { Rotate(new Vector3(x, y, z)); }
 		public void LookAt(Transform target) { LookAt(target.position); }
 		public void LookAt(Vector3 worldPosition) { rotation = Quaternion.LookRotation(worldPosition - position); }
+		public Matrix4x4 localToWorldMatrix { get { return Matrix4x4.Translate(position); } }
+		public Matrix4x4 worldToLocalMatrix { get { return Matrix4x4.Translate(-position); } }
 		public Vector3 TransformPoint(Vector3 p) { return position + p; }
 		public Vector3 InverseTransformPoint(Vector3 p) { return p - position; }
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
