@@ -11,8 +11,23 @@ namespace Game.Tests
 	{
 		protected World()
 		{
+			Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")));
+			PlayerPrefs.Reload();
 			Player.Reset();
 			Host.Scenes.Install();
+		}
+
+		/// <summary>Starts the game server stand-in on a free port and points the game at it.</summary>
+		protected static GameServer.Server StartServer()
+		{
+			System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			GameServer.Server server = new GameServer.Server(port);
+			server.Start();
+			defineURL.serverURL = "http://localhost:" + port + "/";
+			return server;
 		}
 
 		/// <summary>Loads a scene as the game does and runs the frame that builds it.</summary>
