@@ -46,7 +46,11 @@ namespace UnityEngine
 		/// <summary>Clears the world: every object, timer and pending load (between tests).</summary>
 		public static void Reset()
 		{
-			foreach (GameObject go in s_objects.ToArray()) go.m_destroyed = true;
+			foreach (GameObject go in s_objects.ToArray())
+			{
+				go.m_destroyed = true;
+				foreach (Component c in go.m_components) c.m_destroyed = true;
+			}
 			s_objects.Clear(); s_timers.Clear(); s_pendingLoads.Clear();
 			Time.Reset();
 		}
