@@ -70,3 +70,22 @@ namespace UnityEngine
 		public AndroidJavaException(string message) : base(message) { }
 	}
 }
+
+namespace com.unity3d.player
+{
+	using UnityEngine;
+
+	// Stands in for Unity's Android player class: a plug-in's UnitySendMessage reaches the named object in the frame loop.
+	public static class UnityPlayer
+	{
+		public static void UnitySendMessage(string gameObjectName, string methodName, string message)
+		{
+			Player.After(0f, () =>
+			{
+				GameObject go = GameObject.Find(gameObjectName);
+				if (go != null) go.SendMessage(methodName, message);
+				else Debug.LogWarning("UnitySendMessage: object " + gameObjectName + " not found");
+			});
+		}
+	}
+}
