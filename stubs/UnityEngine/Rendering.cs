@@ -15,6 +15,7 @@ namespace UnityEngine
 		public float fieldOfView { get; set; } = 60f;
 		public float nearClipPlane { get; set; } = 0.3f;
 		public float farClipPlane { get; set; } = 1000f;
+		public float far { get { return farClipPlane; } set { farClipPlane = value; } }
 		public float aspect { get { return (float)Screen.width / Screen.height; } set { } }
 		public float depth { get; set; }
 		public int cullingMask { get; set; } = -1;

@@ -99,6 +99,8 @@ namespace UnityEngine
 		public void Rotate(float x, float y, float z, Space relativeTo) { Rotate(new Vector3(x, y, z)); }
 		public void LookAt(Transform target) { LookAt(target.position); }
 		public void LookAt(Vector3 worldPosition) { rotation = Quaternion.LookRotation(worldPosition - position); }
+		public void LookAt(Vector3 worldPosition, Vector3 worldUp) { LookAt(worldPosition); }
+		public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position); }
 		public Matrix4x4 localToWorldMatrix { get { return Matrix4x4.Translate(position); } }
 		public Matrix4x4 worldToLocalMatrix { get { return Matrix4x4.Translate(-position); } }
 		public Vector3 TransformPoint(Vector3 p) { return position + p; }
