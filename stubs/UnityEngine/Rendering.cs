@@ -223,10 +223,12 @@ namespace UnityEngine
 		public bool loop { get; set; }
 		public bool mute { get; set; }
 		public bool playOnAwake { get; set; } = true;
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = clip != null; }
-		public void Stop() { isPlaying = false; }
-		public void Pause() { isPlaying = false; }
+		float m_endTime = -1f;
+		/// <summary>A clip plays for its length in real time (a blank clip ends the next frame).</summary>
+		public bool isPlaying { get { return m_endTime >= 0f && (loop || Time.time < m_endTime); } }
+		public void Play() { m_endTime = clip != null ? Time.time + clip.length : -1f; }
+		public void Stop() { m_endTime = -1f; }
+		public void Pause() { m_endTime = -1f; }
 		public void PlayOneShot(AudioClip c) { }
 		public void PlayOneShot(AudioClip c, float volumeScale) { }
 	}

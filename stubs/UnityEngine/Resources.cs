@@ -87,7 +87,8 @@ namespace UnityEngine
 	/// <summary>A downloaded bundle: holds no assets here, so each load is a blank placeholder by name.</summary>
 	public class AssetBundle : Object
 	{
-		public Object mainAsset { get { return null; } }
+		/// <summary>A bundle is named after its main asset, which loads through Resources.</summary>
+		public Object mainAsset { get { return Resources.Load(name); } }
 		public Object Load(string name) { return Resources.Load(name); }
 		public Object Load(string name, Type type) { return Resources.Load(name, type); }
 		public T LoadAsset<T>(string name) where T : Object { return Resources.Load<T>(name); }
