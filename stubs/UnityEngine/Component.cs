@@ -22,6 +22,7 @@ namespace UnityEngine
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
+		public GUIText guiText { get { return GetComponent<GUIText>(); } }
 
 		public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return m_gameObject.GetComponent<T>(); }

@@ -50,6 +50,7 @@ namespace UnityEngine
 		public static void DrawTexture(Rect position, Texture image) { }
 	}
 	public class GUIStyle { public int fontSize { get; set; } }
+	public class GUIText : Behaviour { public string text { get; set; } = ""; public Color color { get; set; } = Color.white; }
 
 	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
