@@ -18,9 +18,11 @@ namespace Host
 		{
 		};
 
-		/// <summary>Prefabs under Resources: the path and the scripts on its root.</summary>
+		/// <summary>Prefabs under Resources: the path and its scripts, each "Script" on the root or "Child/Path:Script".</summary>
 		public static readonly Dictionary<string, string[]> Prefabs = new Dictionary<string, string[]>
 		{
+			{ "LoadingSet(NGUI)", new[] { "Camera:CommonCamera", "Camera/Anchor/Panel/Tips:UILabel" } },
+			{ "Prefab/DialogError", new[] { "Dialog" } },
 		};
 
 		static readonly Assembly Game = Assembly.Load("Assembly-CSharp");
@@ -60,14 +62,27 @@ namespace Host
 			go.SetActive(false);
 			List<GameObject> made = new List<GameObject>();
 			if (Prefabs.TryGetValue(path, out scripts))
-				foreach (string script in scripts)
+				foreach (string entry in scripts)
 				{
-					Component c = go.AddComponent(Game.GetType(script));
-					Fill(c, go, new Dictionary<Type, Component>(), made);
+					int colon = entry.LastIndexOf(':');
+					GameObject owner = colon < 0 ? go : Child(go.transform, entry.Substring(0, colon));
+					Component c = owner.AddComponent(Game.GetType(entry.Substring(colon + 1)));
+					Fill(c, owner, new Dictionary<Type, Component>(), made);
 				}
 			Player.MakeAsset(go);
 			foreach (GameObject part in made) part.SetActive(true);
 			return go;
+		}
+
+		static GameObject Child(Transform parent, string path)
+		{
+			foreach (string name in path.Split('/'))
+			{
+				Transform t = parent.Find(name);
+				if (t == null) { t = new GameObject(name).transform; t.parent = parent; }
+				parent = t;
+			}
+			return parent.gameObject;
 		}
 
 		static void Fill(Component c, GameObject owner, Dictionary<Type, Component> shared, List<GameObject> made)

@@ -196,7 +196,7 @@ public class AvatarEquipEdit : MonoBehaviour {
 
 		if(equipid[3]>=0 && !ItemDataForAvater.isEqualArmorAvatarGender(equipid[3])){
 			eAvaterGender	g=ItemDataForAvater.GetGameResDataGender();
-			if(g==eAvaterGender.MAN){
+			if(g==eAvaterGender.Male){
 				equipid[3]-=3;
 			}
 			else{

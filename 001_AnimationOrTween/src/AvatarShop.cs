@@ -360,7 +360,7 @@ public class AvatarShop : MonoBehaviour
 	private int ChangeArmorGenderID(int itemID)
     {
         eAvaterGender tmpGender = ItemDataForAvater.GetGameResDataGender();
-        if (tmpGender == eAvaterGender.MALE)
+        if (tmpGender == eAvaterGender.Male)
         {
             itemID = itemID + 3;
         }

@@ -18,6 +18,7 @@ public class BattleDef : ScriptableObject {
 		Baku,
 		Null
 	}
+	public enum eWeaponCompatibility { DOUBLE = 1 }
 
 	public const int GRID_NUM_MAX			= 8;
 	public const float GRID_WIDTH			= 1.5f;

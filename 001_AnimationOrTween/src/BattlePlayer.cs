@@ -24,7 +24,7 @@ public class BattlePlayer : MonoBehaviour
         this.side = side;
         totalDamage = 0;
 
-        if (side == BattleField.eSide.A)
+        if (side == BattleField.eSide.Player)
         {
             hpNow = GameResData.hp;
             hpMax = GameResData.hp_max;

@@ -23,7 +23,7 @@ public class BattleUIJanken : MonoBehaviour
                 if (uiSpr.spriteName.Contains("AttributeR"))
                     goIcons[(int)BattleDef.eWeaponType.Ran] = uiSpr.gameObject;
                 else if (uiSpr.spriteName.Contains("AttributeS"))
-                    goIcons[(int)BattleDef.eWeaponType.Zan] = uiSpr.gameObject;
+                    goIcons[(int)BattleDef.eWeaponType.Sha] = uiSpr.gameObject;
                 else if (uiSpr.spriteName.Contains("AttributeH"))
                     goIcons[(int)BattleDef.eWeaponType.Baku] = uiSpr.gameObject;
             }
@@ -71,7 +71,7 @@ public class BattleUIJanken : MonoBehaviour
         }
 
         goIcons[(int)BattleDef.eWeaponType.Ran].collider.enabled = true;
-        goIcons[(int)BattleDef.eWeaponType.Zan].collider.enabled = true;
+        goIcons[(int)BattleDef.eWeaponType.Sha].collider.enabled = true;
         goIcons[(int)BattleDef.eWeaponType.Baku].collider.enabled = true;
     }
 

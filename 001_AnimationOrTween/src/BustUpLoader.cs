@@ -33,7 +33,7 @@ public class BustUpLoader : MonoBehaviour
 	/// <summary>
 	/// 読み込み
 	/// </summary>
-	public void StartLoad(string bustupName, System.Action success, System.Action error)
+	public void StartLoad(string bustupName, System.Action success, System.Action error = null)
 	{
 		Success = success;
 		Error = error;

@@ -28,7 +28,7 @@ public class DB_AvatarArmorDataTbl {
 		_displayName_EN			= data["DisplayName_EN"]		!= null ? data["DisplayName_EN"].ToString() : null;
 		_fileName				= data["FileName"]				!= null ? data["FileName"].ToString() : null;
 		_menuFileName			= data["MenuFileName"]			!= null ? data["MenuFileName"].ToString() : null;
-		_gender					= data["Gender"]				!= null ? (eAvaterGender)System.Enum.Parse(typeof(eAvaterGender), data["Gender"].ToString(), true) : eAvaterGender.male;
+		_gender					= data["Gender"]				!= null ? (eAvaterGender)System.Enum.Parse(typeof(eAvaterGender), data["Gender"].ToString(), true) : eAvaterGender.Male;
 		_unlockLevel			= data["UnlockLevel"]			!= null ? int.Parse( data["UnlockLevel"].ToString() ) : 0;
 		_buyingCosts1			= data["BuyingCosts_1"]			!= null ? int.Parse( data["BuyingCosts_1"].ToString() ) : 0;
 		_rarity					= data["Rerity"]				!= null ? int.Parse( data["Rerity"].ToString() ) : 0;

@@ -87,7 +87,7 @@ public class DB_AvatarData : MonoBehaviour
 		if ( GameResData.avaterData.bouguId >= 0 && 
 			!ItemDataForAvater.isEqualArmorAvatarGender( GameResData.avaterData.bouguId ) ) {
 			eAvaterGender gender = ItemDataForAvater.GetGameResDataGender();
-			if ( gender == eAvaterGender.male ) {
+			if ( gender == eAvaterGender.Male ) {
 				GameResData.avaterData.bouguId -= 3;
 			} else {
 				GameResData.avaterData.bouguId += 3;

@@ -32,6 +32,8 @@ public class Define : UnityEngine.MonoBehaviour
 	public const int LANGUAGE_JAP                        = 0;
 	public const int LANGUAGE_ENG                        = 1;
 	public static   int language = LANGUAGE_ENG;
+	public static class Language { public const int JP = LANGUAGE_JAP, JA = LANGUAGE_JAP, JAPANESE = LANGUAGE_JAP; }
+	public static class enumLanguage { public const int Japanese = LANGUAGE_JAP; }
 
 	// リソース
 	public const int RESOURCE_TG                         = 0;

@@ -28,6 +28,7 @@ public class MafiaBoard : MonoBehaviour {
 
     int timeOut;
     int setMode;
+    public static class boardType { public const int Normal = 0; public const int Comment = 1; }
 
     public AudioClip SE93;
 

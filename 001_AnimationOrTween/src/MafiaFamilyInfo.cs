@@ -134,7 +134,7 @@ public class MafiaFamilyInfo : MonoBehaviour {
                 modelAvatar.hairColor = dbMafiaState.oneUserStatus.m_hairId % 5;
                 modelAvatar.hairModel = dbMafiaState.oneUserStatus.m_hairId / 5;
                 modelAvatar.clothId = dbMafiaState.oneUserStatus.m_clothId;
-                modelAvatar.bouguId = ItemDataForAvater.getArmorModel(dbMafiaState.oneUserStatus.m_bouguId, (modelAvatar.genderId == 0) ? eAvaterGender.MALE : eAvaterGender.FEMALE);
+                modelAvatar.bouguId = ItemDataForAvater.getArmorModel(dbMafiaState.oneUserStatus.m_bouguId, (modelAvatar.genderId == 0) ? eAvaterGender.Male : eAvaterGender.Female);
                 modelAvatar.weaponId = ItemDataForAvater.getWeaponModel(dbMafiaState.oneUserStatus.m_weaponId);
                 StartCoroutine(modelAvatar.OnSelectionChange(OnFinishAvatarLoad));
 

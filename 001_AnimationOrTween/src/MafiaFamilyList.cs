@@ -29,6 +29,7 @@ public class MafiaFamilyList : MonoBehaviour
 	private bool isPush;
 	
 	public int viewMode;
+	public static class ListMode { public const int NORMAL = 0; public const int WITHDRAWAL = 1; }
 	public UILabel labelFameUpText;
 	public UILabel labelFameUpPoint;
 	public UILabel labelFameUpPointText;

@@ -74,6 +74,16 @@ public class MapDef : MonoBehaviour {
 	// TopMenuからの道具制作ループ用
 	public const int PLANT_BUILD_SEARCH_RANGE = 20;
 
+	// 特定の建物 (DefineAsset の番号)
+	public const int PLANT_WAREHOUSE = DefineAsset.STORAGE, PLANT_NEWBIE_TRAIN = DefineAsset.TRAINING, PLANT_MILITARY_BASE = DefineAsset.EVOLUTION;
+	public const int PLANT_SPACE_PLANT = DefineAsset.TREE, PLANT_SPACE_PAVE = DefineAsset.MOUNTAIN_1;	// 空き地
+	// 建物のタイプ (DB_AssetData.type)、建設中と倉庫ウィンドウは別の番号
+	public const int TYPE_PARKS = DefineAsset.TYPE_HOUSING, TYPE_FACTORIES = DefineAsset.TYPE_MILITARY, TYPE_SHOPS = DefineAsset.TYPE_BUSINESS, TYPE_FREES = DefineAsset.TYPE_DECO;
+	public const int TYPE_ROADS = DefineAsset.TYPE_EXPANSION, TYPE_UTILITIES = DefineAsset.TYPE_RESOURCE, TYPE_CONSTRUCTION = DefineAsset.TYPE_CONSTRUCTION, TYPE_XX_STORAGE = DefineAsset.TYPE_STORAGE;
+	// 建物の状態 (バルーン) : 3 営業中 10 タイマーなしで営業中、別タイマー (ユニット生産・倉庫・ストック) の 2 完了待ち
+	public const int PL_BAL_BUSINESS = 3, PL_BAL_BUS_COMP_UNIT_PRODUCT = 10, PL_OMP_FINISH = 2;
+	public enum RoadType { W = DefineAsset.ROAD4x4, N = DefineAsset.ROAD2x2 }
+
 	//-------------------------------
 	public const float drawAreaDistance = 1500.0f;
 	public const float drawAreaDstX = 1300.0f;
@@ -138,6 +148,7 @@ public class MapDef : MonoBehaviour {
 	public const int BTN_BUILDOK_MAX = 4;
 	public const int BTN_BUILDOK_NONE = -1;
 	public const int BTN_BUILDOK_NOHIT = -1;
+	public enum SelectBtnType { NONE = BTN_BUILDOK_NONE, MAX = BTN_BUILDOK_MAX }
 
 	//-------------------------------
 	// フリックとして判定される距離(px)
@@ -162,6 +173,11 @@ public class MapDef : MonoBehaviour {
 	// 通信待ちモード
 	public const int MODE_COMMU_WAIT = 20;
 	public const int MODE_COMMU_WAIT_BUILD = 30;
+	// GameMain のモード (上のクリックモードと同じ値、バトル演出だけ追加)
+	public const int GAME_MODE_NONE = MODE_INIT, GAME_MODE_NORMAL = MODE_NORMAL, GAME_MODE_MOVE = MODE_MOVE, GAME_MODE_EXAREA_SEL = MODE_EXAREA_SEL, GAME_MODE_EXAREA_DECIDE = MODE_EXAREA_DEC;
+	public const int GAME_MODE_BTL_BALOON_SEL = MODE_BTLBALLOON_SEL, GAME_MODE_MISSION_CLEAR_CHECK = MODE_MISSION_CLEAR_CHECK, GAME_MODE_LEVEL_UP = MODE_LEVEL_UP, GAME_MODE_STOCKPLANT_GET = MODE_GET_STOCKPLANT;
+	public const int GAME_MODE_BTL_EFFECT = 10, GAME_MODE_PLANT_INSTALL = MODE_COMMU_WAIT, GAME_MODE_MAPPLANT_CREATE = MODE_COMMU_WAIT_BUILD;
+	public enum GameMode { NORMAL = MODE_NORMAL, MOVE_PLANT = MODE_MOVE, BALLOON_WINDOW = MODE_BTLBALLOON_SEL }
 
 	//-------------------------------
 	// ダイアログモード
@@ -173,6 +189,7 @@ public class MapDef : MonoBehaviour {
 	public const int UIMODE_AVATOR_EDIT = 5;
 	public const int UIMODE_FORMATION_EDIT = 6;
 	public const int UIMODE_EXPANSION = 7;
+	public const int GAME_UI_MODE_NORMAL = UIMODE_MAP, GAME_UI_MODE_BTL_BALOON_MENU = UIMODE_EVENT, GAME_UI_MODE_MOVEPLANT = UIMODE_MOVE, GAME_UI_MODE_EX_FLAG_MENU = UIMODE_EXPANSION;
 
 	//-------------------------------
 	// 量子化用プライオリティ
@@ -243,6 +260,11 @@ public class MapDef : MonoBehaviour {
 	public const int NEXT_SCENE_TRAINING         =  2;
 	public const int NEXT_SCENE_EVOLUTION        =  3;
 	public const int NEXT_SCENE_EVO_RESULT       =  4;
+
+	// 演出 (ParticleCtrl / EffectCtrl)、BGM、チュートリアル
+	public const int PT_COIN_COLLECT = ParticleCtrl.TYPE_COIN, PT_EXP_COLLECT = ParticleCtrl.TYPE_XP;
+	public const int BGM_MARCH = 8;		// 攻撃バルーンがある間のBGM
+	public const int ID_TUTO_ASSET_BUILD = 13, ID_TUTO_1ST_BATTLE_TAP_NO = 16;	// Tutorial.SELECT_CONSTRUCTION, SELECT_GYM (ジム34のウィンドウ)
 
 	//-------------------------------
 	// 次Touch受付待ち Frame数

@@ -299,7 +299,7 @@ public class SetField : MonoBehaviour
         }
 	}
 	
-	public int CellIdToCellOf15(int cellId, int formId) {
+	public int CellIdToCellOf15(int cellId, int formId = 0) {
 		for (int i = 0; i < FormationData.nx * FormationData.nz; i++)
 		{
 			if (myFormationData.FieldPattern[formId, i] == cellId) return i;

@@ -9,6 +9,7 @@ public class UnitEvo : MonoBehaviour
 	public const int CND_TRAINING = 1;
 	public const int CND_RAISE = 2;
 	public const int CND_COMPLETE = 3;
+	public enum COND { REQUEST = CND_UNUSED, TRADING = CND_TRAINING, FINISHED = CND_RAISE }
 
 	public DBAccess_UnitEvolution dbAccessUnitEvolution;
 	public DB_TimerUnitEvolution dbTimerUnitEvolution;

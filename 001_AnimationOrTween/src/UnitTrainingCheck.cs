@@ -277,8 +277,8 @@ public class UnitTrainingCheck : MonoBehaviour
 			// 開発確認用のデバッグ表示
 			GameResData.Debug_BattleUnitDataDraw ();
 
-			int levelExp = mDBAccess_UnitTraining.GetLevelExp ();
-			int lastLevelExp = mDBAccess_UnitTraining.GetLastLevelExp ();
+			float levelExp = mDBAccess_UnitTraining.GetLevelExp ();
+			float lastLevelExp = mDBAccess_UnitTraining.GetLastLevelExp ();
 			UnitTrainingTmp.SetResult (levelExp, lastLevelExp);
 
 			UnitTrainingTmp.Init ();

@@ -146,6 +146,8 @@ public class defineURL {
 	public static string GANG_UNITPRODUCT_MOVE { get { return URL(); } }
 	public static string GANG_UNITPRODUCT_START { get { return URL(); } }
 	public static string GANG_UNITREINFORCE_GETCOIN { get { return URL(); } }
+	public static string GANG_UNITREINFORCE_PLAY { get { return URL(); } }
+	public static string GANG_UNIT_INFO_ALL { get { return URL(); } }
 	public static string GANG_UNIT_ENEMY_GET { get { return URL(); } }
 	public static string GANG_UPGRADENUM_GET { get { return URL(); } }
 	public static string GANG_USERMANAGER_GETALL { get { return URL(); } }

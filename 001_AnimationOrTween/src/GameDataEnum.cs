@@ -1,0 +1,4 @@
+// ゲームデータの列挙の名前空間 (BattleUnitData が using する)
+namespace GameDataEnum
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// 装備編集のアイテムボタン (インスペクターで並べるだけ)
+/// </summary>
+public class ItemButtonActiveControl : MonoBehaviour
+{
+}

@@ -1,0 +1,4 @@
+// 言語 (Define.language の値)
+public enum Language {
+	JAPANESE = Define.LANGUAGE_JAP,
+}

@@ -1,0 +1,54 @@
+using UnityEngine;
+
+/// <summary>
+/// メニュー共通 : Menu が Init/End で登録するメニュー状態を外から切り替える
+/// </summary>
+public class MenuCommon
+{
+	private static MenuState s_menuState;
+
+	public static void Init()
+	{
+		s_menuState = Object.FindObjectOfType(typeof(MenuState)) as MenuState;
+	}
+
+	public static void End()
+	{
+		s_menuState = null;
+	}
+
+	public static void OpenHUDMenu()
+	{
+		SetState(MenuState.State.REVOLVER);
+	}
+
+	public static void CloseHUDMenu()
+	{
+		SetState(MenuState.State.ALL_CLOSE);
+	}
+
+	// レベルアップ表示 (HUDメニューは閉じる)
+	public static void OpenLevelUp()
+	{
+		SetState(MenuState.State.LEVELUP);
+	}
+
+	// アバター編集/ユニット編成からマップに戻る
+	public static void CloseAvatarEdit()
+	{
+		MapDef.gameUImode = MapDef.UIMODE_MAP;
+	}
+
+	public static void CloseUnitFormationEdit()
+	{
+		MapDef.gameUImode = MapDef.UIMODE_MAP;
+	}
+
+	private static void SetState(MenuState.State state)
+	{
+		if (s_menuState != null)
+		{
+			s_menuState.state = state;
+		}
+	}
+}

@@ -1,0 +1,18 @@
+/// <summary>
+/// 残り時間 (ミリ秒) の表示
+/// </summary>
+public class Timer
+{
+	// 1:02:03 / 02:03 (秒は切り上げ)
+	public static string ConvertString(long milliSec)
+	{
+		long sec = (milliSec + 999) / 1000;
+		long h = sec / 3600;
+		long m = (sec / 60) % 60;
+		long s = sec % 60;
+		if (h > 0) {
+			return string.Format("{0}:{1:00}:{2:00}", h, m, s);
+		}
+		return string.Format("{0:00}:{1:00}", m, s);
+	}
+}
