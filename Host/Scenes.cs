@@ -1,7 +1,9 @@
 // The Unity player's scene and prefab loading. Scene files are not written: a scene is made of its root scripts,
 // a GameObject each, whose public inspector fields of GameObject or Component types are filled with bare objects
 // (one per Component type in a scene, so scripts that name the same type share it; one per GameObject field, named
-// after the field, under its script's object). Arrays are left empty.
+// after the field, under its script's object, unless the table already made a child of that name). Arrays are left
+// empty. The tables give the scenes the code names otherwise than after their root script, and the few child
+// objects a script finds by name: an entry is "Script" (a root object of that name) or "Root/Child/Path:Script".
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -13,12 +15,12 @@ namespace Host
 {
 	public static class Scenes
 	{
-		/// <summary>The scenes the code names otherwise than after their root script.</summary>
 		public static readonly Dictionary<string, string[]> Table = new Dictionary<string, string[]>
 		{
+			{ "DB_DownloadAll", new[] { "DB_DownloadAll", "DB_DownloadAll/loading:UISlider", "DB_DownloadAll/loading/loading:LoadingIndicator" } },
 		};
 
-		/// <summary>Prefabs under Resources: the path and its scripts, each "Script" on the root or "Child/Path:Script".</summary>
+		/// <summary>Prefabs under Resources, with paths below the prefab's root ("Script" is on the root).</summary>
 		public static readonly Dictionary<string, string[]> Prefabs = new Dictionary<string, string[]>
 		{
 			{ "LoadingSet(NGUI)", new[] { "Camera:CommonCamera", "Camera/Anchor/Panel/Tips:UILabel" } },
@@ -37,41 +39,55 @@ namespace Host
 
 		public static void Load(string scene)
 		{
-			string[] scripts;
-			if (!Table.TryGetValue(scene, out scripts)) scripts = new[] { scene };
-			Dictionary<Type, Component> shared = new Dictionary<Type, Component>();
+			string[] entries;
+			if (!Table.TryGetValue(scene, out entries)) entries = new[] { scene };
 			List<GameObject> made = new List<GameObject>();
-			foreach (string script in scripts)
+			Dictionary<string, GameObject> roots = new Dictionary<string, GameObject>();
+			Build(entries, (path, script) =>
 			{
-				Type type = Game.GetType(script);
-				if (type == null) { Debug.LogWarning("Scene " + scene + ": no script " + script); continue; }
-				GameObject go = new GameObject(type.Name);
-				go.SetActive(false);
-				made.Add(go);
-				shared[type] = go.AddComponent(type);
-			}
-			foreach (Component c in shared.Values.ToArray()) Fill(c, c.gameObject, shared, made);
+				string[] parts = (path ?? script).Split(new[] { '/' }, 2);
+				GameObject root;
+				if (!roots.TryGetValue(parts[0], out root))
+				{
+					root = new GameObject(parts[0]);
+					root.SetActive(false);
+					roots[parts[0]] = root;
+					made.Add(root);
+				}
+				return parts.Length > 1 ? Child(root.transform, parts[1]) : root;
+			}, made);
 			foreach (GameObject go in made) go.SetActive(true);
 		}
 
 		static GameObject LoadPrefab(string path)
 		{
-			string[] scripts;
-			string name = path.Substring(path.LastIndexOf('/') + 1);
-			GameObject go = new GameObject(name);
+			GameObject go = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
 			go.SetActive(false);
 			List<GameObject> made = new List<GameObject>();
-			if (Prefabs.TryGetValue(path, out scripts))
-				foreach (string entry in scripts)
-				{
-					int colon = entry.LastIndexOf(':');
-					GameObject owner = colon < 0 ? go : Child(go.transform, entry.Substring(0, colon));
-					Component c = owner.AddComponent(Game.GetType(entry.Substring(colon + 1)));
-					Fill(c, owner, new Dictionary<Type, Component>(), made);
-				}
+			string[] entries;
+			if (Prefabs.TryGetValue(path, out entries)) Build(entries, (p, script) => p == null ? go : Child(go.transform, p), made);
 			Player.MakeAsset(go);
 			foreach (GameObject part in made) part.SetActive(true);
 			return go;
+		}
+
+		/// <summary>Adds each entry's script where its path says, then fills the public fields.</summary>
+		static void Build(string[] entries, Func<string, string, GameObject> at, List<GameObject> made)
+		{
+			Dictionary<Type, Component> shared = new Dictionary<Type, Component>();
+			List<Component> scripts = new List<Component>();
+			foreach (string entry in entries)
+			{
+				int colon = entry.LastIndexOf(':');
+				string name = entry.Substring(colon + 1);
+				Type type = Game.GetType(name);
+				if (type == null) { Debug.LogWarning("no script " + name); continue; }
+				GameObject owner = at(colon < 0 ? null : entry.Substring(0, colon), name);
+				Component c = owner.AddComponent(type);
+				if (!shared.ContainsKey(type)) shared[type] = c;
+				scripts.Add(c);
+			}
+			foreach (Component c in scripts) Fill(c, shared, made);
 		}
 
 		static GameObject Child(Transform parent, string path)
@@ -85,26 +101,21 @@ namespace Host
 			return parent.gameObject;
 		}
 
-		static void Fill(Component c, GameObject owner, Dictionary<Type, Component> shared, List<GameObject> made)
+		static void Fill(Component c, Dictionary<Type, Component> shared, List<GameObject> made)
 		{
+			GameObject owner = c.gameObject;
 			foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
 			{
 				if (f.GetValue(c) is UnityEngine.Object existing && existing) continue;
 				if (f.FieldType == typeof(GameObject))
-				{
-					GameObject child = new GameObject(f.Name);
-					child.transform.parent = owner.transform;
-					f.SetValue(c, child);
-				}
+					f.SetValue(c, Child(owner.transform, f.Name));
 				else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)
 				{
 					Component part;
 					if (!shared.TryGetValue(f.FieldType, out part))
 					{
 						GameObject obj = new GameObject(f.FieldType.Name);
-						obj.SetActive(false);
 						obj.transform.parent = owner.transform;
-						made.Add(obj);
 						part = f.FieldType == typeof(Transform) ? obj.transform : obj.AddComponent(f.FieldType);
 						shared[f.FieldType] = part;
 					}
