@@ -3,7 +3,9 @@
 // (one per Component type in a scene, so scripts that name the same type share it; one per GameObject field, named
 // after the field, under its script's object, unless the table already made a child of that name). Arrays are left
 // empty. The tables give the scenes the code names otherwise than after their root script, and the few child
-// objects a script finds by name: an entry is "Script" (a root object of that name) or "Root/Child/Path:Script".
+// objects a script finds by name: an entry is "Script" (a root object of that name) or "Root/Child/Path:Script",
+// or a button, "Root/Child/Path>Function": a tap on it sends Function to the nearest object above it that has it
+// (NGUI's UIButtonMessage, as the scene wired it).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,6 +20,7 @@ namespace Host
 		public static readonly Dictionary<string, string[]> Table = new Dictionary<string, string[]>
 		{
 			{ "DB_DownloadAll", new[] { "DB_DownloadAll", "DB_DownloadAll/loading:UISlider", "DB_DownloadAll/loading/loading:LoadingIndicator" } },
+			{ "TitleMain", new[] { "TitleMain", "TitleMain/Buttons:ButtonMessage", "TitleMain/Buttons/ButtonStart>PushButton_AssetMap" } },
 		};
 
 		/// <summary>Prefabs under Resources, with paths below the prefab's root ("Script" is on the root).</summary>
@@ -76,8 +79,15 @@ namespace Host
 		{
 			Dictionary<Type, Component> shared = new Dictionary<Type, Component>();
 			List<Component> scripts = new List<Component>();
+			List<KeyValuePair<GameObject, string>> buttons = new List<KeyValuePair<GameObject, string>>();
 			foreach (string entry in entries)
 			{
+				int arrow = entry.IndexOf('>');
+				if (arrow > 0)
+				{
+					buttons.Add(new KeyValuePair<GameObject, string>(at(entry.Substring(0, arrow), null), entry.Substring(arrow + 1)));
+					continue;
+				}
 				int colon = entry.LastIndexOf(':');
 				string name = entry.Substring(colon + 1);
 				Type type = Game.GetType(name);
@@ -88,6 +98,14 @@ namespace Host
 				scripts.Add(c);
 			}
 			foreach (Component c in scripts) Fill(c, shared, made);
+			foreach (KeyValuePair<GameObject, string> b in buttons)
+			{
+				UIButtonMessage message = b.Key.AddComponent<UIButtonMessage>();
+				message.functionName = b.Value;
+				for (Transform t = b.Key.transform.parent; t != null && message.target == null; t = t.parent)
+					if (t.GetComponents<MonoBehaviour>().Any(m => m.GetType().GetMethod(b.Value, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null))
+						message.target = t.gameObject;
+			}
 		}
 
 		static GameObject Child(Transform parent, string path)

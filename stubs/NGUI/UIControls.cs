@@ -1,4 +1,4 @@
-// Stands in for NGUI's UIButton, UIButtonSound, UIEventListener, UIScrollBar and UISlider.
+// Stands in for NGUI's UIButton, UIButtonMessage, UIButtonSound, UIEventListener, UIScrollBar and UISlider.
 using UnityEngine;
 
 /// <summary>A button; disabling it turns its collider off, so touches no longer reach it.</summary>
@@ -9,6 +9,15 @@ public class UIButton : MonoBehaviour
 		get { Collider c = collider; return enabled && (c == null || c.enabled); }
 		set { Collider c = collider; if (c != null) c.enabled = value; else enabled = value; }
 	}
+}
+
+/// <summary>Sends functionName to the target (its own object when none) with the button as argument, on click.</summary>
+public class UIButtonMessage : MonoBehaviour
+{
+	public GameObject target;
+	public string functionName;
+
+	void OnClick() { if (enabled) (target != null ? target : gameObject).SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver); }
 }
 
 /// <summary>Plays its clip when the object is clicked.</summary>

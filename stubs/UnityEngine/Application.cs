@@ -1,6 +1,7 @@
 // Stands in for Unity's Application, Time, Screen, QualitySettings and Debug.
 using System;
 using System.IO;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -102,7 +103,12 @@ namespace UnityEngine
 		public static void LogWarning(object message, Object context) { Write("Warning: ", message); }
 		public static void LogError(object message) { Write("Error: ", message); }
 		public static void LogError(object message, Object context) { Write("Error: ", message); }
-		public static void LogException(Exception e) { Write("Exception: ", e); }
+		/// <summary>One line: the exception and where it was thrown (the game's own frame).</summary>
+		public static void LogException(Exception e)
+		{
+			string at = (e.StackTrace ?? "").Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.Length > 0) ?? "";
+			Write("Exception: ", e.GetType().Name + ": " + e.Message + " " + at);
+		}
 		public static void DrawRay(Vector3 start, Vector3 dir) { }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 		public static void DrawLine(Vector3 start, Vector3 end) { }
