@@ -1,0 +1,59 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>Jobs 1 and 2: start-up, sign-in, register, and the download into the title.</summary>
+	public class StartUpTests : World
+	{
+		[Fact]
+		public void Level0SignsInRegistersKeepsTheSessionAndStartsTheDownload()
+		{
+			using (GameServer.Server server = StartServer())
+			{
+				Load("Level0");
+				Assert.True(Player.RunUntil(() => Object.FindObjectOfType<DB_DownloadAll>() != null, 20));
+
+				Assert.Equal(SeqList.Download, Loading.nextSeq);
+				Assert.Equal("5f2b9c1e", WWWManager.SESSION);
+				Assert.Contains(server.Log, l => l.StartsWith("user_register uid=" + GangJalsato.GetUserID()) && l.Contains("{\"os\":\"Android\"}"));
+			}
+		}
+
+		[Fact]
+		public void RegisterWithTheServerDownShowsTheErrorDialogAndItsButtonRetries()
+		{
+			GameServer.Server server = StartServer();
+			int port = server.Port;
+			server.Dispose();
+			Load("Level0");
+			Assert.True(Player.RunUntil(DB_Download.IsErrorDialogOpen, 20));
+			Assert.Equal(Localize.GetString("DBErr_Access"), Host.Commands.Resolve("DB_ErrorDialog/Title").GetComponent<UILabel>().text);
+
+			using (GameServer.Server again = new GameServer.Server(port))
+			{
+				again.Start();
+				Host.Commands.Tap(Host.Commands.Resolve("DB_ErrorDialog/Button"));
+				Assert.True(Player.RunUntil(() => Object.FindObjectOfType<DB_DownloadAll>() != null, 20));
+				Assert.Single(again.Log, l => l.StartsWith("user_register"));
+			}
+		}
+
+		[Fact]
+		public void TheDownloadFillsThePlayersDataAndEntersTheTitle()
+		{
+			using (GameServer.Server server = StartServer())
+			{
+				Load("Level0");
+				Assert.True(Player.RunUntil(() => Object.FindObjectOfType<TitleMain>() != null, 60));
+
+				Assert.Equal(1, GameResData.lv);
+				Assert.Equal(4, GameResData.plantNum);
+				Assert.NotEmpty(GameResData.tipsData);
+				Assert.Equal(3, GameResData.battleUnitData.Count(u => u != null && u.unitID >= 0));
+				Assert.Contains(server.Log, l => l.StartsWith("asset_placementdat_dl_all"));
+			}
+		}
+	}
+}
