@@ -41,18 +41,22 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheDownloadFillsThePlayersDataAndEntersTheTitle()
+		public void TheDownloadFillsThePlayersDataAndTheLoadingShowsATipIntoTheTown()
 		{
 			using (GameServer.Server server = StartServer())
 			{
 				Load("Level0");
-				Assert.True(Player.RunUntil(() => Object.FindObjectOfType<TitleMain>() != null, 60));
-
+				Assert.True(Player.RunUntil(() => DB_DownloadAll.isEnd, 60));
+				Assert.True(Object.FindObjectOfType<UISlider>().sliderValue > 0.5f);
 				Assert.Equal(1, GameResData.lv);
 				Assert.Equal(4, GameResData.plantNum);
-				Assert.NotEmpty(GameResData.tipsData);
 				Assert.Equal(3, GameResData.battleUnitData.Count(u => u != null && u.unitID >= 0));
-				Assert.Contains(server.Log, l => l.StartsWith("asset_placementdat_dl_all"));
+
+				Assert.True(Player.RunUntil(() => Object.FindObjectOfType<TitleMain>() != null, 20));
+				Host.Commands.Tap(Host.Commands.Resolve("ButtonStart"));
+				Assert.True(Player.RunUntil(() => Object.FindObjectOfType<GameMain>() != null, 20));
+				string tip = Host.Commands.Resolve("Camera/Anchor/Panel/Tips").GetComponent<UILabel>().text;
+				Assert.Contains(GameResData.tipsData, t => t.Information == tip);
 			}
 		}
 	}
