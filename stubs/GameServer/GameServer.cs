@@ -1,7 +1,7 @@
 // Stands in for the game's server. Listens on 127.0.0.1, takes the POSTs the game sends (form fields uid, ver,
 // session, data; uid and data encrypted with the game's AESCrypt and key), logs each call's endpoint and decrypted
-// data, and answers returnCode 1 with the endpoint's data from data/ENDPOINT.json, encrypted the same way. An
-// endpoint with no file answers returnCode 404, which the game handles as an error.
+// data, and answers returnCode 1 (unless the file sets its own) with the endpoint's data from data/ENDPOINT.json,
+// encrypted the same way. An endpoint with no file answers returnCode 404, which the game handles as an error.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -64,7 +64,7 @@ namespace GameServer
 
 			string file = Path.Combine(m_dataDir, endpoint + ".json");
 			Hashtable answer = File.Exists(file) ? (Hashtable)MiniJSON.jsonDecode(File.ReadAllText(file)) : new Hashtable();
-			answer["returnCode"] = File.Exists(file) ? 1 : 404;
+			if (!answer.ContainsKey("returnCode")) answer["returnCode"] = File.Exists(file) ? 1 : 404;
 			byte[] bytes = Encoding.UTF8.GetBytes(AESCrypt.EncryptString(MiniJSON.jsonEncode(answer), Key));
 			ctx.Response.ContentType = "text/plain";
 			ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
