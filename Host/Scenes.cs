@@ -1,10 +1,11 @@
 // The Unity player's scene and prefab loading. Scene files are not written: a scene is made of its root scripts,
 // a GameObject each, whose public inspector fields of GameObject or Component types are filled with bare objects
 // (one per Component type in a scene, so scripts that name the same type share it; one per GameObject field, named
-// after the field, under its script's object, unless the table already made a child of that name). Arrays are left
-// empty. The tables give the scenes the code names otherwise than after their root script, and the few child
-// objects a script finds by name: an entry is "Script" (a root object of that name) or "Root/Child/Path:Script",
-// or a button, "Root/Child/Path>Function": a tap on it sends Function to the nearest object above it that has it
+// after the field, under its script's object, unless the table already made a child of that name, or the prefab
+// named after the field). Arrays are left empty. The tables give the scenes the code names otherwise than after
+// their root script, and the few child objects a script finds by name: an entry is "Script" (a root object of that
+// name), "Root/Child/Path:Script" (a game script or engine component), "Root/Child/Path" (a bare object), or a
+// button, "Root/Child/Path>Function": a tap on it sends Function to the nearest object above it that has it
 // (NGUI's UIButtonMessage, as the scene wired it).
 using System;
 using System.Collections.Generic;
@@ -20,14 +21,23 @@ namespace Host
 		public static readonly Dictionary<string, string[]> Table = new Dictionary<string, string[]>
 		{
 			{ "DB_DownloadAll", new[] { "DB_DownloadAll", "DB_DownloadAll/loading:UISlider", "DB_DownloadAll/loading/loading:LoadingIndicator" } },
-			{ "TitleMain", new[] { "TitleMain", "TitleMain/Buttons:ButtonMessage", "TitleMain/Buttons/ButtonStart>PushButton_AssetMap" } },
+			{ "TitleMain", new[] { "UI Root (2D):TitleMain", "UI Root (2D)/Camera:Camera", "UI Root (2D)/Camera/Anchor/Panel/Bulletin",
+				"UI Root (2D)/Camera/Anchor/Panel/ButtonMessage:ButtonMessage", "UI Root (2D)/Camera/Anchor/Panel/ButtonMessage/ButtonStart>PushButton_AssetMap",
+				"UI Root (2D)/Camera/Anchor/Panel/ButtonMessage/ButtonOtherLogin>PushButton_OtherLogin", "UI Root (2D)/Camera/Anchor/Panel/LogoutDialog:Dialog",
+				"UI Root (2D)/Camera/Anchor/Panel/ButtonJalsato:UIEventListener", "UI Root (2D)/Camera/Anchor/Panel/ButtonHelp:TitleWebButton",
+				"UI Root (2D)/gobjHelpWindow:TitleWebButton" } },
+			{ "Seq_Maintenance", new[] { "MaintenanceMain", "MaintenanceWebView", "MaintenanceMain/ButtonReload>OnReload" } },
+			{ "Seq_VersionErr", new string[0] },
+			{ "Seq_ReturnTitleErr", new[] { "ReturnTitleErr" } },
 		};
 
-		/// <summary>Prefabs under Resources, with paths below the prefab's root ("Script" is on the root).</summary>
+		/// <summary>Prefabs under Resources, or held by inspector fields of that name, with paths below the prefab's root
+		/// ("Script" is on the root).</summary>
 		public static readonly Dictionary<string, string[]> Prefabs = new Dictionary<string, string[]>
 		{
 			{ "LoadingSet(NGUI)", new[] { "Camera:CommonCamera", "Camera/Anchor/Panel/Tips:UILabel" } },
 			{ "Prefab/DialogError", new[] { "Dialog" } },
+			{ "prefabTitleWebView", new[] { "TitleWebView", "ButtonClose:TitleWebViewClose" } },
 		};
 
 		static readonly Assembly Game = Assembly.Load("Assembly-CSharp");
@@ -89,8 +99,9 @@ namespace Host
 					continue;
 				}
 				int colon = entry.LastIndexOf(':');
+				if (colon < 0 && entry.Contains('/')) { at(entry, null); continue; }
 				string name = entry.Substring(colon + 1);
-				Type type = Game.GetType(name);
+				Type type = Game.GetType(name) ?? typeof(Camera).Assembly.GetType("UnityEngine." + name);
 				if (type == null) { Debug.LogWarning("no script " + name); continue; }
 				GameObject owner = at(colon < 0 ? null : entry.Substring(0, colon), name);
 				Component c = owner.AddComponent(type);
@@ -126,7 +137,7 @@ namespace Host
 			{
 				if (f.GetValue(c) is UnityEngine.Object existing && existing) continue;
 				if (f.FieldType == typeof(GameObject))
-					f.SetValue(c, Child(owner.transform, f.Name));
+					f.SetValue(c, Prefabs.ContainsKey(f.Name) ? LoadPrefab(f.Name) : Child(owner.transform, f.Name));
 				else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)
 				{
 					Component part;
