@@ -36,9 +36,9 @@ namespace UnityEngine
 		{
 			if (IsNull(obj)) return;
 			if (t > 0f) { Player.After(t, () => Destroy(obj, 0f)); return; }
-			Player.DestroyNow(obj);
+			Player.DestroyLater(obj);
 		}
-		public static void DestroyImmediate(Object obj) { Destroy(obj, 0f); }
+		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Player.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;

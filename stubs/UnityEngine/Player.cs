@@ -14,6 +14,7 @@ namespace UnityEngine
 		static readonly List<GameObject> s_objects = new List<GameObject>();
 		static readonly List<KeyValuePair<float, Action>> s_timers = new List<KeyValuePair<float, Action>>();
 		static readonly List<Action> s_pendingLoads = new List<Action>();
+		static readonly List<Object> s_doomed = new List<Object>();
 
 		/// <summary>Builds the named scene's objects into the running world (Unity's scene file).</summary>
 		public static Action<string> SceneLoader;
@@ -51,7 +52,7 @@ namespace UnityEngine
 				go.m_destroyed = true;
 				foreach (Component c in go.m_components) c.m_destroyed = true;
 			}
-			s_objects.Clear(); s_timers.Clear(); s_pendingLoads.Clear();
+			s_objects.Clear(); s_timers.Clear(); s_pendingLoads.Clear(); s_doomed.Clear();
 			Time.Reset();
 		}
 
@@ -104,6 +105,9 @@ namespace UnityEngine
 			b.m_awoken = true;
 			Call(c, "Awake");
 		}
+
+		/// <summary>Destroy: the object goes at the end of the frame, as Unity does it.</summary>
+		internal static void DestroyLater(Object obj) { if (!s_doomed.Contains(obj)) s_doomed.Add(obj); }
 
 		internal static void DestroyNow(Object obj)
 		{
@@ -256,6 +260,9 @@ namespace UnityEngine
 			foreach (Behaviour b in Behaviours()) if (Running(b)) Call(b, "LateUpdate");
 			foreach (MonoBehaviour b in Behaviours().OfType<MonoBehaviour>())
 				foreach (Coroutine co in b.m_coroutines.ToArray()) if (!co.m_done && co.Ready(true)) co.Step();
+			Object[] doomed = s_doomed.ToArray();
+			s_doomed.Clear();
+			foreach (Object o in doomed) if (o) DestroyNow(o);
 		}
 
 		/// <summary>Runs frames until the condition holds or the time runs out; true when it held.</summary>
