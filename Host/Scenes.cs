@@ -6,6 +6,7 @@
 // objects a script finds by name: an entry is "Script" (a root object of that name) or "Root/Child/Path:Script",
 // or a button, "Root/Child/Path>Function": a tap on it sends Function to the nearest object above it that has it
 // (NGUI's UIButtonMessage, as the scene wired it).
+// A field takes instead the object of its name the table made anywhere below its script's object (with its type).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,6 +22,25 @@ namespace Host
 		{
 			{ "DB_DownloadAll", new[] { "DB_DownloadAll", "DB_DownloadAll/loading:UISlider", "DB_DownloadAll/loading/loading:LoadingIndicator" } },
 			{ "TitleMain", new[] { "TitleMain", "TitleMain/Buttons:ButtonMessage", "TitleMain/Buttons/ButtonStart>PushButton_AssetMap" } },
+			{ "ItemShop", new[] { "ItemShop", "ItemShop:DB_ItemShop", "ItemShop/eventListenerButtonClose:UIEventListener",
+				"ItemShop/Camera/Anchor/Panel/ItemClip/ItemGrid:UIGrid", "ItemShop/prefabItemShopItem:ItemShopItem",
+				"ItemShop/prefabItemShopItem/labelHaveText:UILabel", "ItemShop/prefabItemShopItem/ItemName:UILabel",
+				"ItemShop/prefabItemShopItem/ButtonBuy1:UIEventListener", "ItemShop/prefabItemShopItem/ButtonBuy1/ItemNumber_0000:UILabel",
+				"ItemShop/prefabItemShopItem/ButtonBuy2U:UIEventListener", "ItemShop/prefabItemShopItem/ButtonBuy2U/ItemNumber_0000:UILabel",
+				"ItemShop/prefabItemShopItem/ButtonBuy2D:UIEventListener", "ItemShop/prefabItemShopItem/ButtonBuy2D/ItemNumber_0000:UILabel",
+				"ItemShop/prefabItemShopBuy:ItemShopBuy", "ItemShop/prefabItemShopBuy:MenuAction", "ItemShop/prefabItemShopBuy/Text_ItemName:UILabel",
+				"ItemShop/prefabItemShopBuy/ButtonBuy:UIEventListener", "ItemShop/prefabItemShopBuy/ButtonCancel:UIEventListener",
+				"ItemShop/prefabDialog:Dialog" } },
+			{ "Present", new[] { "Present", "Present/ItemClipUnopened/ItemGridUnopened:UIGrid", "Present/ItemClipHistory/ItemGridHistory:UIGrid",
+				"Present/ButtonUnopenedUIEventListener:UIEventListener", "Present/ButtonHistoryUIEventListener:UIEventListener",
+				"Present/ButtonCloseUIEventListener:UIEventListener", "Present/transformButtonGetAll/uIEventListenerButtonGetAll:UIEventListener",
+				"Present/ButtonUnopenedUISlicedSprite:UISlicedSprite", "Present/ButtonHistoryUISlicedSprite:UISlicedSprite",
+				"Present/CountUnopenedUILabel:UILabel", "Present/CountHistoryUILabel:UILabel", "Present/UILabelMessage:UILabel",
+				"Present/UILabelButtonUnopened:UILabel", "Present/UILabelButtonHistory:UILabel", "Present/UILabelButtonGetAll:UILabel",
+				"Present/ItemUnopenedEmpty/UILabelItemUnopenedEmpty:UILabel", "Present/ItemHistoryEmpty/UILabelItemHistoryEmpty:UILabel",
+				"Present/prefabPresentItem:PresentItem", "Present/prefabPresentItem/ButtonGet/ButtonGetUIEventListener:UIEventListener",
+				"Present/prefabPresentItem/ItemName:UILabel", "Present/prefabPresentItem/Date:UILabel", "Present/prefabPresentItem/Text:UILabel",
+				"Present/prefabPresentItem/iconUISlicedSprite:UISlicedSprite" } },
 		};
 
 		/// <summary>Prefabs under Resources, with paths below the prefab's root ("Script" is on the root).</summary>
@@ -119,6 +139,16 @@ namespace Host
 			return parent.gameObject;
 		}
 
+		/// <summary>The nearest object below parent named so (with a component of that type, if one is given).</summary>
+		static Transform Named(Transform parent, string name, Type type)
+		{
+			foreach (Transform t in parent)
+				if (t.name == name && (type == null || t.GetComponent(type) != null)) return t;
+			foreach (Transform t in parent)
+				if (Named(t, name, type) is Transform found) return found;
+			return null;
+		}
+
 		static void Fill(Component c, Dictionary<Type, Component> shared, List<GameObject> made)
 		{
 			GameObject owner = c.gameObject;
@@ -126,11 +156,11 @@ namespace Host
 			{
 				if (f.GetValue(c) is UnityEngine.Object existing && existing) continue;
 				if (f.FieldType == typeof(GameObject))
-					f.SetValue(c, Child(owner.transform, f.Name));
+					f.SetValue(c, (Named(owner.transform, f.Name, null) ?? Child(owner.transform, f.Name).transform).gameObject);
 				else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)
 				{
-					Component part;
-					if (!shared.TryGetValue(f.FieldType, out part))
+					Component part = Named(owner.transform, f.Name, f.FieldType)?.GetComponent(f.FieldType);
+					if (part == null && !shared.TryGetValue(f.FieldType, out part))
 					{
 						GameObject obj = new GameObject(f.FieldType.Name);
 						obj.transform.parent = owner.transform;

@@ -27,6 +27,7 @@ public class SeqList {
 	public static Seq MafiaLeague = new Seq("MafiaLeague", true, ScreenOrientation.LandscapeLeft, Scenes("MafiaLeagueMain"));
 	public static Seq AvatarEdit = new Seq("AvatarEdit", true, ScreenOrientation.LandscapeLeft, Scenes("AvatarEditStartEnd"), DBAccess_Avatar.DownloadInLoading);
 	public static Seq AvatarRegister = new Seq("AvatarRegister", true, ScreenOrientation.LandscapeLeft, Scenes("AvatarEditStartEnd"), DBAccess_Avatar.DownloadInLoading);
+	public static Seq ItemShop = new Seq("ItemShop", true, ScreenOrientation.LandscapeLeft, Scenes("ItemShop"));
 	public static Seq Present = new Seq("Present", true, ScreenOrientation.LandscapeLeft, Scenes("Present"));
 	public static Seq Ranking = new Seq("Ranking", true, ScreenOrientation.LandscapeLeft, Scenes("RankingBoad"));
 	public static Seq UnitMake = new Seq("UnitMake", true, ScreenOrientation.LandscapeLeft, Scenes("FormationEditManagerMain"));
