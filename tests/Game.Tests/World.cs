@@ -17,14 +17,14 @@ namespace Game.Tests
 			Host.Scenes.Install();
 		}
 
-		/// <summary>Starts the game server stand-in on a free port and points the game at it.</summary>
-		protected static GameServer.Server StartServer()
+		/// <summary>Starts the game server stand-in on a free port (answering from dataDir if given) and points the game at it.</summary>
+		protected static GameServer.Server StartServer(string dataDir = null)
 		{
 			System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
 			probe.Start();
 			int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
 			probe.Stop();
-			GameServer.Server server = new GameServer.Server(port);
+			GameServer.Server server = new GameServer.Server(port, dataDir);
 			server.Start();
 			defineURL.serverURL = "http://localhost:" + port + "/";
 			return server;
