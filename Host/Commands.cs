@@ -33,11 +33,14 @@ namespace Host
 			}
 		}
 
-		/// <summary>A path of names from a root ("Root/Child"), or an object's name.</summary>
+		/// <summary>A path of names from a root ("Root/Child"), or an object's name; "PATH#n" is the n-th (from 0) of
+		/// the objects on that path (rows made from one prefab).</summary>
 		public static GameObject Resolve(string path)
 		{
-			GameObject found = Player.Objects.Where(g => g.activeInHierarchy).FirstOrDefault(g => PathOf(g) == path || PathOf(g).EndsWith("/" + path))
-				?? Player.Objects.FirstOrDefault(g => PathOf(g) == path || PathOf(g).EndsWith("/" + path));
+			int hash = path.LastIndexOf('#'), nth = hash > 0 ? int.Parse(path.Substring(hash + 1)) : 0;
+			if (hash > 0) path = path.Substring(0, hash);
+			GameObject found = Player.Objects.Where(g => g.activeInHierarchy && (PathOf(g) == path || PathOf(g).EndsWith("/" + path))).Skip(nth).FirstOrDefault()
+				?? Player.Objects.Where(g => PathOf(g) == path || PathOf(g).EndsWith("/" + path)).Skip(nth).FirstOrDefault();
 			if (found == null) throw new ArgumentException("no object " + path);
 			return found;
 		}

@@ -1,6 +1,6 @@
 // The start: sets up the engine stand-in, loads the first scene (Level0 unless another is named) and runs the
 // frame loop, taking typed commands for touches from standard input:
-//   tap PATH          sends OnClick to that object, as NGUI's UICamera does
+//   tap PATH[#n]      sends OnClick to that object (the n-th of that path), as NGUI's UICamera does
 //   type PATH TEXT    selects that input, types TEXT and submits it
 //   show [PATH]       prints the labels and sprites under it (every root when no PATH)
 //   frames N          runs N frames before the next command

@@ -3,9 +3,10 @@
 // (one per Component type in a scene, so scripts that name the same type share it; one per GameObject field, named
 // after the field, under its script's object, unless the table already made a child of that name). Arrays are left
 // empty. The tables give the scenes the code names otherwise than after their root script, and the few child
-// objects a script finds by name: an entry is "Script" (a root object of that name) or "Root/Child/Path:Script",
-// or a button, "Root/Child/Path>Function": a tap on it sends Function to the nearest object above it that has it
-// (NGUI's UIButtonMessage, as the scene wired it).
+// objects a script finds by name: an entry is "Script" (a root object of that name) or "Root/Child/Path:Script"
+// ("Root/Child/Path:" for the object alone), or a button, "Root/Child/Path>Function": a tap on it sends Function to
+// the nearest object above it that has it (NGUI's UIButtonMessage, as the scene wired it). A script entry may end in
+// "|field=value|..." for the values the scene's inspector gave it (see Value).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -74,14 +75,18 @@ namespace Host
 			return go;
 		}
 
-		/// <summary>Adds each entry's script where its path says, then fills the public fields.</summary>
+		/// <summary>Adds each entry's script where its path says, sets the inspector values it gives, then fills the
+		/// other public fields.</summary>
 		static void Build(string[] entries, Func<string, string, GameObject> at, List<GameObject> made)
 		{
 			Dictionary<Type, Component> shared = new Dictionary<Type, Component>();
 			List<Component> scripts = new List<Component>();
 			List<KeyValuePair<GameObject, string>> buttons = new List<KeyValuePair<GameObject, string>>();
-			foreach (string entry in entries)
+			List<KeyValuePair<Component, string>> values = new List<KeyValuePair<Component, string>>();
+			foreach (string line in entries)
 			{
+				string[] sets = line.Split('|');
+				string entry = sets[0];
 				int arrow = entry.IndexOf('>');
 				if (arrow > 0)
 				{
@@ -90,14 +95,23 @@ namespace Host
 				}
 				int colon = entry.LastIndexOf(':');
 				string name = entry.Substring(colon + 1);
-				Type type = Game.GetType(name);
+				if (name.Length == 0) { at(entry.Substring(0, colon), null); continue; }
+				Type type = Game.GetType(name) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + name);
 				if (type == null) { Debug.LogWarning("no script " + name); continue; }
 				GameObject owner = at(colon < 0 ? null : entry.Substring(0, colon), name);
 				Component c = owner.AddComponent(type);
 				if (!shared.ContainsKey(type)) shared[type] = c;
 				scripts.Add(c);
+				foreach (string set in sets.Skip(1)) values.Add(new KeyValuePair<Component, string>(c, set));
 			}
-			foreach (Component c in scripts) Fill(c, shared, made);
+			HashSet<string> given = new HashSet<string>();
+			foreach (KeyValuePair<Component, string> v in values)
+			{
+				int eq = v.Value.IndexOf('=');
+				Set(v.Key, v.Value.Substring(0, eq), v.Value.Substring(eq + 1), p => at(p, null));
+				given.Add(v.Key.GetHashCode() + v.Value.Substring(0, eq));
+			}
+			foreach (Component c in scripts) Fill(c, shared, made, given);
 			foreach (KeyValuePair<GameObject, string> b in buttons)
 			{
 				UIButtonMessage message = b.Key.AddComponent<UIButtonMessage>();
@@ -106,6 +120,44 @@ namespace Host
 					if (t.GetComponents<MonoBehaviour>().Any(m => m.GetType().GetMethod(b.Value, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null))
 						message.target = t.gameObject;
 			}
+		}
+
+		/// <summary>An inspector value: numbers, names, "r g b[ a]" colours, a path in the scene (or a prefab's name)
+		/// for an object, comma-separated arrays, "field:value;field:value" for a plain serialized class.</summary>
+		static void Set(object o, string name, string value, Func<string, GameObject> at)
+		{
+			FieldInfo f = o.GetType().GetField(name);
+			PropertyInfo p = f == null ? o.GetType().GetProperty(name) : null;
+			object v = Value(f != null ? f.FieldType : p.PropertyType, value, at);
+			if (f != null) f.SetValue(o, v); else p.SetValue(o, v);
+		}
+
+		static object Value(Type t, string v, Func<string, GameObject> at)
+		{
+			if (t.IsArray)
+			{
+				string[] parts = v.Length == 0 ? new string[0] : v.Split(',');
+				Array a = Array.CreateInstance(t.GetElementType(), parts.Length);
+				for (int i = 0; i < parts.Length; i++) a.SetValue(Value(t.GetElementType(), parts[i], at), i);
+				return a;
+			}
+			if (t == typeof(string)) return v;
+			if (t.IsEnum) return Enum.Parse(t, v);
+			if (t.IsPrimitive) return Convert.ChangeType(v, t, System.Globalization.CultureInfo.InvariantCulture);
+			if (t == typeof(Color))
+			{
+				float[] c = v.Split(' ').Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+				return new Color(c[0], c[1], c[2], c.Length > 3 ? c[3] : 1f);
+			}
+			if (typeof(UnityEngine.Object).IsAssignableFrom(t))
+			{
+				if (v.Length == 0) return null;
+				GameObject go = Prefabs.ContainsKey(v) ? LoadPrefab(v) : at(v);
+				return t == typeof(GameObject) ? go : t == typeof(Transform) ? go.transform : go.GetComponent(t) ?? go.AddComponent(t);
+			}
+			object o = Activator.CreateInstance(t);
+			foreach (string part in v.Split(';')) Set(o, part.Substring(0, part.IndexOf(':')), part.Substring(part.IndexOf(':') + 1), at);
+			return o;
 		}
 
 		static GameObject Child(Transform parent, string path)
@@ -119,12 +171,12 @@ namespace Host
 			return parent.gameObject;
 		}
 
-		static void Fill(Component c, Dictionary<Type, Component> shared, List<GameObject> made)
+		static void Fill(Component c, Dictionary<Type, Component> shared, List<GameObject> made, HashSet<string> given)
 		{
 			GameObject owner = c.gameObject;
 			foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
 			{
-				if (f.GetValue(c) is UnityEngine.Object existing && existing) continue;
+				if (f.GetValue(c) is UnityEngine.Object existing && existing || given.Contains(c.GetHashCode() + f.Name)) continue;
 				if (f.FieldType == typeof(GameObject))
 					f.SetValue(c, Child(owner.transform, f.Name));
 				else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)
