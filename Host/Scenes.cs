@@ -18,8 +18,16 @@ namespace Host
 {
 	public static class Scenes
 	{
+		// the avatar's parts (asset bundles): what AvaterModel finds in a body, face, hair and weapon motion
+		static readonly string[] Body = { "Animation", "BoneRoot/Body_Ctrl/Bust_Ctrl/Bust/Neck/Face:", "Mesh_Group:" };
+		static readonly string[] Face = { "Eyes_color_Mesh:MeshRenderer", "Face_Mesh:MeshRenderer" };
+		static readonly string[] Hair = { "Hair_Mesh:MeshRenderer" };
+		static readonly string[] Motion = { "Animation", "Weapon_Group:" };
+
 		public static readonly Dictionary<string, string[]> Table = new Dictionary<string, string[]>
 		{
+			{ "AvatarEdit", Avatar("MODE1_INOUT") },
+			{ "AvatarRegister", Avatar("MODE2_INOUT") },
 			{ "DB_DownloadAll", new[] { "DB_DownloadAll", "DB_DownloadAll/loading:UISlider", "DB_DownloadAll/loading/loading:LoadingIndicator" } },
 			{ "TitleMain", new[] { "TitleMain", "TitleMain/Buttons:ButtonMessage", "TitleMain/Buttons/ButtonStart>PushButton_AssetMap" } },
 		};
@@ -29,7 +37,65 @@ namespace Host
 		{
 			{ "LoadingSet(NGUI)", new[] { "Camera:CommonCamera", "Camera/Anchor/Panel/Tips:UILabel" } },
 			{ "Prefab/DialogError", new[] { "Dialog" } },
+			{ "Prefab/Dialog", new[] { "Dialog", "Camera/Anchor/Panel/ButtonR:UIButtonSound" } },
+			{ "AvaterModelRes_M", AvatarRes("Male", "M") },
+			{ "AvaterModelRes_F", AvatarRes("Female", "F") },
+			{ "AvatarM_Body01", Body }, { "AvatarM_Body02", Body }, { "AvatarM_Wear01", Body }, { "AvatarM_Face01", Face }, { "AvatarM_Face02", Face },
+			{ "AvatarF_Body01", Body }, { "AvatarF_Body02", Body }, { "AvatarF_Wear01", Body }, { "AvatarF_Face01", Face }, { "AvatarF_Face02", Face },
+			{ "AvatarM_Hair01", Hair }, { "AvatarM_Hair02", Hair }, { "AvatarF_Hair01", Hair }, { "AvatarF_Hair02", Hair },
+			{ "Avatar_MotionA", Motion }, { "Avatar_MotionB", Motion }, { "Avatar_MotionC", Motion },
+			{ "AvatarSelectBtn", new[] { "SelectOneSprite", "BoxCollider", "UIDragPanelContents", "Sprite:UISprite" } },
+			{ "AvatarItemBtn", new[] { "SelectOneSprite", "BoxCollider", "Label:UILabel", "Icon:UISprite", "Text_DetaAttackNum:UILabel", "Text_DetaDefenseNum:UILabel",
+				"Image:UISprite", "GameObject/CoinMark:UISprite", "GameObject/CoinValue:UILabel", "GameObject/Locked:UISprite", "GameObject2/UnlockLevel:UILabel",
+				"GameObject2/UnlockLevelText:UILabel", "GameObject2/WillUnlock:UILabel", "GameObject2/Purchased:UISprite" } },
 		};
+
+		/// <summary>Avatar edit (MODE1_INOUT set in the scene) and register (MODE2_INOUT): the edit screen with its
+		/// customize selectors, info, equipment and shop tabs.</summary>
+		static string[] Avatar(string mode)
+		{
+			const string M = "AvatarEditManager/", Eq = M + "tabEquip", Sh = M + "tabShop";
+			const string Params = "|paramLabels=" + M + "Param/Atk," + M + "Param/Def," + M + "Param/Hp";
+			List<string> e = new List<string> {
+				"AvatarEdit:DB_MafiaState", "AvatarEdit:MafiaFamilyInfoDownloadSub",
+				"AvatarEdit:AvatarEditStartEnd|AvatarEditManager=AvatarEditManager|" + mode + "=true",
+				"DBAccess_Avatar", "AudioSE", M + "tabInfo:InOutPanelUnion", M + "tabInfo/Info:UILabel",	// shared by the other panel and label fields
+				"AvatarEditManager:AvatarEditManager|DialogPrefab=Prefab/Dialog",
+				M + "avatarModel:AvaterModel|U_Avaters=AvaterModelRes_M,AvaterModelRes_F|eventReciever=AvatarEditManager|onStartBuild=OnChangeModelStart|onFinishBuild=OnChangeModelFinish",
+				M + "tab1Btn>OnTab1", M + "tab2Btn>OnTab2", M + "tab3Btn>OnTab3", M + "tab1/Random>OnRandomBtn", M + "Ok>OnOk",
+				M + "gobjBackBtn>OnBackBtn", M + "BackCloseBtn>OnCloseBtn", M + "tabInfo/Avatar>OnBtnAvatar", M + "tabInfo/Equip>OnBtnEquip",
+				Eq + ":AvatarEquipEdit|ip=" + Eq + "/Select|iop_Select=" + Eq + "/Select" + Params,
+				Eq + "/Weapon>OnButtonA", Eq + "/Armor>OnButtonD", Eq + "/Shop>OnGoShop", Eq + "/Select/Cancel>OnCancel",
+				Sh + ":AvatarShop|ip=" + Sh + "/Select|iop_Select=" + Sh + "/Select|DialogPrefab=Prefab/Dialog" + Params,
+				Sh + "/tabEqRBtn>OnEqTabBtnR", Sh + "/tabEqABtn>OnEqTabBtnA",
+			};
+			foreach (string p in new[] { "Atk", "Def", "Hp" })
+				e.AddRange(new[] { M + "Param/" + p + "/Num1:UILabel", M + "Param/" + p + "/Num_Up:UILabel", M + "Param/" + p + "/SlicedSprite (Unit_Parameter_Up):UISprite" });
+			foreach (string s in new[] { "goEquipWeaponIcon", "golabelBtnTypeR", "goImageWeapon", "goImageWear" }) e.Add(Eq + "/" + s + ":UISprite");
+			e.Add(Sh + "/goEquipWeaponIcon:UISprite");
+			// the item lists: a selector of item buttons that tells its screen OnSelectItem, and the equip/buy button
+			foreach (string[] list in new[] { new[] { Eq, "OnEquip" }, new[] { Sh, "OnButtonBuy" } })
+				e.AddRange(new[] { list[0] + "/Select:InOutPanelUnion", list[0] + "/Select:ItemsPanelSet|BtnPrefab=AvatarItemBtn|buttonEquip=" + list[0] + "/Select/Button",
+					list[0] + "/Select/ButtonsSelectorRoot:SelectorRoot|target=" + list[0] + "|functionName=OnSelectItem",
+					list[0] + "/Select/goCheckMark:UISprite", list[0] + "/Select/goEquipMark:UISprite", list[0] + "/Select/Button:UIButton",
+					list[0] + "/Select/Button:CommonButtonCopier", list[0] + "/Select/Button:MenuUIButtonColor", list[0] + "/Select/Button>" + list[1] });
+			// the customize selectors: buttons made by MakeBtnPanel, each telling AvatarEditManager its choice
+			foreach (string[] sel in new[] { new[] { "SelectGender", "OnGender", "2" }, new[] { "SelectSkinColor", "OnSkinCol", "2" }, new[] { "SelectEyeColor", "OnEyeCol", "2" },
+				new[] { "SelectFace", "OnFace", "2" }, new[] { "SelectHair", "OnHair", "10" }, new[] { "SelectCloth", "OnClothes", "2" } })
+				e.AddRange(new[] { M + sel[0] + ":SelectorRoot|target=AvatarEditManager|functionName=" + sel[1],
+					M + sel[0] + ":MakeBtnPanel|btnPrefab=AvatarSelectBtn|iconPrefab=|num_y=1|num_seg=5|num_x=" + sel[2] });
+			return e.ToArray();
+		}
+
+		/// <summary>One gender's avatar parts: two clothes, faces and hairstyles (five hair colours), three weapon
+		/// motions, one armour, two skin and eye colours.</summary>
+		static string[] AvatarRes(string gender, string g)
+		{
+			string a = "Avatar" + g + "_";
+			return new[] { "AvaterModelRes|genderId=" + gender + "|prefabBody=" + a + "Body01," + a + "Body02|prefabFace=" + a + "Face01," + a + "Face02"
+				+ "|prefabHair=" + a + "Hair01," + a + "Hair02|bougu=" + a + "Wear01|weapon=prefabMotion:Avatar_MotionA,prefabMotion:Avatar_MotionB,prefabMotion:Avatar_MotionC"
+				+ "|skinColors=1 0.86 0.74,0.66 0.47 0.34|eyeColors=0.3 0.2 0.1,0.2 0.4 0.7|hairColors=0.1 0.1 0.1,0.45 0.3 0.15,0.9 0.8 0.4,0.7 0.2 0.1,0.6 0.6 0.6" };
+		}
 
 		static readonly Assembly Game = Assembly.Load("Assembly-CSharp");
 

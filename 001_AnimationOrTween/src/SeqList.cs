@@ -25,8 +25,8 @@ public class SeqList {
 	public static Seq Battle = new Seq("Battle", true, ScreenOrientation.LandscapeLeft, Scenes("BattleManager"), BattleEntrance.DownloadInLoading);
 	public static Seq Mafia = new Seq("Mafia", true, ScreenOrientation.LandscapeLeft, Scenes("MafiaMain"));
 	public static Seq MafiaLeague = new Seq("MafiaLeague", true, ScreenOrientation.LandscapeLeft, Scenes("MafiaLeagueMain"));
-	public static Seq AvatarEdit = new Seq("AvatarEdit", true, ScreenOrientation.LandscapeLeft, Scenes("AvatarEditStartEnd"), DBAccess_Avatar.DownloadInLoading);
-	public static Seq AvatarRegister = new Seq("AvatarRegister", true, ScreenOrientation.LandscapeLeft, Scenes("AvatarEditStartEnd"), DBAccess_Avatar.DownloadInLoading);
+	public static Seq AvatarEdit = new Seq("AvatarEdit", true, ScreenOrientation.LandscapeLeft, Scenes("AvatarEdit"), DBAccess_Avatar.DownloadInLoading);
+	public static Seq AvatarRegister = new Seq("AvatarRegister", true, ScreenOrientation.LandscapeLeft, Scenes("AvatarRegister"), DBAccess_Avatar.DownloadInLoading);
 	public static Seq Present = new Seq("Present", true, ScreenOrientation.LandscapeLeft, Scenes("Present"));
 	public static Seq Ranking = new Seq("Ranking", true, ScreenOrientation.LandscapeLeft, Scenes("RankingBoad"));
 	public static Seq UnitMake = new Seq("UnitMake", true, ScreenOrientation.LandscapeLeft, Scenes("FormationEditManagerMain"));
