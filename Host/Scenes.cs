@@ -18,7 +18,7 @@ using UnityEngine;
 
 namespace Host
 {
-	public static class Scenes
+	public static partial class Scenes
 	{
 		// the avatar's parts (asset bundles): what AvaterModel finds in a body, face, hair and weapon motion
 		static readonly string[] Body = { "Animation", "BoneRoot/Body_Ctrl/Bust_Ctrl/Bust/Neck/Face:", "Mesh_Group:" };
@@ -132,6 +132,11 @@ namespace Host
 		/// <summary>Sets up the engine stand-in for the game: loaders and resources.</summary>
 		public static void Install()
 		{
+			// an area's own tables, in a file of its own: static dictionaries named ...Scenes and ...Prefabs
+			foreach (FieldInfo f in typeof(Scenes).GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
+				if (f.FieldType == typeof(Dictionary<string, string[]>) && f.Name != "Table" && f.Name != "Prefabs")
+					foreach (KeyValuePair<string, string[]> e in (Dictionary<string, string[]>)f.GetValue(null))
+						(f.Name.EndsWith("Prefabs") ? Prefabs : Table)[e.Key] = e.Value;
 			Player.SceneLoader = Load;
 			Player.PrefabLoader = LoadPrefab;
 			Resources.root = Path.Combine(AppContext.BaseDirectory, "Resources");
