@@ -60,7 +60,7 @@ namespace UnityEngine
 		public byte[] bytes { get { return isDone ? m_bytes : new byte[0]; } }
 		public string text { get { return isDone && m_bytes != null ? Encoding.UTF8.GetString(m_bytes) : ""; } }
 		public Texture2D texture { get { return new Texture2D(); } }
-		public AssetBundle assetBundle { get { return isDone && m_error == null ? new AssetBundle { name = url } : null; } }
+		public AssetBundle assetBundle { get { return isDone && m_error == null ? new AssetBundle { name = System.IO.Path.GetFileNameWithoutExtension(url) } : null; } }
 		public void Dispose() { }
 
 		public static string EscapeURL(string s) { return Uri.EscapeDataString(s ?? "").Replace("%20", "+"); }
