@@ -13,9 +13,11 @@ public class DB_UnitTraining : MonoBehaviour
 	private int		addExp;			// 加算EXP
 	private float	levelExp;		// 強化後のlevel対応Exp
 	private float	lastLevelExp;	// 強化前のlevel対応Exp
+	private int		baseCtrlID;		// 強化するユニット
 
 	public void StartTraining(int baseCtrlID, int[] foodCtrlIDs)
 	{
+		this.baseCtrlID = baseCtrlID;
 		Hashtable hashTable = new Hashtable();
 		hashTable.Add("controlID", baseCtrlID);
 		hashTable.Add("foodControlID", foodCtrlIDs);
@@ -34,6 +36,13 @@ public class DB_UnitTraining : MonoBehaviour
 		addExp			= int.Parse(data["addExp"].ToString());
 		levelExp		= float.Parse(data["levelExp"].ToString());
 		lastLevelExp	= float.Parse(data["lastLevelExp"].ToString());
+
+		// コインを払い, ユニットのレベルを上げる
+		GameResData.AddCoin(-needCoin);
+		GameResData.BattleUnitData unit = GameResData.battleUnitData[baseCtrlID];
+		unit.level		= level;
+		unit.exp		+= addExp;
+		unit.levelExp	= levelExp;
 	}
 
 	public void StartTrainingEndFailure(int errCode)

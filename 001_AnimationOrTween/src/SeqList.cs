@@ -35,7 +35,7 @@ public class SeqList {
 	public static Seq UnitEvolutionEffectEnd = new Seq("UnitEvolutionEffectEnd", false, ScreenOrientation.LandscapeLeft, Scenes("Seq_UnitEvolutionEffectEnd"));
 	public static Seq UnitEvolutionResult = new Seq("UnitEvolutionResult", false, ScreenOrientation.LandscapeLeft, Scenes("UnitEvolutionResult"));
 	public static Seq UnitTraining = new Seq("UnitTraining", true, ScreenOrientation.LandscapeLeft, Scenes("UnitTrainingRoot"), DBAccess_UnitTraining.DownloadInLoading);
-	public static Seq UnitTrainingEffect = new Seq("UnitTrainingEffect", false, ScreenOrientation.LandscapeLeft, Scenes("Seq_UnitEvolutionEffect"));
+	public static Seq UnitTrainingEffect = new Seq("UnitTrainingEffect", false, ScreenOrientation.LandscapeLeft, Scenes("Seq_UnitTrainingEffect"));
 
 	public static void AddToSeqList(Seq seq) {
 		s_list.Add(seq);

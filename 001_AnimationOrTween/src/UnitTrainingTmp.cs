@@ -56,6 +56,11 @@ public static class UnitTrainingTmp
 		mSacrificeID = idList;
 	}
 
+	public static List<int> GetSacrificeID()
+	{
+		return mSacrificeID;
+	}
+
 	// 強化結果 (強化後と強化前のレベル対応経験値)
 	public static void SetResult(float levelExp, float lastLevelExp)
 	{
