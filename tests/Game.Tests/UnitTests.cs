@@ -1,0 +1,169 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>Unit production, evolution and training, each from the start (sign-in and the download) to its screen.</summary>
+	public class UnitTests : World
+	{
+		static GameServer.Server ToTitle()
+		{
+			GameServer.Server server = StartServer();
+			Load("Level0");
+			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<TitleMain>() != null, 60f));
+			return server;
+		}
+
+		static bool Posted(GameServer.Server server, string call)
+		{
+			lock (server.Log) return server.Log.Any(l => l.StartsWith(call));
+		}
+
+		static void Tap(string path) { Host.Commands.Tap(Host.Commands.Resolve(path)); }
+
+		static bool Until<T>() where T : Object { return Player.RunUntil(() => Object.FindObjectOfType<T>() != null, 20f); }
+
+		static bool Shown(string path)
+		{
+			return Player.RunUntil(() => Player.Objects.Any(g => g.activeInHierarchy && Host.Commands.PathOf(g).EndsWith("/" + path)), 10f);
+		}
+
+		static bool Wait(float seconds) { return !Player.RunUntil(() => false, seconds); }
+
+		/// <summary>The evolution screen with the two lists of the player's units open.</summary>
+		static void ToEvolutionSelect()
+		{
+			GameResData.battleUnitData[0].level = GameResData.battleUnitData[1].level = 10;	// units that may trade
+			SeqList.UnitEvolution.EntryLoading(true);
+			Assert.True(Until<UnitEvolution>());
+			Assert.True(Shown("eventListenerButtonRequest"));
+			Tap("eventListenerButtonRequest");
+			Assert.True(Shown("Select/UnitListL"));
+		}
+
+		static void Pick(string list, int controllID)
+		{
+			Host.Commands.Tap(Object.FindObjectsOfType<UnitEvolutionUnit>()
+				.First(u => u.unitData.controllID == controllID && Host.Commands.PathOf(u.gameObject).Contains(list)).gameObject);
+		}
+
+		[Fact]
+		public void AProductionBuildingStartsAUnitWhoseTimerEndsAndCompletingAddsItToThePlayersUnits()
+		{
+			using (GameServer.Server server = ToTitle())
+			{
+				// the production timers of the town's operation room (plant 8 at 138,150), as a screen away from the map holds them
+				GameObject go = new GameObject("TimerUnitProduct");
+				go.SetActive(false);
+				UnitProduct product = go.AddComponent<UnitProduct>();
+				product.dbAccessUnitProduct = go.AddComponent<DBAccess_UnitProduct>();
+				product.dbTimerUnitProduct = product.dbAccessUnitProduct.dbTimerUnitProduct = go.AddComponent<DB_TimerUnitProduct>();
+				product.dbTimerUnitProduct.unitProduct = product;
+				go.SetActive(true);
+				Assert.True(Player.RunUntil(() => product.dbTimerUnitProduct.IsGetTimerAllFinish(), 10f));
+				Frames(3);
+
+				product.ProductNewUnit(0, 0);
+				Assert.True(Player.RunUntil(() => product.GetCond(0) == UnitProduct.CND_TRAINING, 10f));
+				Assert.Contains(server.Log, l => l.StartsWith("unitproduct_start") && l.Contains("\"posX\":138") && l.Contains("\"unitID\":0"));
+				Assert.Equal(3000 - DB_UnitData.tbl[0].buyingCosts_1, GameResData.coin);
+				Assert.Equal(DB_UnitData.tbl[0].buildTime * 1000L, product.GetTimerMax(0));
+				Frames(3);
+
+				Time.timeScale = 1000f;
+				bool ended = Player.RunUntil(() => product.GetCond(0) == UnitProduct.CND_RAISE, 10f);
+				Time.timeScale = 1f;
+				Assert.True(ended);
+
+				product.SetProductFinish(0);
+				Assert.True(Player.RunUntil(() => product.GetCond(0) == UnitProduct.CND_UNUSED, 10f));
+				Assert.Equal(4, GameResData.GetUnitNumAll());
+				Assert.Equal(0, GameResData.battleUnitData[3].unitID);
+			}
+		}
+
+		[Fact]
+		public void EvolvingTwoUnitsPostsThemRunsTheEffectsAndShowsTheEvolvedUnit()
+		{
+			using (GameServer.Server server = ToTitle())
+			{
+				ToEvolutionSelect();
+				Pick("UnitListL", 0);
+				Pick("UnitListR", 1);
+				Assert.Equal("1000", Host.Commands.Resolve("Select/NegotiationCostNum").GetComponent<UILabel>().text);
+				Tap("Select/ButtonStart");
+
+				Assert.True(Until<Seq_UnitEvolutionEffect>());
+				Assert.Contains(server.Log, l => l.StartsWith("unitevol_play") && l.Contains("\"controlID1\":0") && l.Contains("\"controlID2\":1"));
+				Assert.Equal(2000, GameResData.coin);
+				Assert.True(Until<UnitEvolution>());
+				Time.timeScale = 1000f;
+				bool traded = Shown("eventListenerTradedButtonCheck");
+				Time.timeScale = 1f;
+				Assert.True(traded);
+
+				Tap("eventListenerTradedButtonCheck");
+				Assert.True(Until<Seq_UnitEvolutionEffectEnd>());
+				Assert.Equal(3, GameResData.battleUnitData[3].unitID);
+				Assert.True(Until<UnitEvolutionResult>());
+				Assert.True(Player.RunUntil(() => Host.Commands.Resolve("Result/AttackNumber").GetComponent<UILabel>().text == DB_UnitData.tbl[3].baseATK.ToString(), 5f));
+				Assert.Equal("1/" + DB_UnitData.tbl[3].maxLevels, Host.Commands.Resolve("Result/Lv.Number").GetComponent<UILabel>().text);
+			}
+		}
+
+		[Fact]
+		public void EvolutionStartsOnlyWithBothUnitsChosenAndTheCoinsItNeeds()
+		{
+			using (GameServer.Server server = ToTitle())
+			{
+				ToEvolutionSelect();
+				Pick("UnitListL", 0);
+				Tap("Select/ButtonStart");
+				Assert.True(Wait(0.5f));
+				Assert.False(Posted(server, "unitevol_play"));
+
+				Pick("UnitListR", 1);
+				int need = DB_UniversalData.GetEvolutionNeedCoin(new[] { DB_UnitData.tbl[0].rarity, DB_UnitData.tbl[1].rarity });
+				GameResData.coin = need - 1;
+				Tap("Select/ButtonStart");
+				Assert.True(Wait(0.5f));
+				Assert.False(Posted(server, "unitevol_play"));
+
+				GameResData.coin = need;
+				Tap("Select/ButtonStart");
+				Assert.True(Until<Seq_UnitEvolutionEffect>());
+				Assert.True(Posted(server, "unitevol_play"));
+				Assert.Equal(0, GameResData.coin);
+			}
+		}
+
+		[Fact]
+		public void TrainingAUnitWithAMaterialSpendsTheServersCoinsAndRaisesItsLevel()
+		{
+			using (GameServer.Server server = ToTitle())
+			{
+				SeqList.UnitTraining.EntryLoading(true);
+				Assert.True(Until<UnitTrainingRoot>());
+				Assert.True(Shown("Start/UnitClip/UnitGrid/Unit0"));
+				Tap("Start/UnitClip/UnitGrid/Unit0");
+				Assert.True(Shown("Check/ButtonMaterialSelect"));
+				Tap("Check/ButtonMaterialSelect");
+				Assert.True(Shown("Select/UnitClip/UnitGrid/Unit1"));
+				Tap("Select/UnitClip/UnitGrid/Unit1");
+				Assert.True(Player.RunUntil(() => Host.Commands.Resolve("Select/ButtonDecide").GetComponent<UIEventListener>().onClick != null, 5f));
+				Tap("Select/ButtonDecide");
+				Assert.True(Shown("Check/ButtonTrainingStart"));
+				Assert.Equal("1/10", Host.Commands.Resolve("Check/Training Partner_Number").GetComponent<UILabel>().text);
+				Assert.Equal("110", Host.Commands.Resolve("Check/Training expense_Number").GetComponent<UILabel>().text);
+				Tap("Check/ButtonTrainingStart");
+
+				Assert.True(Until<Seq_UnitTrainingEffect>());
+				Assert.Contains(server.Log, l => l.StartsWith("unitreinforce_play") && l.Contains("\"foodControlID\":[1]") && l.Contains("\"controlID\":0"));
+				Assert.Equal(3000 - 110, GameResData.coin);
+				Assert.Equal(3, GameResData.battleUnitData[0].level);
+				Assert.True(Until<UnitTrainingRoot>());
+			}
+		}
+	}
+}
