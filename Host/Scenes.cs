@@ -9,6 +9,8 @@
 // the nearest object above it that has it (NGUI's UIButtonMessage, as the scene wired it). A script entry may end in
 // "|field=value|..." for the values the scene's inspector gave it (see Value).
 // A field takes instead the object of its name the table made anywhere below its script's object (with its type).
+// "Root/Path.field=value" sets a field of a script on that object as "|field=value" does; "Path.active=false" starts
+// the object inactive.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -184,10 +186,18 @@ namespace Host
 			List<Component> scripts = new List<Component>();
 			List<KeyValuePair<GameObject, string>> buttons = new List<KeyValuePair<GameObject, string>>();
 			List<KeyValuePair<Component, string>> values = new List<KeyValuePair<Component, string>>();
+			List<string[]> dotted = new List<string[]>();
 			foreach (string line in entries)
 			{
 				string[] sets = line.Split('|');
 				string entry = sets[0];
+				int equals = entry.IndexOf('=');
+				if (equals > 0)
+				{
+					int dot = entry.LastIndexOf('.', equals);
+					dotted.Add(new[] { dot > 0 ? entry.Substring(0, dot) : null, entry.Substring(dot + 1) });
+					continue;
+				}
 				int arrow = entry.IndexOf('>');
 				if (arrow > 0)
 				{
@@ -205,6 +215,14 @@ namespace Host
 				if (!shared.ContainsKey(type)) shared[type] = c;
 				scripts.Add(c);
 				foreach (string set in sets.Skip(1)) values.Add(new KeyValuePair<Component, string>(c, set));
+			}
+			foreach (string[] d in dotted)
+			{
+				GameObject go = at(d[0], null);
+				string field = d[1].Substring(0, d[1].IndexOf('='));
+				Component owner = go.GetComponents<MonoBehaviour>().FirstOrDefault(b => b.GetType().GetField(field) != null);
+				if (owner == null) go.SetActive(bool.Parse(d[1].Substring(field.Length + 1)));
+				else values.Add(new KeyValuePair<Component, string>(owner, d[1]));
 			}
 			HashSet<string> given = new HashSet<string>();
 			foreach (KeyValuePair<Component, string> v in values)
