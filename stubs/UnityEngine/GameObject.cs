@@ -148,7 +148,7 @@ namespace UnityEngine
 			if (name.Contains("/"))
 			{
 				string[] parts = name.TrimStart('/').Split(new[] { '/' }, 2);
-				foreach (GameObject root in Player.Live().Where(g => g.transform.parent == null && g.name == parts[0]))
+				foreach (GameObject root in Player.Live().Where(g => (g.transform.parent == null || !name.StartsWith("/")) && g.name == parts[0]))
 				{
 					Transform t = parts.Length > 1 ? root.transform.Find(parts[1]) : root.transform;
 					if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
