@@ -93,6 +93,7 @@ public class MapPlantList : MonoBehaviour {
 		SetBalloonPos(listID, mapPos);
 		SetLevelSprPos(listID, mapPos);
 		SetBalloonCnd(listID, cnd);
+		SetTimer(listID);
 		plData.blnGobj.SetActiveRecursively(false);
 		plData.lvGobj.SetActiveRecursively(false);
 		return listID;
