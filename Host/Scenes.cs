@@ -1,11 +1,13 @@
 // The Unity player's scene and prefab loading. Scene files are not written: a scene is made of its root scripts,
 // a GameObject each, whose public inspector fields of GameObject or Component types are filled with bare objects
 // (one per Component type in a scene, so scripts that name the same type share it; one per GameObject field, named
-// after the field, under its script's object, unless the table already made a child of that name). Arrays are left
-// empty. The tables give the scenes the code names otherwise than after their root script, and the few child
-// objects a script finds by name: an entry is "Script" (a root object of that name) or "Root/Child/Path:Script",
-// or a button, "Root/Child/Path>Function": a tap on it sends Function to the nearest object above it that has it
-// (NGUI's UIButtonMessage, as the scene wired it).
+// after the field, under its script's object, unless the table already made a child of that name; a Component field
+// likewise takes the component on the child the table made under its name). An array field takes the children (or
+// their components) of the child the table made under its name; otherwise it is left empty. The tables give the
+// scenes the code names otherwise than after their root script, and the few child objects a script finds by name:
+// an entry is "Script" (a root object of that name; an engine component such as GUIText too) or
+// "Root/Child/Path:Script", or a button, "Root/Child/Path>Function": a tap on it sends Function to the nearest object
+// above it that has it (NGUI's UIButtonMessage, as the scene wired it).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,6 +23,30 @@ namespace Host
 		{
 			{ "DB_DownloadAll", new[] { "DB_DownloadAll", "DB_DownloadAll/loading:UISlider", "DB_DownloadAll/loading/loading:LoadingIndicator" } },
 			{ "TitleMain", new[] { "TitleMain", "TitleMain/Buttons:ButtonMessage", "TitleMain/Buttons/ButtonStart>PushButton_AssetMap" } },
+			{ "GameMain", new[] { "GameMain", "GameMain:MapPlant", "GameMain/atlasPlant/0:UIAtlas", "GameMain/gobjPlantTmp:UISprite",
+				"GameMain/gobjBuildOKMenu:BuildOKMenu", "GameMain/gobjBuildOKMenu/gobjBtn/Cancel>PushCancelBtn",
+				"GameMain/gobjBuildOKMenu/gobjBtn/Sell:BoxCollider", "GameMain/gobjBuildOKMenu/gobjBtn/Flip>PushFlipButton",
+				"GameMain/gobjBuildOKMenu/gobjBtn/OK>PushOKBtn", "MapPlantList", "MapLand", "MapLand/gobjGridTmp:UISprite",
+				"MapLand/gobjLand6x6Tmp:UISprite", "MapArea", "MapMob", "MapMob/tmpSprMob/Sprite:UISprite", "MapMob/tmpSprMob/Sprite:NGUItexAnim",
+				"MapCursor", "MapCursor/gobjCursorTmp:UISprite", "MapCameraController", "MapAccessDB", "DB_PlantList",
+				"CommonLoadingIndicatorController", "TimerDownload", "DB_TimerAssetBuild", "DB_TimerAssetCollect", "DB_TimerAreaExp",
+				"DB_TimerStockPlant", "DB_TimerStorage", "DB_TimerUnitProduct", "DB_TimerUnitEvolution", "DB_MapBattleInfo", "DBAccess_Storage",
+				"DBAccess_StockPlant", "DBAccess_UnitProduct", "TimerStorage", "TimerStockPlant", "UnitProduct", "UnitEvo", "ParticleCtrl",
+				"EffectCtrl", "TextAssetPos", "TextAssetPos:GUIText", "AttackBalloon", "Tutorial", "AudioBGM", "Build", "Build/0/1>PushCard",
+				"MapEventReceiver", "MapEventReceiver/MapWindow:MapWindow", "MapEventReceiver/MapWindow/labelName:UILabel",
+				"MapEventReceiver/MapWindow/labelLevel:UILabel", "MapEventReceiver/MapWindow/labelTime:UILabel",
+				"MapEventReceiver/MapWindow/labelCheckCost:UILabel", "MapEventReceiver/MapWindow/gobjWindow>PushButton_Close",
+				"MapEventReceiver/MapWindow/gobjMoveBtn>PushButton_Move", "MapEventReceiver/MapWindow/gobjSellBtn>PushButton_Sell",
+				"MapEventReceiver/MapWindow/gobjUpgradeUI>PushButton_UpgradeHandB", "MapEventReceiver/MapWindow/gobjUpgradeOKBtn>PushButton_UpgradeOK",
+				"MissionManager", "MissionManager/mNewGoalAnm:Animation", "MissionManager/m_event:MissionEventDataSetter",
+				"MissionManager/m_event/list/Camera/Anchor/Panel:MissionListDataSetter", "MissionManager/CallBtnAnno0:UISprite",
+				"MissionManager/CallBtnAnno1:UISprite", "MissionManager/CallBtnAnno2:UISprite", "MissionManager/CallBtnAnno3:UISprite",
+				"MissionManager/CallBtnAnno4:UISprite", "MissionManager/CallBtnAnno5:UISprite", "MissionManager/CallBtn0:MissionCallBtn",
+				"MissionManager/CallBtn1:MissionCallBtn", "MissionManager/CallBtn2:MissionCallBtn", "MissionManager/CallBtn3:MissionCallBtn",
+				"MissionManager/CallBtn4:MissionCallBtn", "MissionManager/CallBtn5:MissionCallBtn", "EffectCtrl/gobjResourceCoin:EffectResource",
+				"EffectCtrl/gobjResourceCoin/Resource_Coin:Animation", "EffectCtrl/gobjResourceCoin/Resource_Coin/Font (Number):UILabel",
+				"EffectCtrl/gobjResourceXp:EffectResource", "EffectCtrl/gobjResourceXp/Resource_XP:Animation",
+				"EffectCtrl/gobjResourceXp/Resource_XP/Font (Number):UILabel" } },
 		};
 
 		/// <summary>Prefabs under Resources, with paths below the prefab's root ("Script" is on the root).</summary>
@@ -90,7 +116,7 @@ namespace Host
 				}
 				int colon = entry.LastIndexOf(':');
 				string name = entry.Substring(colon + 1);
-				Type type = Game.GetType(name);
+				Type type = Game.GetType(name) ?? typeof(Component).Assembly.GetType("UnityEngine." + name);
 				if (type == null) { Debug.LogWarning("no script " + name); continue; }
 				GameObject owner = at(colon < 0 ? null : entry.Substring(0, colon), name);
 				Component c = owner.AddComponent(type);
@@ -125,12 +151,22 @@ namespace Host
 			foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
 			{
 				if (f.GetValue(c) is UnityEngine.Object existing && existing) continue;
-				if (f.FieldType == typeof(GameObject))
+				Transform items = f.FieldType.IsArray ? owner.transform.Find(f.Name) : null;
+				if (items != null)
+				{
+					Type item = f.FieldType.GetElementType();
+					Array array = Array.CreateInstance(item, items.childCount);
+					for (int i = 0; i < array.Length; i++)
+						array.SetValue(item == typeof(GameObject) ? (object)items.GetChild(i).gameObject : items.GetChild(i).GetComponent(item), i);
+					f.SetValue(c, array);
+				}
+				else if (f.FieldType == typeof(GameObject))
 					f.SetValue(c, Child(owner.transform, f.Name));
 				else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)
 				{
-					Component part;
-					if (!shared.TryGetValue(f.FieldType, out part))
+					Transform named = owner.transform.Find(f.Name);
+					Component part = named != null ? named.GetComponent(f.FieldType) : null;
+					if (part == null && !shared.TryGetValue(f.FieldType, out part))
 					{
 						GameObject obj = new GameObject(f.FieldType.Name);
 						obj.transform.parent = owner.transform;

@@ -12,4 +12,15 @@ public class Build : MonoBehaviour
 		Build menu = FindObjectOfType(typeof(Build)) as Build;
 		return menu.uiCamera.WorldToScreenPoint(menu.transform.FindChild(houseType + "/" + assetID).position);
 	}
+
+	// 施設カードを押した : メニューを閉じて、街で置く場所を選ぶ (足りない分はワインの数)
+	void PushCard(GameObject card)
+	{
+		int assetID = int.Parse(card.name);
+		MapPlant mapPlant = MapPlant.GetInstance();
+		MapDef.needWineNum = mapPlant.GetNeedBillingItemNum(assetID);
+		MapDef.gameUImode = MapDef.GAME_UI_MODE_MOVEPLANT;
+		MenuCommon.CloseHUDMenu();
+		mapPlant.BuildNewPlant(assetID);
+	}
 }

@@ -1,0 +1,74 @@
+using System.Collections;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>Job 5: the town map, from the start; building through the build card and BuildOKMenu.</summary>
+	public class MapTests : World
+	{
+		static MapPlantList IntoTheTown()
+		{
+			Load("Level0");
+			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<TitleMain>() != null, 60));
+			Host.Commands.Tap(Host.Commands.Resolve("ButtonStart"));
+			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<GameMain>() != null && MapDef.isTimerDownloadEnd && MapDef.gameMode == MapDef.GAME_MODE_NORMAL, 30));
+			return MapPlantList.GetInstance();
+		}
+
+		/// <summary>The data the game posted to the endpoint (the server's log), or null.</summary>
+		static Hashtable Posted(GameServer.Server server, string endpoint)
+		{
+			string line = server.Log.LastOrDefault(l => l.StartsWith(endpoint + " "));
+			return line == null ? null : (Hashtable)MiniJSON.jsonDecode(line.Substring(line.IndexOf(" data=") + 6));
+		}
+
+		static PlantData At(MapPlantList list, int x, int y)
+		{
+			return list.plantList.Cast<PlantData>().FirstOrDefault(p => p.mapPos == new Vector2(x, y));
+		}
+
+		[Fact]
+		public void TheTownHoldsTheServersBuildingsAndANewOneIsBuiltThroughTheCardAndTheOKButton()
+		{
+			using (GameServer.Server server = StartServer())
+			{
+				MapPlantList list = IntoTheTown();
+				Assert.Equal(new[] { 11, 1, 8, 9 }, list.plantList.Cast<PlantData>().Select(p => p.plantID));
+
+				Host.Commands.Tap(Host.Commands.Resolve("Build/0/1"));
+				Host.Commands.Tap(Host.Commands.Resolve("gobjBtn/OK"));
+				Assert.True(Player.RunUntil(() => MapDef.gameMode == MapDef.GAME_MODE_NORMAL, 10));
+
+				PlantData built = At(list, 144, 144);
+				Assert.Equal(1, built.plantID);
+				Assert.Equal(1, built.cnd);
+				Assert.Equal(2900, GameResData.coin);
+				Hashtable posted = Posted(server, "assetbuild_start");
+				Assert.Equal(new object[] { 144.0, 144.0, 1.0 }, new[] { posted["posX"], posted["posY"], posted["assetID"] });
+			}
+		}
+
+		[Fact]
+		public void PlacingOnATakenCellTurnsTheCursorRedAndTheOKButtonRefusesIt()
+		{
+			using (GameServer.Server server = StartServer())
+			{
+				MapPlantList list = IntoTheTown();
+				MapPlant mapPlant = MapPlant.GetInstance();
+				Host.Commands.Tap(Host.Commands.Resolve("Build/0/1"));
+
+				// the drag (GameMain.Main_Move) moves the selection onto the Gang Office at 138,138
+				mapPlant.MoveSelectPlant(mapPlant.GlobalPos2drawPos(mapPlant.MapPos2globalPos(new Vector2(138, 138))));
+				Assert.False(MapDef.setPlantOKFlag);
+				Host.Commands.Tap(Host.Commands.Resolve("gobjBtn/OK"));
+				Frames(30);
+
+				Assert.Equal(4, list.GetListCount());
+				Assert.Equal(11, At(list, 138, 138).plantID);
+				Assert.Null(Posted(server, "assetbuild_start"));
+			}
+		}
+	}
+}
