@@ -51,7 +51,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void PlacingOnATakenCellTurnsTheCursorRedAndTheOKButtonRefusesIt()
+		public void PlacingANewBuildingOnATakenCellIsRefusedByTheOKButton()
 		{
 			using (GameServer.Server server = StartServer())
 			{
