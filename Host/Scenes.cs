@@ -8,7 +8,8 @@
 // the object alone), or a button, "Root/Child/Path>Function": a tap on it sends Function to
 // the nearest object above it that has it (NGUI's UIButtonMessage, as the scene wired it). A script entry may end in
 // "|field=value|..." for the values the scene's inspector gave it (see Value).
-// A field takes instead the object of its name the table made anywhere below its script's object (with its type).
+// A field takes instead the object of its name the table made anywhere below its script's object (with its type);
+// an array field takes the children (or their components) of the child the table made under its name.
 // "Root/Path.field=value" sets a field of a script on that object as "|field=value" does; "Path.active=false" starts
 // the object inactive.
 using System;
@@ -307,7 +308,16 @@ namespace Host
 			foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
 			{
 				if (f.GetValue(c) is UnityEngine.Object existing && existing || given.Contains(c.GetHashCode() + f.Name)) continue;
-				if (f.FieldType == typeof(GameObject))
+				Transform items = f.FieldType.IsArray ? owner.transform.Find(f.Name) : null;
+				if (items != null)
+				{
+					Type item = f.FieldType.GetElementType();
+					Array array = Array.CreateInstance(item, items.childCount);
+					for (int i = 0; i < array.Length; i++)
+						array.SetValue(item == typeof(GameObject) ? (object)items.GetChild(i).gameObject : items.GetChild(i).GetComponent(item), i);
+					f.SetValue(c, array);
+				}
+				else if (f.FieldType == typeof(GameObject))
 					f.SetValue(c, Prefabs.ContainsKey(f.Name) ? LoadPrefab(f.Name) : (Named(owner.transform, f.Name, null) ?? Child(owner.transform, f.Name).transform).gameObject);
 				else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)
 				{
