@@ -15,6 +15,7 @@ namespace Game.Tests
 			PlayerPrefs.Reload();
 			Player.Reset();
 			Host.Scenes.Install();
+			Define.isAccessingDB = Define.isUsingTimeoutTimerDB = false;	// no request left in flight by the last world
 		}
 
 		/// <summary>Starts the game server stand-in on a free port (answering from dataDir if given) and points the game at it.</summary>
