@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// メニューの状態 : 切り替わると配下の全オブジェクト(非表示含む)に MesChangeMenuState(state) を送る
+/// メニューの状態 : 切り替わるとシーンの全オブジェクト(街のメニュー、お知らせ、アクティビティなど)に MesChangeMenuState(state) を送る
 /// </summary>
 public class MenuState : MonoBehaviour
 {
@@ -21,9 +21,9 @@ public class MenuState : MonoBehaviour
 		set
 		{
 			mState = value;
-			foreach (Transform tf in GetComponentsInChildren<Transform>(true))
+			foreach (GameObject go in FindObjectsOfType(typeof(GameObject)))
 			{
-				tf.gameObject.SendMessage("MesChangeMenuState", mState, SendMessageOptions.DontRequireReceiver);
+				go.SendMessage("MesChangeMenuState", mState, SendMessageOptions.DontRequireReceiver);
 			}
 		}
 	}

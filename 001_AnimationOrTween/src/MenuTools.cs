@@ -81,8 +81,8 @@ public class MenuTools
 	}
 
 	//----------------------------------------------------
-	// 表示切替 : self で自分、child で子孫 (子孫は各自の状態ごと)
-	public static void SetActive(Transform tf, bool active, bool self = true, bool child = true)
+	// 表示切替 : child で子孫、self で自分 (メニューは SetActive(tf, false, true, false) で子だけ消し、自分は動かし続ける)
+	public static void SetActive(Transform tf, bool active, bool child = true, bool self = true)
 	{
 		if (child)
 		{
@@ -97,7 +97,7 @@ public class MenuTools
 		}
 	}
 
-	// プレイヤーステータス : 自分だけ表示 (ゲージなど子の表示状態はそのまま)
+	// プレイヤーステータス : 子を表示 (自分は閉じても動いている)
 	public static void SetActivePlayerStatus(Transform tf)
 	{
 		SetActive(tf, true, true, false);
