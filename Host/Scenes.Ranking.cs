@@ -9,6 +9,16 @@ namespace Host
 		static readonly Dictionary<string, string[]> RankingScenes = new Dictionary<string, string[]>
 		{
 			{ "RankingBoad", Ranking() },
+			// the town's notice button and list, activity feed and league reminders (an overlay of the Map sequence)
+			{ "MapNotice", new[] { "DB_Present", "DB_Notice", "DB_ActivityFeed", "MafiaLeagueLocalNotification",
+				"NoticeButton:NoticeButton", "NoticeButton:MenuAction", "NoticeButton:BoxCollider", "NoticeButton/Count_News:UILabel",
+				"Notice:Notice|gameObjectItemGrid=Notice/ItemClip/ItemGrid", "Notice:MenuAction", "Notice/ButtonClose:UIEventListener", "Notice/ItemClip/ItemGrid:UIGrid",
+				"ActivityFeed:MenuAction", "ActivityFeed:ActivityFeed|menuAction=ActivityFeed", "ActivityFeed/labelText:UILabel" } },
+		};
+
+		static readonly Dictionary<string, string[]> RankingPrefabs = new Dictionary<string, string[]>
+		{
+			{ "prefabNoticeItem", new[] { "NoticeItem", "Title:UILabel", "Text:UILabel", "Date:UILabel", "ButtonOK:UIEventListener", "ButtonYes:UIEventListener", "ButtonNo:UIEventListener" } },
 		};
 
 		/// <summary>The ranking: banners, categories, back and close buttons, the page buttons, five rows.</summary>

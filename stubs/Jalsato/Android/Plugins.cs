@@ -84,6 +84,8 @@ namespace net.jalsato.asdk.unity
 		static readonly LocalNotificationPlugin s_instance = new LocalNotificationPlugin();
 		readonly Dictionary<int, string> m_scheduled = new Dictionary<int, string>();
 		public static LocalNotificationPlugin getInstance() { return s_instance; }
+		/// <summary>What is scheduled now, by id.</summary>
+		public IDictionary<int, string> scheduled { get { return m_scheduled; } }
 
 		public void schedule(int id, string title, string barTitle, string message, int seconds, string param)
 		{
