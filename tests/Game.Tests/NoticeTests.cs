@@ -1,0 +1,67 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace Game.Tests
+{
+	/// <summary>Job 23: the town's notices, activity feed and league reminders; the telop's turn of texts.</summary>
+	public class NoticeTests : World
+	{
+		static GameObject At(string path) { return Host.Commands.Resolve(path); }
+		static string Text(string path) { return At(path).GetComponent<UILabel>().text; }
+
+		[Fact]
+		public void TheTownCountsReadsAndListsNoticesShowsActivitiesAndSchedulesReminders()
+		{
+			using (GameServer.Server server = StartServer())
+			{
+				Load("Level0");
+				Assert.True(Player.RunUntil(() => Object.FindObjectOfType<TitleMain>() != null, 60));
+				new GameObject("Menu").AddComponent<MenuState>();	// the town's menu (the status bar's scene)
+				Application.LoadLevelAdditive("MapNotice");	// the Map sequence's overlay (the town itself is not usable yet)
+				// two notices and the presents' line
+				Assert.True(Player.RunUntil(() => Object.FindObjectOfType<NoticeButton>() != null && Text("NoticeButton/Count_News") == "3", 30));
+				Assert.Equal("Vito took the harbour.     Sonny won a battle against Barzini.     ", Text("ActivityFeed/labelText"));
+				Assert.Contains(net.jalsato.asdk.unity.LocalNotificationPlugin.getInstance().scheduled.Values, s => s.StartsWith("Gang League: The league battles have begun."));
+
+				Assert.True(Player.RunUntil(() => At("NoticeButton").collider.enabled, 5));
+				Host.Commands.Tap(At("NoticeButton"));
+				Assert.True(Player.RunUntil(() => At("ItemGrid").transform.childCount == 3, 5));
+				Assert.Equal("Maintenance", Text("Item001/Title"));
+				Assert.Equal(string.Format(Localize.GetString("Notice_Present"), 2), Text("Item000/Title"));
+
+				Host.Commands.Tap(At("Item001/ButtonOK"));
+				Assert.True(Player.RunUntil(() => At("ItemGrid").transform.childCount == 2, 5));
+				Assert.Contains(server.Log, l => l.StartsWith("ntfc_general_readed ") && l.EndsWith("data={\"ntfcID\":31}"));
+
+				Host.Commands.Tap(At("Notice/ButtonClose"));
+				Assert.True(Player.RunUntil(() => Text("NoticeButton/Count_News") == "2", 5));
+			}
+		}
+
+		/// <summary>The telop (the family screens' ticker) starts with the latest text and brings each round in turn.</summary>
+		[Fact]
+		public void TheTelopBringsEachTextRoundInTurn()
+		{
+			GameObject go = new GameObject("Telop");
+			ActivityTelop telop = go.AddComponent<ActivityTelop>();
+			telop.labelTelop = new[] { "A", "B" }.Select(n => { GameObject l = new GameObject(n); l.transform.parent = go.transform; return l.AddComponent<UILabel>(); }).ToArray();
+			telop.speedTelop = 20000f;
+			Frames(1);
+			telop.StartTelop();
+			foreach (string t in new[] { "one", "two", "three" }) telop.SetText(t);	// as the family screen sets the server's activities
+
+			List<string> shown = new List<string>();
+			string[] last = { "", " " };
+			Player.RunUntil(() =>
+			{
+				for (int i = 0; i < 2; i++)
+					if (telop.labelTelop[i].text != last[i]) shown.Add(last[i] = telop.labelTelop[i].text);
+				return shown.Count >= 6;
+			}, 10);
+			Assert.Equal(new[] { "three", "one", "two", "three", "one", "two" }, shown.Take(6));
+		}
+	}
+}
