@@ -7,9 +7,11 @@ public class MenuCommon
 {
 	private static MenuState s_menuState;
 
+	// メニューの状態は "Menu" が持つ (ミッションなどが持つ別の MenuState ではなく)
 	public static void Init()
 	{
-		s_menuState = Object.FindObjectOfType(typeof(MenuState)) as MenuState;
+		GameObject menu = GameObject.Find("Menu");
+		s_menuState = (menu != null) ? menu.GetComponent<MenuState>() : null;
 	}
 
 	public static void End()
