@@ -14,18 +14,19 @@ namespace Host
 		{
 			string[] words = command.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
 			if (words.Length == 0) return 0;
+			string path = words.Length > 2 ? words[1] + " " + words[2] : words.Length > 1 ? words[1] : null;	// names may hold spaces
 			switch (words[0])
 			{
 				case "frames":
 					return int.Parse(words[1]);
 				case "tap":
-					Tap(Resolve(words[1]));
+					Tap(Resolve(path));
 					return 0;
 				case "type":
 					Type(Resolve(words[1]), words.Length > 2 ? words[2] : "");
 					return 0;
 				case "show":
-					foreach (GameObject go in words.Length > 1 ? new[] { Resolve(words[1]) } : Player.Objects.Where(g => g.transform.parent == null))
+					foreach (GameObject go in path != null ? new[] { Resolve(path) } : Player.Objects.Where(g => g.transform.parent == null))
 						Show(go, output);
 					return 0;
 				default:
