@@ -21,7 +21,7 @@ public class SeqList {
 	public static Seq Login = new Seq("Login", false, ScreenOrientation.LandscapeLeft, Scenes("Seq_Login"));
 	public static Seq Download = new Seq("Download", true, ScreenOrientation.LandscapeLeft, Scenes("DB_DownloadAll"));
 	public static Seq Title = new Seq("Title", false, ScreenOrientation.LandscapeLeft, Scenes("TitleMain"));
-	public static Seq Map = new Seq("Map", true, ScreenOrientation.LandscapeLeft, Scenes("GameMain"));
+	public static Seq Map = new Seq("Map", true, ScreenOrientation.LandscapeLeft, Scenes("GameMain", "Menu", "UIMapMainDialog"));
 	public static Seq Battle = new Seq("Battle", true, ScreenOrientation.LandscapeLeft, Scenes("BattleManager"), BattleEntrance.DownloadInLoading);
 	public static Seq Mafia = new Seq("Mafia", true, ScreenOrientation.LandscapeLeft, Scenes("MafiaMain"));
 	public static Seq MafiaLeague = new Seq("MafiaLeague", true, ScreenOrientation.LandscapeLeft, Scenes("MafiaLeagueMain"));

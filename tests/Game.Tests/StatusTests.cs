@@ -1,0 +1,81 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using static Host.Commands;
+
+namespace Game.Tests
+{
+	/// <summary>Job 8: the town's status bar, BP, level-up and menu buttons.</summary>
+	public class StatusTests : World
+	{
+		static void ToTheTown()
+		{
+			Load("Level0");
+			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<TitleMain>() != null, 60));
+			Tap(Resolve("ButtonStart"));
+			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<BPbar>() != null && Object.FindObjectOfType<BPbar>().IsDownloadEnd(), 20));
+			Frames(1);
+		}
+
+		static string Text(string path) { return Resolve(path).GetComponent<UILabel>().text; }
+
+		[Fact]
+		public void TheStatusBarShowsTheServersLevelAndBpALevelUpShowsWhatItUnlocksAndTheMenuButtonsOpenTheirScreens()
+		{
+			using (StartServer())
+			{
+				ToTheTown();
+				Assert.Equal("Lv.1", Text("Menu/PlayerStatusMan/labelLv"));
+				Assert.Equal("50", Text("Menu/PlayerStatusMan/labelEx"));
+				Assert.Equal("3", Text("Menu/BPMan/labelNow"));
+				Assert.Equal("5", Text("Menu/BPMan/labelMax"));
+
+				GameResData.AddXp(60);	// a collection's experience: past Lv.2 (50)
+				MenuState menu = Resolve("Menu").GetComponent<MenuState>();
+				Assert.True(Player.RunUntil(() => menu.state == MenuState.State.LEVELUP, 10));
+				Assert.Equal("Lv.2", Text("LevelUpMan/gobjWindow/labelLv"));
+				Assert.Contains(Object.FindObjectsOfType<LevelUpUnlocked>(), u => u.transform.Find("Text").GetComponent<UILabel>().text.Contains("Bar"));
+				Assert.False(Resolve("Menu/PlayerStatusMan").activeSelf);
+				Tap(Resolve("LevelUpMan/gobjWindow/ButtonOK"));
+				Assert.Equal(MenuState.State.REVOLVER, menu.state);
+				Frames(2);
+				Assert.Empty(Object.FindObjectsOfType<LevelUpUnlocked>());
+				Assert.Equal("Lv.2", Text("Menu/PlayerStatusMan/labelLv"));
+
+				Tap(Resolve("Menu/BPMan/Bar"));	// no vintage wine to recover with
+				Assert.StartsWith("Not enough vintage wine.", Text("UIMapMainDialog/Title"));
+				Tap(Resolve("UIMapMainDialog/Button"));
+
+				Tap(Resolve("Menu/GangInfo/evevtListenerButton"));	// the family opens with its mission
+				Frames(5);
+				Assert.Equal(SeqList.Map, Loading.nextSeq);
+				Tap(Resolve("Menu/PlayerStatusMan"));
+				Assert.True(Player.RunUntil(() => Loading.nextSeq == SeqList.AvatarEdit, 10));
+			}
+		}
+
+		[Fact]
+		public void BpRecoversOneAtATimeAsItsTimerRunsAndStopsAtTheMaximum()
+		{
+			using (StartServer())
+			{
+				ToTheTown();	// 3 of 5, full in 70 s, one each 60 s
+				Assert.Equal(3, GameResData.bp);
+				Assert.True(Resolve("Menu/BPMan/gobjHealNow").activeSelf);
+				Time.timeScale = 20f;
+				try
+				{
+					Assert.True(Player.RunUntil(() => GameResData.bp_restTime <= 60000, 10));
+					Assert.Equal("4", Text("Menu/BPMan/labelNow"));
+					Assert.True(Player.RunUntil(() => GameResData.bp_restTime == 0, 10));
+					Frames(5);
+				}
+				finally { Time.timeScale = 1f; }
+				Assert.Equal(5, GameResData.bp);
+				Assert.Equal("5", Text("Menu/BPMan/labelNow"));
+				Assert.Equal("00:00", Text("Menu/BPMan/labelBPtime"));
+				Assert.False(Resolve("Menu/BPMan/gobjHealNow").activeSelf);
+			}
+		}
+	}
+}
