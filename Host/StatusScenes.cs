@@ -1,5 +1,5 @@
 // The town's overlays (see Scenes.cs): the menu with the player's status, BP bar and family panel, the map dialog,
-// and their prefabs (the level-up window and its rows).
+// and their prefabs (the level-up window and its rows, the attack balloon).
 using System.Collections.Generic;
 
 namespace Host
@@ -23,6 +23,8 @@ namespace Host
 			{ "prefabLevelUpMan", new[] { "LevelUpMan", "gobjWindow/labelLv:UILabel", "gobjWindow/labelReward:UILabel", "gobjWindow/ButtonOK>PushButton_OK" } },
 			{ "prefabUnlocked", new[] { "LevelUpUnlocked", "Icon:UISlicedSprite", "Text:UILabel" } },
 			{ "prefabGUI_Icon_Asset", new[] { "UIAtlas" } },
+			{ "sprAtkBalloon", new[] { "AttackBalloonEventReceiver|gobjWindow=Window", "Balloon>PushButton_AttackBalloon", "Window/Label_WindowText:UILabel",
+				"Window/Attack Button/Label_Button:UILabel", "Window/Attack Button>PushButton_AttackOK", "Window/Cancel Button>PushButton_AttackCancel" } },
 		};
 	}
 }

@@ -5,7 +5,7 @@ using static Host.Commands;
 
 namespace Game.Tests
 {
-	/// <summary>Job 8: the town's status bar, BP, level-up and menu buttons.</summary>
+	/// <summary>Jobs 8 and 9: the town's status bar, BP, level-up, menu buttons and attack balloons.</summary>
 	public class StatusTests : World
 	{
 		static void ToTheTown()
@@ -51,6 +51,26 @@ namespace Game.Tests
 				Assert.Equal(SeqList.Map, Loading.nextSeq);
 				Tap(Resolve("Menu/PlayerStatusMan"));
 				Assert.True(Player.RunUntil(() => Loading.nextSeq == SeqList.AvatarEdit, 10));
+			}
+		}
+
+		[Fact]
+		public void AnAttackBalloonStandsOverItsBuildingAndItsFightButtonEntersTheBattle()
+		{
+			using (GameServer.Server server = StartServer())
+			{
+				ToTheTown();
+				Assert.True(Player.RunUntil(() => MapDef.isTimerDownloadEnd, 20));
+				Frames(1);
+				Assert.Equal(new Vector3(336f, 0f, -50f), Resolve("AtkBalloon_150_138").transform.localPosition);	// over the house at (150, 138)
+				Tap(Resolve("AtkBalloon_150_138/Balloon"));
+				Assert.True(Resolve("AtkBalloon_150_138/Window").activeInHierarchy);
+				Assert.Equal("Thugs are raiding your house!", Text("AtkBalloon_150_138/Window/Label_WindowText"));
+				Tap(Resolve("AtkBalloon_150_138/Window/Attack Button"));
+				Assert.True(Player.RunUntil(() => Loading.nextSeq == SeqList.Battle, 10));
+				Assert.Equal(BattleDef.eBattleType.SurpriseAttack, BattleEntrance.battleType);
+				Assert.Equal(3, BattleEntrance.level);
+				Assert.True(Player.RunUntil(() => server.Log.Any(l => l.StartsWith("unit_enemy_get") && l.Contains("\"ID\":1") && l.Contains("\"type\":2")), 20));
 			}
 		}
 
