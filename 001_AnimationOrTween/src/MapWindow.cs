@@ -89,7 +89,7 @@ public class MapWindow : MonoBehaviour {
 		case MapDef.TYPE_SHOPS:
 		case MapDef.TYPE_PARKS:			SetSub(gobjTimerCollectUI, gobjUpgradeUI, gobjMoveBtn, gobjSellBtn);	break;
 		case MapDef.TYPE_FACTORIES:		SetSub(gobjUnitMakeUI, gobjMoveBtn, gobjSellBtn);					break;
-		case MapDef.TYPE_UTILITIES:		SetSub(gobjUpgradeUI);												break;
+		case MapDef.TYPE_UTILITIES:		SetSub(gobjUpgradeUI, gobjMoveBtn);								break;
 		case MapDef.TYPE_XX_STORAGE:	SetSub(gobjUpgradeStorageUI, gobjMoveBtn);							break;
 		default:						SetSub(gobjMoveBtn, gobjSellBtn);									break;
 		}
