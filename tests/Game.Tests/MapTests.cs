@@ -8,7 +8,7 @@ namespace Game.Tests
 	/// <summary>Job 5: the town map, from the start; building through the build card and BuildOKMenu.</summary>
 	public class MapTests : World
 	{
-		static MapPlantList IntoTheTown()
+		internal static MapPlantList IntoTheTown()
 		{
 			Load("Level0");
 			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<TitleMain>() != null, 60));
@@ -18,13 +18,13 @@ namespace Game.Tests
 		}
 
 		/// <summary>The data the game posted to the endpoint (the server's log), or null.</summary>
-		static Hashtable Posted(GameServer.Server server, string endpoint)
+		internal static Hashtable Posted(GameServer.Server server, string endpoint)
 		{
 			string line = server.Log.LastOrDefault(l => l.StartsWith(endpoint + " "));
 			return line == null ? null : (Hashtable)MiniJSON.jsonDecode(line.Substring(line.IndexOf(" data=") + 6));
 		}
 
-		static PlantData At(MapPlantList list, int x, int y)
+		internal static PlantData At(MapPlantList list, int x, int y)
 		{
 			return list.plantList.Cast<PlantData>().FirstOrDefault(p => p.mapPos == new Vector2(x, y));
 		}
@@ -35,7 +35,7 @@ namespace Game.Tests
 			using (GameServer.Server server = StartServer())
 			{
 				MapPlantList list = IntoTheTown();
-				Assert.Equal(new[] { 11, 1, 8, 9 }, list.plantList.Cast<PlantData>().Select(p => p.plantID));
+				Assert.Equal(new[] { 11, 1, 8, 9, 48 }, list.plantList.Cast<PlantData>().Select(p => p.plantID));
 
 				Host.Commands.Tap(Host.Commands.Resolve("Build/0/1"));
 				Host.Commands.Tap(Host.Commands.Resolve("gobjBtn/OK"));
@@ -65,7 +65,7 @@ namespace Game.Tests
 				Host.Commands.Tap(Host.Commands.Resolve("gobjBtn/OK"));
 				Frames(30);
 
-				Assert.Equal(4, list.GetListCount());
+				Assert.Equal(5, list.GetListCount());
 				Assert.Equal(11, At(list, 138, 138).plantID);
 				Assert.Null(Posted(server, "assetbuild_start"));
 			}

@@ -49,7 +49,7 @@ namespace Game.Tests
 				Assert.True(Player.RunUntil(() => DB_DownloadAll.isEnd, 60));
 				Assert.True(Object.FindObjectOfType<UISlider>().sliderValue > 0.5f);
 				Assert.Equal(1, GameResData.lv);
-				Assert.Equal(4, GameResData.plantNum);
+				Assert.Equal(5, GameResData.plantNum);
 				Assert.Equal(3, GameResData.battleUnitData.Count(u => u != null && u.unitID >= 0));
 
 				Assert.True(Player.RunUntil(() => Object.FindObjectOfType<TitleMain>() != null, 20));
