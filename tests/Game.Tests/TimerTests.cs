@@ -1,0 +1,220 @@
+using System.Collections;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>Jobs 6 and 7 from the start: the town's building timers, collection and area expansion; the warehouse
+	/// and the stock plant.</summary>
+	public class TimerTests : World
+	{
+		/// <summary>Touches a building on the map as GameMain's touch does (the engine has no touch).</summary>
+		static void Touch(int x, int y)
+		{
+			Frames(10);		// the touch guard (MapDef.assetTouchTimer) of the last action runs out
+			GameMain gameMain = Object.FindObjectOfType<GameMain>();
+			Vector2 mapPos = new Vector2(x, y);
+			typeof(GameMain).GetField("touchAssetDrawPos", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(gameMain, DrawPos(mapPos));
+			typeof(GameMain).GetMethod("OpenPlantTouchMenu", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(gameMain, new object[] { mapPos, mapPos });
+			Frames(2);
+		}
+
+		static Vector2 DrawPos(Vector2 mapPos)
+		{
+			MapPlant mapPlant = MapPlant.GetInstance();
+			return mapPlant.GlobalPos2drawPos(mapPlant.MapPos2globalPos(mapPos));
+		}
+
+		static void Tap(string path) { Host.Commands.Tap(Host.Commands.Resolve(path)); Frames(2); }
+
+		/// <summary>The window's upgrade button, then the check window's OK.</summary>
+		static void Upgrade(int x, int y, string button)
+		{
+			Touch(x, y);
+			Tap(button);
+			Tap("gobjUpgradeOKBtn");
+			Assert.True(Normal());
+		}
+
+		/// <summary>The window's move button, a drag to the new place and the OK button.</summary>
+		static void Move(int x, int y, int toX, int toY)
+		{
+			Touch(x, y);
+			Tap("gobjMoveBtn");
+			MapPlant.GetInstance().MoveSelectPlant(DrawPos(new Vector2(toX, toY)));
+			Tap("gobjBtn/OK");
+			Assert.True(Normal());
+		}
+
+		static bool Normal() { return Player.RunUntil(() => MapDef.gameMode == MapDef.GAME_MODE_NORMAL, 10f); }
+
+		/// <summary>Runs the game's clock a thousand times faster until cond holds.</summary>
+		static bool Fast(System.Func<bool> cond)
+		{
+			Time.timeScale = 1000f;
+			try { return Player.RunUntil(cond, 10f); }
+			finally { Time.timeScale = 1f; }
+		}
+
+		static bool Posted(GameServer.Server server, string endpoint, int x, int y)
+		{
+			Hashtable data = MapTests.Posted(server, endpoint);
+			return data != null && data["posX"].Equals((double)x) && data["posY"].Equals((double)y);
+		}
+
+		[Fact]
+		public void BuildingsAreCollectedUpgradedAndBuiltOnTheirTimersAndANeighbouringAreaIsFoughtFor()
+		{
+			using (GameServer.Server server = StartServer())
+			{
+				MapPlantList list = MapTests.IntoTheTown();
+				PlantData office = MapTests.At(list, 138, 138);
+				Assert.Equal(4, office.cnd);			// the server's collection is done
+				int xp = GameResData.xp;
+				Touch(138, 138);
+				Assert.True(Normal());
+				Assert.True(Posted(server, "assetcollect_gettime", 138, 138));
+				Assert.Equal(xp + DB_AssetData.GetUpgradeData_CollectXP(11, 1), GameResData.xp);
+				Assert.Equal(3, office.cnd);
+				Assert.Equal(DB_AssetData.tbl[11].collectTime * 60000L, office.timerMax);
+
+				Upgrade(138, 138, "gobjUpgradeUI");
+				Assert.True(Posted(server, "asset_upgrade", 138, 138));
+				Assert.Equal(1000, GameResData.coin);
+				Assert.Equal(5, office.cnd);
+				Assert.True(Fast(() => office.cnd == 6));
+				Touch(138, 138);
+				Assert.True(Normal());
+				Assert.Equal(2, office.level);
+				Assert.Equal(3, office.cnd);
+
+				Tap("Build/0/1");
+				Tap("gobjBtn/OK");
+				Assert.True(Normal());
+				PlantData house = MapTests.At(list, 144, 144);
+				Assert.Equal(1, house.cnd);
+				Assert.True(Fast(() => house.cnd == 2));
+				Touch(144, 144);
+				Assert.True(Normal());
+				Assert.True(Posted(server, "assetcollect_start", 144, 144));
+				Assert.Equal(3, house.cnd);				// collecting
+				Assert.Equal(DB_AssetData.tbl[1].collectTime * 60000L, house.timerMax);
+
+				Tap("ExpandArea");
+				Assert.Equal(MapDef.GAME_MODE_EXAREA_SEL, MapDef.gameMode);
+				Assert.True(Host.Commands.Resolve("Area_7_5").activeSelf);		// next to the territory
+				Assert.False(Host.Commands.Resolve("Area_8_5").activeSelf);
+				MapArea area = Object.FindObjectOfType<MapArea>();
+				Vector2 areaPos = MapCmn.GetAreaCenterMapPos(7, 5);
+				area.DownBegan(DrawPos(areaPos), areaPos);
+				area.UpBegan(DrawPos(areaPos), areaPos);
+				Assert.Equal(MapDef.GAME_MODE_EXAREA_DECIDE, MapDef.gameMode);
+				Assert.Equal("Thugs hold the land next door.", area.labelAreaBalloon.text);
+				GameResData.bp = 1;		// the status bar's battle points (job 8)
+				Tap("ExAreaMenu/Battle");
+				Assert.True(Player.RunUntil(() => server.Log.Exists(l => l.StartsWith("unit_enemy_get ")), 10f));
+				Assert.Equal(BattleDef.eBattleType.AreaExpand, BattleEntrance.battleType);
+				Assert.Equal(new Vector2(7, 5), MapDef.attackAreaPos);
+				Assert.Equal(1, BattleEntrance.enemyId);
+			}
+		}
+
+		[Fact]
+		public void AWarehouseIsSetUpgradedAndMovedAndAStockPlantStocksIsUpgradedAndMoved()
+		{
+			using (GameServer.Server server = StartServer())
+			{
+				MapPlantList list = MapTests.IntoTheTown();
+				PlantData warehouse = MapTests.At(list, 146, 154);
+				int st = GameResData.GetStorageDataListID(146, 154);
+				Assert.Equal(1, warehouse.cnd);			// under construction
+				Assert.True(Fast(() => warehouse.cnd == 2));
+				Touch(146, 154);
+				Assert.True(Normal());
+				Assert.True(Posted(server, "warehouse_set", 146, 154));
+				Assert.Equal(1500, GameResData.resLimit_max);
+				Assert.Equal(0, GameResData.storageData[st].cnd);
+
+				Upgrade(146, 154, "gobjUpgradeStorageUI");
+				Assert.True(Posted(server, "warehouse_upgrade", 146, 154));
+				Assert.Equal(TimerStorage.CND_UPGRADE, GameResData.storageData[st].cnd);
+				Assert.Equal(DB_AssetData.GetUpgradeData_UpgradeTime(48, 2) * 1000L, GameResData.storageData[st].timerMax);
+				Assert.True(Fast(() => GameResData.storageData[st].cnd == TimerStorage.CND_CMP_WAIT));
+				Assert.Equal("Balloon_UpgradeComp", warehouse.blnSpr.spriteName);
+				Touch(146, 154);
+				Assert.True(Normal());
+				Assert.True(Posted(server, "warehouse_update", 146, 154));
+				Assert.Equal(2, GameResData.storageData[st].level);
+				Assert.Equal(TimerStorage.CND_UNUSED, GameResData.storageData[st].cnd);
+
+				int tg = GameResData.resTG;
+				Assert.True(Fast(() => GameResData.resTG == tg + 1));	// the stock plant's resource is stocked
+
+				int sp = GameResData.GetStockPlantListID(150, 150);
+				Upgrade(150, 150, "gobjUpgradeUI/StockPlant");
+				Assert.True(Posted(server, "resource_stock_upgrade", 150, 150));
+				Assert.Equal(TimerStockPlant.CND_UP_UPGRADE, GameResData.stockPlantData[sp].cnd);
+				Assert.True(Fast(() => GameResData.stockPlantData[sp].cnd == TimerStockPlant.CND_UP_CMP_WAIT));
+				Touch(150, 150);
+				Assert.True(Normal());
+				Assert.True(Posted(server, "resource_stock_update", 150, 150));
+				Assert.Equal(2, GameResData.stockPlantData[sp].level);
+
+				Move(146, 154, 142, 154);
+				Assert.True(Posted(server, "warehouse_move", 146, 154));
+				Assert.Equal(st, GameResData.GetStorageDataListID(142, 154));
+				Assert.Equal(48, MapTests.At(list, 142, 154).plantID);
+				Move(150, 150, 152, 144);
+				Assert.True(Posted(server, "resource_stock_move", 150, 150));
+				Assert.Equal(sp, GameResData.GetStockPlantListID(152, 144));
+				Assert.Equal(9, MapTests.At(list, 152, 144).plantID);
+			}
+		}
+
+		[Fact]
+		public void TheServersRestTimesCountDownWithTheGameClockAndAtZeroTheBuildingWaitsForItsTap()
+		{
+			using (GameServer.Server server = StartServer())
+			{
+				MapPlantList list = MapTests.IntoTheTown();
+				PlantData office = MapTests.At(list, 138, 138), house = MapTests.At(list, 150, 138);
+				Assert.Equal(4, office.cnd);			// rest time 0: done at once
+				Assert.True(office.blnGobj.activeSelf);
+				Assert.Equal("Balloon_Xp", office.blnSpr.spriteName);
+				Assert.Equal(3, house.cnd);
+				Assert.False(house.blnGobj.activeSelf);
+
+				long before = house.timerNow;
+				float from = Time.time;
+				Frames(30);
+				long spent = (long)((Time.time - from) * 1000f);
+				Assert.InRange(before - house.timerNow, spent - 31, spent + 1);	// each frame's time, in whole milliseconds
+				Assert.InRange(house.timerNow, 1L, 600000L - spent + 31);
+
+				Touch(150, 138);
+				Assert.Matches("^00:(10:00|09:5[0-9])$", Host.Commands.Resolve("MapWindow/labelTime").GetComponent<UILabel>().text);
+				Tap("MapWindow/gobjWindow");
+				Assert.True(Fast(() => house.cnd == 4));
+				Assert.Equal(0L, house.timerNow);
+				Assert.True(house.blnGobj.activeSelf);
+				Assert.Equal("Balloon_Coin", house.blnSpr.spriteName);
+			}
+		}
+
+		[Fact]
+		public void ASecondUpgradeWhileOneRunsIsRefusedPastTheSameTimeLimit()
+		{
+			using (GameServer.Server server = StartServer())
+			{
+				MapPlantList list = MapTests.IntoTheTown();
+				Upgrade(138, 138, "gobjUpgradeUI");
+				Touch(150, 138);
+				Tap("gobjUpgradeUI");
+				Assert.False(Host.Commands.Resolve("MapWindow/gobjUpgradeCheckUI").activeSelf);
+				Assert.Single(server.Log.FindAll(l => l.StartsWith("asset_upgrade ")));
+				Assert.Equal(3, MapTests.At(list, 150, 138).cnd);
+			}
+		}
+	}
+}
