@@ -24,6 +24,12 @@ namespace Host
 				case "type":
 					Type(Resolve(words[1]), words.Length > 2 ? words[2] : "");
 					return 0;
+				case "key":
+					Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), words[1]), words.Length > 2 ? int.Parse(words[2]) : 1);
+					return 0;
+				case "load":
+					Application.LoadLevel(words[1]);
+					return 0;
 				case "show":
 					foreach (GameObject go in words.Length > 1 ? new[] { Resolve(words[1]) } : Player.Objects.Where(g => g.transform.parent == null))
 						Show(go, output);

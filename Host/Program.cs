@@ -3,6 +3,8 @@
 //   tap PATH[#n]      sends OnClick to that object (the n-th of that path), as NGUI's UICamera does
 //   type PATH TEXT    selects that input, types TEXT and submits it
 //   show [PATH]       prints the labels and sprites under it (every root when no PATH)
+//   key KEY [N]       presses a key (a KeyCode name; Mouse0 the mouse button) for N frames (1), as the editor's keyboard
+//   load SCENE        loads a scene, as the editor opens a test scene
 //   frames N          runs N frames before the next command
 //   quit
 using System;

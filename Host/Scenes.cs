@@ -219,7 +219,7 @@ namespace Host
 				UIButtonMessage message = b.Key.AddComponent<UIButtonMessage>();
 				message.functionName = b.Value;
 				for (Transform t = b.Key.transform.parent; t != null && message.target == null; t = t.parent)
-					if (t.GetComponents<MonoBehaviour>().Any(m => m.GetType().GetMethod(b.Value, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null))
+					if (t.GetComponents<MonoBehaviour>().Any(m => m.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Any(x => x.Name == b.Value)))
 						message.target = t.gameObject;
 			}
 		}

@@ -1,11 +1,13 @@
-// Stands in for Unity's Input, GUI and the script attributes. No device is attached: no touch and no key is down
-// (the Host sends UI taps as NGUI messages instead).
+// Stands in for Unity's Input, GUI and the script attributes. No touch device is attached (the Host sends UI taps
+// as NGUI messages instead); a key (or mouse button) is down only while the Host presses it (Press).
 using System;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
 	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
-	public enum KeyCode { None = 0, H = 104, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Escape = 27, Space = 32, Return = 13 }
+	public enum KeyCode { None = 0, H = 104, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Escape = 27, Space = 32, Return = 13, LeftControl = 306, Mouse0 = 323, Mouse1 = 324, Mouse2 = 325 }
 
 	public struct Touch
 	{
@@ -19,6 +21,28 @@ namespace UnityEngine
 
 	public static class Input
 	{
+		static readonly Dictionary<KeyCode, int> s_pressed = new Dictionary<KeyCode, int>();	// key -> frames it stays down
+		static readonly HashSet<KeyCode> s_held = new HashSet<KeyCode>(), s_down = new HashSet<KeyCode>(), s_up = new HashSet<KeyCode>();
+
+		/// <summary>The Host presses a key: it goes down at the next frame and up after the given frames.</summary>
+		public static void Press(KeyCode key, int frames = 1) { s_pressed[key] = Math.Max(frames, 1); }
+
+		/// <summary>At the start of each frame: which keys went down, stay down and came up.</summary>
+		internal static void NextFrame()
+		{
+			s_down.Clear();
+			s_up.Clear();
+			foreach (KeyCode key in s_pressed.Keys.ToArray())
+			{
+				if (s_held.Add(key)) s_down.Add(key);
+				if (--s_pressed[key] < 0) { s_pressed.Remove(key); s_held.Remove(key); s_up.Add(key); }
+			}
+		}
+		internal static void Reset() { s_pressed.Clear(); s_held.Clear(); s_down.Clear(); s_up.Clear(); }
+
+		// the input manager's default "Fire1": left control or the left mouse button
+		static bool Button(string name, HashSet<KeyCode> keys) { return name == "Fire1" && (keys.Contains(KeyCode.LeftControl) || keys.Contains(KeyCode.Mouse0)); }
+
 		public static Vector3 mousePosition { get; set; }
 		public static int touchCount { get { return 0; } }
 		public static Touch[] touches { get { return new Touch[0]; } }
@@ -26,16 +50,16 @@ namespace UnityEngine
 		public static bool anyKey { get { return false; } }
 		public static bool anyKeyDown { get { return false; } }
 		public static Touch GetTouch(int index) { throw new IndexOutOfRangeException("Index out of bounds."); }
-		public static bool GetKey(KeyCode key) { return false; }
-		public static bool GetKeyDown(KeyCode key) { return false; }
-		public static bool GetKeyUp(KeyCode key) { return false; }
+		public static bool GetKey(KeyCode key) { return s_held.Contains(key); }
+		public static bool GetKeyDown(KeyCode key) { return s_down.Contains(key); }
+		public static bool GetKeyUp(KeyCode key) { return s_up.Contains(key); }
 		public static bool GetKeyDown(string key) { return false; }
-		public static bool GetButton(string name) { return false; }
-		public static bool GetButtonDown(string name) { return false; }
-		public static bool GetButtonUp(string name) { return false; }
-		public static bool GetMouseButton(int button) { return false; }
-		public static bool GetMouseButtonDown(int button) { return false; }
-		public static bool GetMouseButtonUp(int button) { return false; }
+		public static bool GetButton(string name) { return Button(name, s_held); }
+		public static bool GetButtonDown(string name) { return Button(name, s_down); }
+		public static bool GetButtonUp(string name) { return Button(name, s_up); }
+		public static bool GetMouseButton(int button) { return s_held.Contains(KeyCode.Mouse0 + button); }
+		public static bool GetMouseButtonDown(int button) { return s_down.Contains(KeyCode.Mouse0 + button); }
+		public static bool GetMouseButtonUp(int button) { return s_up.Contains(KeyCode.Mouse0 + button); }
 		public static float GetAxis(string name) { return 0f; }
 	}
 

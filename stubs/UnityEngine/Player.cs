@@ -54,6 +54,7 @@ namespace UnityEngine
 			}
 			s_objects.Clear(); s_timers.Clear(); s_pendingLoads.Clear(); s_doomed.Clear();
 			Time.Reset();
+			Input.Reset();
 		}
 
 		public static Type FindType(string name)
@@ -66,12 +67,14 @@ namespace UnityEngine
 			return null;
 		}
 
-		static MethodInfo FindMethod(Type type, string name, int argCount)
+		/// <summary>The method of that name taking the most of argCount arguments; of overloads, one that takes arg.</summary>
+		static MethodInfo FindMethod(Type type, string name, int argCount, object arg = null)
 		{
 			for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
 			{
 				MethodInfo m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-					.Where(x => x.Name == name && x.GetParameters().Length <= argCount)
+					.Where(x => x.Name == name && x.GetParameters().Length <= argCount
+						&& (arg == null || x.GetParameters().Length == 0 || x.GetParameters()[0].ParameterType.IsInstanceOfType(arg)))
 					.OrderByDescending(x => x.GetParameters().Length).FirstOrDefault();
 				if (m != null) return m;
 			}
@@ -88,7 +91,7 @@ namespace UnityEngine
 		/// <summary>Calls a message method on a component as Unity does; true when it had one.</summary>
 		internal static bool Call(Component c, string method, object arg = null, bool withArg = false)
 		{
-			MethodInfo m = FindMethod(c.GetType(), method, withArg ? 1 : 0);
+			MethodInfo m = FindMethod(c.GetType(), method, withArg ? 1 : 0, arg);
 			if (m == null) return false;
 			try
 			{
@@ -235,6 +238,7 @@ namespace UnityEngine
 		public static void Frame()
 		{
 			Time.Tick();
+			Input.NextFrame();
 			frameCount++;
 			if (s_pendingLoads.Count > 0)
 			{
