@@ -1,0 +1,28 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>Job 24: the battle debug scene starts the battle sequence against the enemy its inspector chose.</summary>
+	public class DebugTests : World
+	{
+		[Fact]
+		public void BattleDebugEntersTheBattleAndAsksForTheChosenEnemy()
+		{
+			using (GameServer.Server server = StartServer())
+			{
+				try
+				{
+					Jalsato.Authorizer.DirectLogin(user => { }, error => { }, Jalsato.User.UserGrade.UserGrade0);
+					Frames(1);
+					Load("BattleDebug");
+					Assert.True(Player.RunUntil(() => server.Log.Exists(l => l.StartsWith("unit_enemy_get")), 60));
+					string asked = server.Log.Find(l => l.StartsWith("unit_enemy_get"));
+					Assert.Contains("\"ID\":1", asked);
+					Assert.Contains("\"type\":" + (int)BattleDef.eBattleType.Mission, asked);
+				}
+				finally { Define.isAccessingDB = Define.isUsingTimeoutTimerDB = false; }	// the battle's download is left unanswered
+			}
+		}
+	}
+}
