@@ -39,7 +39,14 @@ public static class NGUITools
 		return go;
 	}
 
-	public static void SetActive(GameObject go, bool state) { go.SetActive(state); }
+	/// <summary>Turning an object on whose children are all off (as Unity 3 left them) turns them on too.</summary>
+	public static void SetActive(GameObject go, bool state)
+	{
+		go.SetActive(state);
+		if (!state) return;
+		foreach (Transform child in go.transform) if (child.gameObject.activeSelf) return;
+		foreach (Transform child in go.transform) SetActive(child.gameObject, true);
+	}
 
 	/// <summary>Sends the message to every active object.</summary>
 	public static void Broadcast(string funcName)
