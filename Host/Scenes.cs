@@ -132,14 +132,21 @@ namespace Host
 
 		static readonly Assembly Game = Assembly.Load("Assembly-CSharp");
 
+		static bool s_joined;
+
 		/// <summary>Sets up the engine stand-in for the game: loaders and resources.</summary>
 		public static void Install()
 		{
-			// an area's own tables, in a file of its own: static dictionaries named ...Scenes and ...Prefabs
+			// an area's own tables, in a file of its own: static dictionaries named ...Scenes and ...Prefabs (entries of a
+			// scene named by more than one area are joined)
 			foreach (FieldInfo f in typeof(Scenes).GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
-				if (f.FieldType == typeof(Dictionary<string, string[]>) && f.Name != "Table" && f.Name != "Prefabs")
+				if (f.FieldType == typeof(Dictionary<string, string[]>) && f.Name != "Table" && f.Name != "Prefabs" && !s_joined)
 					foreach (KeyValuePair<string, string[]> e in (Dictionary<string, string[]>)f.GetValue(null))
-						(f.Name.EndsWith("Prefabs") ? Prefabs : Table)[e.Key] = e.Value;
+					{
+						Dictionary<string, string[]> d = f.Name.EndsWith("Prefabs") ? Prefabs : Table;
+						d[e.Key] = d.TryGetValue(e.Key, out string[] other) ? other.Concat(e.Value).ToArray() : e.Value;
+					}
+			s_joined = true;
 			Player.SceneLoader = Load;
 			Player.PrefabLoader = LoadPrefab;
 			Resources.root = Path.Combine(AppContext.BaseDirectory, "Resources");
