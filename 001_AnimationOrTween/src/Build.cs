@@ -1,10 +1,14 @@
 using UnityEngine;
 
 // 建設メニュー（子がカテゴリ毎のグループ、その子が施設カード：名前はカテゴリ番号／施設ID）
+// カードの「つかう」ですぐ置く場所を選ぶ。カードの解説ボタンは解説 (info) を開き、その「つかう」で同じく置く
 public class Build : MonoBehaviour
 {
 	public Camera uiCamera;
+	public GameObject info;		// 施設の解説
 	public bool openInfo;		// 施設の解説を表示中
+
+	private GameObject infoCard;
 
 	// 施設カードの画面座標
 	public static Vector3 GetPosHouse(int assetID, int houseType)
@@ -22,5 +26,27 @@ public class Build : MonoBehaviour
 		MapDef.gameUImode = MapDef.GAME_UI_MODE_MOVEPLANT;
 		MenuCommon.CloseHUDMenu();
 		mapPlant.BuildNewPlant(assetID);
+	}
+
+	// カードの解説ボタン
+	void PushInfo(GameObject button)
+	{
+		infoCard = button.transform.parent.gameObject;
+		SetInfo(true, Tutorial.PUSH_BUILD_CARD);
+	}
+
+	// 解説の「つかう」
+	void PushInfoUse(GameObject button)
+	{
+		SetInfo(false, Tutorial.PUSH_BUILD_INFO);
+		PushCard(infoCard);
+	}
+
+	private void SetInfo(bool open, int tutorialCond)
+	{
+		openInfo = open;
+		info.SetActiveRecursively(open);
+		Tutorial t = Tutorial.GetInstance();
+		if (t != null) t.ClearCheck(tutorialCond, int.Parse(infoCard.name));
 	}
 }

@@ -15,5 +15,7 @@ public class BuildCategoryGroup : MonoBehaviour
 	void OnClick()
 	{
 		selected = category;
+		Tutorial t = Tutorial.GetInstance();
+		if (t != null) t.ClearCheck(Tutorial.PUSH_BUILD_TAB, category);
 	}
 }

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// 右側のメニューシリンダー（子がメニューアイコン）
+// 右側のメニューシリンダー（子がメニューアイコン、０番が建設）
 public class Cylinder : MonoBehaviour
 {
 	public Camera uiCamera;
@@ -14,5 +14,14 @@ public class Cylinder : MonoBehaviour
 	public Vector3 GetPos(int index)
 	{
 		return uiCamera.WorldToScreenPoint(transform.GetChild(index).position);
+	}
+
+	// 建設アイコン : シリンダーを閉じて建設メニューへ
+	void PushBuild(GameObject icon)
+	{
+		gameObject.SetActiveRecursively(false);
+		MapDef.gameUImode = MapDef.UIMODE_CONSTRUCTION;
+		Tutorial t = Tutorial.GetInstance();
+		if (t != null) t.ClearCheck(Tutorial.PUSH_MENU_ICON);
 	}
 }

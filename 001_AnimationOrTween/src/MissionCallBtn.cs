@@ -2,7 +2,7 @@ using UnityEngine;
 
 //===================================================
 // 発生中ミッションの呼び出しボタン（CallBtn0〜5）
-// 押すとそのミッションの一覧画面を開く
+// 押すと新しいミッションは開始イベントの後に、それ以外はすぐにミッションの一覧画面を開く
 //===================================================
 public class MissionCallBtn : MonoBehaviour
 {
@@ -20,10 +20,19 @@ public class MissionCallBtn : MonoBehaviour
 
 	void OnClick()
 	{
-		GameObject list = MissionManager.GetInstance().missionList;
-		list.SetActiveRecursively(true);
-		MissionWindow.SetListOpen(list);
-		list.transform.FindChild("Camera/Anchor/Panel").GetComponent<MissionListDataSetter>().setData(mData);
+		MissionManager mng = MissionManager.GetInstance();
+		if (mData.IsNew)
+		{
+			mng.missionEvent.SetActiveRecursively(true);
+			MissionWindow.SetEventOpen(mng.missionEvent);
+			mng.m_event.setData(false, mData, true);
+		}
+		else
+		{
+			mng.missionList.SetActiveRecursively(true);
+			MissionWindow.SetListOpen(mng.missionList);
+			mng.missionList.transform.FindChild("Camera/Anchor/Panel").GetComponent<MissionListDataSetter>().setData(mData);
+		}
 
 		Tutorial t = Tutorial.GetInstance();
 		if (t != null) t.ClearCheck(Tutorial.PUSH_MISSION_ICON);

@@ -81,8 +81,11 @@ public class MissionClearCounter : MonoBehaviour
 		int num = 0;
 		foreach (Hashtable item in MissionDownload.LoadMissionData())
 		{
-			MissionData data = gameObject.AddComponent<MissionData>();
+			GameObject go = new GameObject();
+			go.transform.parent = transform;
+			MissionData data = go.AddComponent<MissionData>();
 			data.init(item);
+			go.name = "MissionData" + data.MissionID;		// 戦闘チュートリアルが名前で探す
 			MData.Add(data);
 			num = Mathf.Max(num, data.MissionID + 1);
 		}

@@ -1,8 +1,10 @@
 using UnityEngine;
 
-// マップのリボルバーメニュー
+// マップのリボルバーメニュー（左のミッションボタン、右のメニューボタンとそのシリンダー）
 public class Revolver : MonoBehaviour
 {
+	public GameObject cylinder;		// メニューアイコンのシリンダー（メニューボタンで出し入れ）
+
 	public static Revolver GetInstance()
 	{
 		return FindObjectOfType(typeof(Revolver)) as Revolver;
@@ -13,5 +15,18 @@ public class Revolver : MonoBehaviour
 	{
 		MissionManager mng = MissionManager.GetInstance();
 		return mng != null && mng.MissionBackGround.active;
+	}
+
+	void PushMissionBtn(GameObject button)
+	{
+		Tutorial t = Tutorial.GetInstance();
+		if (t != null) t.ClearCheck(Tutorial.PUSH_MISSION_BTN);
+	}
+
+	void PushMenuBtn(GameObject button)
+	{
+		cylinder.SetActiveRecursively(!cylinder.active);
+		Tutorial t = Tutorial.GetInstance();
+		if (t != null) t.ClearCheck(Tutorial.PUSH_MENU_BTN);
 	}
 }
