@@ -1,0 +1,198 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>Jobs 18 and 19: missions from the server counted, cleared and rewarded on the map; the map tutorial.</summary>
+	public class MissionTests : World
+	{
+		const string Window = "MissionEvent/Camera/Anchor/Panel/EventWindow/Window";
+
+		static void IntoTheTown()
+		{
+			Load("Level0");
+			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<TitleMain>() != null, 60));
+			Tap("ButtonStart");
+			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<GameMain>() != null && MapDef.isTimerDownloadEnd, 30));
+		}
+
+		static void Tap(string path) { Host.Commands.Tap(Host.Commands.Resolve(path)); }
+
+		static string Text(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
+
+		/// <summary>Waits for the window's button to take taps (its tween over) and taps it.</summary>
+		static void TapWhenOpen(string path)
+		{
+			Assert.True(Player.RunUntil(() => GameObject.Find(path) is GameObject b && (b.collider == null || b.collider.enabled), 10));
+			Tap(path);
+		}
+
+		/// <summary>The talk window's next pages, read and tapped through.</summary>
+		static string[] Talk(int pages)
+		{
+			string[] read = new string[pages];
+			for (int i = 0; i < pages; i++)
+			{
+				Assert.True(Player.RunUntil(() => GameObject.Find(Window) is GameObject w && w.collider.enabled, 10));
+				read[i] = Text("EventWindow/Name") + ": " + Text("EventWindow/Text");
+				Tap(Window);
+			}
+			return read;
+		}
+
+		static int Step(int step)
+		{
+			Assert.True(Player.RunUntil(() => GameResData.tutorialID == step, 10), "tutorial step " + GameResData.tutorialID + ", not " + step);
+			return step;
+		}
+
+		static Hashtable Posted(GameServer.Server server, string endpoint)
+		{
+			string line;
+			lock (server.Log) line = server.Log.LastOrDefault(l => l.StartsWith(endpoint + " "));
+			return line == null ? null : (Hashtable)MiniJSON.jsonDecode(line.Substring(line.IndexOf(" data=") + 6));
+		}
+
+		/// <summary>A touch on the building at that map position, as the map's touch hands it to GameMain.</summary>
+		static void TouchPlant(int x, int y)
+		{
+			GameMain main = Object.FindObjectOfType<GameMain>();
+			Vector2 center = MapPlant.GetInstance().GetPlantCenterMapPos(new Vector2(x, y));
+			typeof(GameMain).GetMethod("OpenPlantTouchMenu", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+				.Invoke(main, new object[] { new Vector2(x, y), center });
+		}
+
+		[Fact]
+		public void ANewPlayerIsLedFromTheFirstTalkThroughBuildingAShackToTheNextMission()
+		{
+			using (GameServer.Server server = StartServer())
+			{
+				IntoTheTown();
+				Assert.Equal(new[] { "Don: Welcome to the family, Player.", "Tony: I'm Tony. The Don wants to see what you can do." }, Talk(2));
+				Step(1);
+				Assert.Equal(new[] { "Don: I expect great things, Player." }, Talk(1));		// the first mission, a talk only, clears
+				TapWhenOpen("MissionResult/Camera/Anchor/PanelWindow/OKButton");
+
+				Assert.True(Player.RunUntil(() => GameObject.Find("CallBtnAnno0") != null, 10));	// the next mission's icon
+				Tap("Revolver/MissionButton");
+				Step(2);
+				Tap("CallBtn0");
+				Step(3);
+				Assert.Equal(new[] { "Tony: First, a roof. Build a Shack from the menu." }, Talk(1));
+				Step(4);
+				TapWhenOpen("MissionList/Camera/Anchor/Panel/OKButton");
+				TapWhenOpen("MissionReward/Camera/Anchor/PanelWindow/OKButton");
+
+				Tap("Revolver/MenuButton");
+				Step(5);
+				Tap("Revolver/cylinder/Build");
+				Step(6);
+				Tap("Build/0/67/Info");
+				Step(7);
+				Tap("Build/info/Use");
+				Step(8);
+				Tap("gobjBtn/OK");
+				Step(9);
+
+				// the Shack's construction ends; a touch on it completes it, which the tutorial and the mission count
+				MapPlantList list = MapPlantList.GetInstance();
+				list.SetTimer(list.GetListID(144, 144), 0);
+				Assert.True(Player.RunUntil(() => list.IsBuildTimerComplete(list.GetListID(144, 144)), 5));
+				TouchPlant(144, 144);
+				Step(10);
+				Assert.Equal(new[] { "Tony: Nice Shack, Player." }, Talk(1));
+				Step(11);
+				Assert.Equal(2.0, Posted(server, "mission_complete_stat")["clearID"]);
+			}
+		}
+
+		/// <summary>The server's data with the files given replaced: a player who has cleared the tutorial's missions.</summary>
+		static string DataWith(params string[] files)
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "missions-" + System.Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dir);
+			foreach (string f in Directory.GetFiles(Path.Combine(System.AppContext.BaseDirectory, "data"))) File.Copy(f, Path.Combine(dir, Path.GetFileName(f)));
+			for (int i = 0; i < files.Length; i += 2) File.WriteAllText(Path.Combine(dir, files[i] + ".json"), files[i + 1]);
+			return dir;
+		}
+
+		[Fact]
+		public void AnOpenMissionCountsTheMoveItAsksForClearsAndPaysItsReward()
+		{
+			string data = DataWith("mission_get_clear_stat", "{\"returnData\": [{\"clearData\": \"011\", \"breakData\": \"\", \"menuUnlock\": \"000010\"}]}");
+			using (GameServer.Server server = StartServer(data))
+			{
+				IntoTheTown();
+				Assert.True(Player.RunUntil(() => GameObject.Find("CallBtnAnno0") != null, 10));
+				Frames(1);
+				Assert.Equal("1", Text("Revolver/MissionButton/Count"));
+				Tap("CallBtn0");
+				Assert.Equal(new[] { "Tony: Buildings can be moved. Move one of yours." }, Talk(1));
+				Assert.True(Player.RunUntil(() => GameObject.Find("WorkPanel00/Achievement") != null, 10));
+				Assert.Equal(new[] { "Moving Day", "Move a building 1 time", "0/1" }, new[] { "Title", "WorkPanel/WorkPanel00/Text", "WorkPanel/WorkPanel00/Achievement" }.Select(l => Text("MissionList/Camera/Anchor/Panel/" + l)));
+				TapWhenOpen("MissionList/Camera/Anchor/Panel/OKButton");
+				Assert.Equal("200", Text("MissionReward/Camera/Anchor/PanelWindow/Clip/Grid/Item0/Label"));
+				TapWhenOpen("MissionReward/Camera/Anchor/PanelWindow/OKButton");
+				Assert.True(Player.RunUntil(() => Posted(server, "mission_set_clear_stat") != null, 10));
+				Assert.Equal(3.0, Posted(server, "mission_set_clear_stat")["missionID_0"]);
+
+				// the Gang Office moved (to where the move starts, the map's middle) through its window's move button and the OK button
+				Vector2 office = MapPlantList.GetInstance().plantList.Cast<PlantData>().First(p => p.plantID == 11).mapPos;
+				Assert.True(Player.RunUntil(() => !MapDef.menuUItouchFlag && MapDef.gameMode == MapDef.GAME_MODE_NORMAL, 10));
+				TouchPlant((int)office.x, (int)office.y);
+				TapWhenOpen("gobjMoveBtn");
+				Tap("gobjBtn/OK");
+
+				Assert.Equal(new[] { "Tony: The town is yours to shape." }, Talk(1));
+				Assert.Equal("200", Text("MissionResult/Camera/Anchor/PanelWindow/Clip/Grid/Item0/Label"));
+				TapWhenOpen("MissionResult/Camera/Anchor/PanelWindow/OKButton");
+				Assert.Equal(3.0, Posted(server, "mission_complete_stat")["clearID"]);
+				Assert.Equal(3200, GameResData.coin);
+				Assert.True(Player.RunUntil(() => GameObject.Find("CallBtnAnno0") != null, 10));		// the next mission
+				Assert.Equal(4, GameObject.Find("CallBtn0").GetComponent<MissionCallBtn>().getMissionID());
+			}
+		}
+
+		[Fact]
+		public void TagsAreFilledFromTheMissionAndATeamNameCannotBreakThePages()
+		{
+			GameResData.mafiaData = new GameResData.MafiaData { mafiaName = "{Rossi*}" };
+			Hashtable data = new Hashtable { { "work_arg_1_2", 3 }, { "target", "<?teamName?>'s bar" } };
+			Assert.Equal("Take ｛Rossi＊｝'s bar 3 times <?nobody?>", MissionStrModify.TagModify("Take <?target?> <?work_arg_1_2?> times <?nobody?>", data));
+
+			List<string> pages = new List<string>();
+			List<MissionBustUpData> faces = new List<MissionBustUpData>();
+			MissionStrModify.TagModify_SeparatePage("{0*1}Hello, <?teamName?>.{-}{1*2}Go.{-}", data, pages, faces);
+			Assert.Equal(new[] { "Hello, ｛Rossi＊｝.", "Go." }, pages);
+			Assert.Equal(new[] { "0:1", "1:2" }, faces.Select(f => f.charaID + ":" + f.faceID));
+		}
+
+		[Fact]
+		public void ABuildMissionClearsWhenItsCountOfTheAskedBuildingReachesItsGoal()
+		{
+			using (StartServer())
+			{
+				MissionDownload.MakeDefaultData();
+				MissionClearCounter.loadMissionInfo();
+				MissionClearCounter counter = MissionClearCounter.GetInstance();
+				Assert.True(Player.RunUntil(counter.IsFinish, 10));
+				MissionData m = new GameObject().AddComponent<MissionData>();		// two Shacks (67), three buildings of any kind
+				m.init(new Hashtable { { "missionID", 2 }, { "version", 1 }, { "workActionID_1", 8 }, { "work_arg_1_1", 67 }, { "work_arg_1_2", 2 },
+					{ "workActionID_2", 7 }, { "work_arg_2_2", 3 } });
+				counter.occurMission.Add(m);
+
+				counter.ClearCheck_AssetBuild(67);
+				counter.ClearCheck_AssetBuild(1);
+				Assert.Equal(new[] { 1, 2, 0 }, m.WorkCounter1);
+				Assert.Equal(new[] { false, false, true }, m.WorkClear);
+				Assert.True(counter.clearCheck);
+				counter.ClearCheck_AssetBuild(67);
+				Assert.Equal(new[] { true, true, true }, m.WorkClear);
+			}
+		}
+	}
+}
