@@ -19,7 +19,7 @@ namespace Host
 				"Revolver", "Revolver/MissionButton>PushMissionBtn", "Revolver/MenuButton>PushMenuBtn", "Revolver/cylinder:Cylinder",
 				"Revolver/cylinder/Build>PushBuild", "Revolver/cylinder.active=false",
 				"Build/0:BuildCategoryGroup|category=0", "Build/2:BuildCategoryGroup|category=2", "Build/0/67>PushCard", "Build/0/67/Info>PushInfo",
-				"Build/2/12>PushCard", "Build/2/12/Info>PushInfo", "Build/info/Use>PushInfoUse", "Build/info.active=false",
+				"Build/2/12>PushCard", "Build/2/12/Info>PushInfo", "Build/info/Use>PushInfoUse", "Build/info.active=false", "Build/Close>PushClose",
 				"Tutorial", "Tutorial:DB_Tutorial" }).Concat(Enumerable.Range(0, 6).SelectMany(i => new[] {
 				"MissionManager/CallBtnAnno" + i + ":MissionAnno", "MissionManager/CallBtnAnno" + i + "/CallBtn" + i + ":MissionCallBtn|mData=" })).ToArray() },
 		};

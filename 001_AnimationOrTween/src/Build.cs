@@ -28,6 +28,12 @@ public class Build : MonoBehaviour
 		mapPlant.BuildNewPlant(assetID);
 	}
 
+	// 閉じるボタン : 街に戻る
+	void PushClose(GameObject button)
+	{
+		MapDef.gameUImode = MapDef.UIMODE_MAP;
+	}
+
 	// カードの解説ボタン
 	void PushInfo(GameObject button)
 	{
