@@ -44,10 +44,10 @@ namespace Game.Tests
 			return read;
 		}
 
-		static int Step(int step)
+		/// <summary>Waits for the tutorial step the server has stored.</summary>
+		static void Step(int step)
 		{
 			Assert.True(Player.RunUntil(() => GameResData.tutorialID == step, 10), "tutorial step " + GameResData.tutorialID + ", not " + step);
-			return step;
 		}
 
 		static Hashtable Posted(GameServer.Server server, string endpoint)
@@ -110,7 +110,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>The server's data with the files given replaced: a player who has cleared the tutorial's missions.</summary>
+		/// <summary>A copy of the server's data with the files given (name, contents pairs) replaced.</summary>
 		static string DataWith(params string[] files)
 		{
 			string dir = Path.Combine(Path.GetTempPath(), "missions-" + System.Guid.NewGuid().ToString("N"));
