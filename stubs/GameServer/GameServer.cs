@@ -2,6 +2,7 @@
 // session, data; uid and data encrypted with the game's AESCrypt and key), logs each call's endpoint and decrypted
 // data, and answers returnCode 1 (unless the file sets its own) with the endpoint's data from data/ENDPOINT.json,
 // encrypted the same way. An endpoint with no file answers returnCode 404, which the game handles as an error.
+// A string "$name" in a file stands for the field of that name in the posted data (the server echoes what it keeps).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -63,7 +64,10 @@ namespace GameServer
 				+ " session=" + (form.TryGetValue("session", out string s) ? s : "") + " data=" + data);
 
 			string file = Path.Combine(m_dataDir, endpoint + ".json");
-			Hashtable answer = File.Exists(file) ? (Hashtable)MiniJSON.jsonDecode(File.ReadAllText(file)) : new Hashtable();
+			Hashtable posted = MiniJSON.jsonDecode(data) as Hashtable ?? new Hashtable();
+			string text = File.Exists(file) ? File.ReadAllText(file) : "{}";
+			text = System.Text.RegularExpressions.Regex.Replace(text, "\"\\$(\\w+)\"", m => posted.ContainsKey(m.Groups[1].Value) ? MiniJSON.jsonEncode(posted[m.Groups[1].Value]) : m.Value);
+			Hashtable answer = (Hashtable)MiniJSON.jsonDecode(text);
 			if (!answer.ContainsKey("returnCode")) answer["returnCode"] = File.Exists(file) ? 1 : 404;
 			byte[] bytes = Encoding.UTF8.GetBytes(AESCrypt.EncryptString(MiniJSON.jsonEncode(answer), Key));
 			ctx.Response.ContentType = "text/plain";

@@ -66,7 +66,7 @@ namespace Game.Tests
 		[Fact]
 		public void BuildingsAreCollectedUpgradedAndBuiltOnTheirTimersAndANeighbouringAreaIsFoughtFor()
 		{
-			using (GameServer.Server server = StartServer())
+			using (GameServer.Server server = StartServer(DataWith("mission_ver_check", "{\"returnData\": []}")))
 			{
 				MapPlantList list = MapTests.IntoTheTown();
 				PlantData office = MapTests.At(list, 138, 138);
@@ -123,7 +123,7 @@ namespace Game.Tests
 		[Fact]
 		public void AWarehouseIsSetUpgradedAndMovedAndAStockPlantStocksIsUpgradedAndMoved()
 		{
-			using (GameServer.Server server = StartServer())
+			using (GameServer.Server server = StartServer(DataWith("mission_ver_check", "{\"returnData\": []}")))
 			{
 				MapPlantList list = MapTests.IntoTheTown();
 				PlantData warehouse = MapTests.At(list, 146, 154);
@@ -175,7 +175,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheServersRestTimesCountDownWithTheGameClockAndAtZeroTheBuildingWaitsForItsTap()
 		{
-			using (GameServer.Server server = StartServer())
+			using (GameServer.Server server = StartServer(DataWith("mission_ver_check", "{\"returnData\": []}")))
 			{
 				MapPlantList list = MapTests.IntoTheTown();
 				PlantData office = MapTests.At(list, 138, 138), house = MapTests.At(list, 150, 138);
@@ -205,7 +205,7 @@ namespace Game.Tests
 		[Fact]
 		public void ASecondUpgradeWhileOneRunsIsRefusedPastTheSameTimeLimit()
 		{
-			using (GameServer.Server server = StartServer())
+			using (GameServer.Server server = StartServer(DataWith("mission_ver_check", "{\"returnData\": []}")))
 			{
 				MapPlantList list = MapTests.IntoTheTown();
 				Upgrade(138, 138, "gobjUpgradeUI");

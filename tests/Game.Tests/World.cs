@@ -18,6 +18,16 @@ namespace Game.Tests
 			Define.isAccessingDB = Define.isUsingTimeoutTimerDB = false;	// no request left in flight by the last world
 		}
 
+		/// <summary>A copy of the server's data with the files given (name, contents pairs) replaced.</summary>
+		protected static string DataWith(params string[] files)
+		{
+			string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-data-" + System.Guid.NewGuid().ToString("N"));
+			System.IO.Directory.CreateDirectory(dir);
+			foreach (string f in System.IO.Directory.GetFiles(System.IO.Path.Combine(System.AppContext.BaseDirectory, "data"))) System.IO.File.Copy(f, System.IO.Path.Combine(dir, System.IO.Path.GetFileName(f)));
+			for (int i = 0; i < files.Length; i += 2) System.IO.File.WriteAllText(System.IO.Path.Combine(dir, files[i] + ".json"), files[i + 1]);
+			return dir;
+		}
+
 		/// <summary>Starts the game server stand-in on a free port (answering from dataDir if given) and points the game at it.</summary>
 		protected static GameServer.Server StartServer(string dataDir = null)
 		{
