@@ -62,7 +62,7 @@ namespace Host
 		/// <summary>What NGUI's UICamera sends for a touch that presses and releases on the object.</summary>
 		public static void Tap(GameObject go)
 		{
-			if (go.collider != null && !go.collider.enabled) { Console.Out.WriteLine("(" + PathOf(go) + " is not touchable now)"); return; }
+			if (!go.activeInHierarchy || go.collider != null && !go.collider.enabled) { Console.Out.WriteLine("(" + PathOf(go) + " is not touchable now)"); return; }
 			go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 			go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);

@@ -61,6 +61,7 @@ namespace Host
 				"Present/prefabPresentItem:PresentItem", "Present/prefabPresentItem/ButtonGet/ButtonGetUIEventListener:UIEventListener",
 				"Present/prefabPresentItem/ItemName:UILabel", "Present/prefabPresentItem/Date:UILabel", "Present/prefabPresentItem/Text:UILabel",
 				"Present/prefabPresentItem/iconUISlicedSprite:UISlicedSprite" } },
+			{ "MafiaMain", Mafia },
 		};
 
 		/// <summary>Prefabs under Resources, or held by inspector fields of that name, with paths below the prefab's root
@@ -81,6 +82,7 @@ namespace Host
 			{ "AvatarItemBtn", new[] { "SelectOneSprite", "BoxCollider", "Label:UILabel", "Icon:UISprite", "Text_DetaAttackNum:UILabel", "Text_DetaDefenseNum:UILabel",
 				"Image:UISprite", "GameObject/CoinMark:UISprite", "GameObject/CoinValue:UILabel", "GameObject/Locked:UISprite", "GameObject2/UnlockLevel:UILabel",
 				"GameObject2/UnlockLevelText:UILabel", "GameObject2/WillUnlock:UILabel", "GameObject2/Purchased:UISprite" } },
+			{ "Prefabs/MafiaMainBoard", MafiaMainBoard }, { "Prefabs/MafiaMainData", MafiaMainData },
 		};
 
 		/// <summary>Avatar edit (MODE1_INOUT set in the scene) and register (MODE2_INOUT): the edit screen with its
