@@ -59,10 +59,11 @@ namespace Host
 			return path;
 		}
 
-		/// <summary>What NGUI's UICamera sends for a touch that presses and releases on the object.</summary>
+		/// <summary>What NGUI's UICamera sends for a touch that presses and releases on the object (none on an object
+		/// hidden, scaled to nothing, or whose collider is off).</summary>
 		public static void Tap(GameObject go)
 		{
-			if (go.collider != null && !go.collider.enabled) { Console.Out.WriteLine("(" + PathOf(go) + " is not touchable now)"); return; }
+			if (!go.activeInHierarchy || go.collider != null && !go.collider.enabled || go.transform.lossyScale.x == 0f) { Console.Out.WriteLine("(" + PathOf(go) + " is not touchable now)"); return; }
 			go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 			go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);

@@ -11,7 +11,7 @@
 // A field takes instead the object of its name the table made anywhere below its script's object (with its type);
 // an array field takes the children (or their components) of the child the table made under its name.
 // "Root/Path.field=value" sets a field of a script on that object as "|field=value" does; "Path.active=false" starts
-// the object inactive.
+// the object inactive. Fields marked NonSerialized are not the inspector's and are left alone.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -307,7 +307,7 @@ namespace Host
 			GameObject owner = c.gameObject;
 			foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
 			{
-				if (f.GetValue(c) is UnityEngine.Object existing && existing || given.Contains(c.GetHashCode() + f.Name)) continue;
+				if (f.IsNotSerialized || f.GetValue(c) is UnityEngine.Object existing && existing || given.Contains(c.GetHashCode() + f.Name)) continue;
 				Transform items = f.FieldType.IsArray ? owner.transform.Find(f.Name) : null;
 				if (items != null)
 				{
