@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class AudioSE : MonoBehaviour
 {
-	public const int SE_NUM = 42;
+	public const int SE_NUM = 44;
 
 	// 戦闘SE
 	public enum eBTLSE

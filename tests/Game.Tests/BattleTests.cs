@@ -1,0 +1,191 @@
+using System.Collections;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using static BattleDef.eWeaponType;
+
+namespace Game.Tests
+{
+	/// <summary>Jobs 13 and 14: formation edit (the UnitMake sequence) and the battle, entered as the code enters them
+	/// once the download is done.</summary>
+	public class BattleTests : World
+	{
+		static void Tap(GameObject go) { Host.Commands.Tap(go); }
+		static void Tap(string path) { Host.Commands.Tap(Host.Commands.Resolve(path)); }
+		static string Text(string path) { return Host.Commands.Resolve(path).GetComponent<UILabel>().text; }
+
+		/// <summary>Signs in, downloads and waits at the title, as a player would before going anywhere.</summary>
+		static GameServer.Server AtTitle()
+		{
+			GameServer.Server server = StartServer();
+			Load("Level0");
+			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<TitleMain>() != null, 60));
+			return server;
+		}
+
+		static FormationEditManagerMain EnterFormation()
+		{
+			SeqList.UnitMake.EntryLoading(true);
+			FormationEditManagerMain form = null;
+			Assert.True(Player.RunUntil(() => (form = Object.FindObjectOfType<FormationEditManagerMain>()) != null && form.getStep() == 20 && Host.Commands.Resolve("BasePanels").GetComponent<InOutPanelUnion>().IsOn(), 30));
+			return form;
+		}
+
+		static void ChangeUnits()
+		{
+			Tap("ButtonUnitChange");
+			Assert.True(Player.RunUntil(() => Host.Commands.Resolve("UnitSetPanels").GetComponent<InOutPanelUnion>().IsOn(), 10));
+			Frames(2);
+		}
+
+		static UintSpriteDrag Panel(int unitId)
+		{
+			return Object.FindObjectsOfType<UintSpriteDrag>().Single(p => p.selectable && p.id == unitId && p.transform.localScale.x > 0f);
+		}
+
+		/// <summary>Waits for the deck upload to be posted and its loading indicator to go.</summary>
+		static void Saved(GameServer.Server server, int uploads)
+		{
+			Assert.True(Player.RunUntil(() => server.Log.Count(l => l.StartsWith("deck_upload ")) == uploads && !Host.Commands.Resolve("indicator").activeSelf, 10));
+		}
+
+		/// <summary>The units of each deck the last deck upload posted, and the deck used in battle.</summary>
+		static int[][] Uploaded(GameServer.Server server, out int usingDeck)
+		{
+			string line = server.Log.Last(l => l.StartsWith("deck_upload "));
+			Hashtable data = (Hashtable)MiniJSON.jsonDecode(line.Substring(line.IndexOf("data=") + 5));
+			usingDeck = int.Parse(data["usingDeckID"].ToString());
+			return ((ArrayList)data["deckData"]).Cast<Hashtable>().Select(d => Enumerable.Range(0, 8).Select(i => int.Parse(d["controlID_" + i].ToString())).ToArray()).ToArray();
+		}
+
+		[Fact]
+		public void FormationShowsTheDownloadedDecksChangesUnitsFillsARecommendedDeckAndUploadsThem()
+		{
+			using (GameServer.Server server = AtTitle())
+			{
+				EnterFormation();
+				Assert.Equal("Deck 1", Text("labelDeckName").Trim());
+				Assert.Equal("7/10", Text("labelDeckCost"));
+
+				ChangeUnits();
+				Tap(Panel(0).removeBtn);
+				Assert.Equal("5/10", Text("labelDeckCost"));
+				Tap(Panel(0).gameObject);
+				Tap(Panel(0).addBtn);
+				Assert.Equal("7/10", Text("labelDeckCost"));
+				Tap("ButtonDecide");
+				Saved(server, 1);
+				int usingDeck;
+				Assert.Equal(new[] { 1, 2, 0, -1, -1, -1, -1, -1 }, Uploaded(server, out usingDeck)[0]);
+				Assert.Equal(new[] { 1, 2, 0, -1, -1, -1, -1, -1 }, GameResData.deckData[0].units);
+
+				Assert.True(Player.RunUntil(() => Host.Commands.Resolve("BasePanels").GetComponent<InOutPanelUnion>().IsOn(), 10));
+				Tap("FormSelBtn2");
+				Assert.Equal("0/10", Text("labelDeckCost"));
+				ChangeUnits();
+				Tap("ButtonOsusume");
+				Assert.True(Player.RunUntil(() => Text("labelDeckCost") == "7/10", 10));
+				Tap("ButtonDecide");
+				Saved(server, 2);
+				Assert.True(Player.RunUntil(() => Host.Commands.Resolve("BasePanels").GetComponent<InOutPanelUnion>().IsOn(), 10));
+				Tap("Button_SetButtleUse");
+				Saved(server, 3);
+				Assert.Equal(new[] { 0, 1, 2, -1, -1, -1, -1, -1 }, Uploaded(server, out usingDeck)[1]);
+				Assert.Equal(1, usingDeck);
+				Tap("Base/ButtonClose");
+				Assert.True(Player.RunUntil(() => Object.FindObjectOfType<GameMain>() != null, 20));
+			}
+		}
+
+		[Fact]
+		public void ADeckOverTheCostLimitIsRefusedWithTheDialogAndTheRecommendedDeckStaysWithinIt()
+		{
+			using (GameServer.Server server = AtTitle())
+			{
+				GameResData.deckCost = 5;
+				EnterFormation();
+				Assert.Equal("7/5", Text("labelDeckCost"));
+				ChangeUnits();
+				Tap("ButtonDecide");
+				Assert.True(Player.RunUntil(() => Host.Commands.Resolve("costOverDialog").GetComponent<DialogInOut>().IsOn(), 10));
+				Tap("costOverDialog/goWindow/ButtonOk");
+				Assert.True(Player.RunUntil(() => Host.Commands.Resolve("costOverDialog").GetComponent<DialogInOut>().IsOff(), 10));
+
+				Tap("ButtonOsusume");
+				Assert.True(Player.RunUntil(() => Text("labelDeckCost") == "4/5", 10));
+				Tap("ButtonDecide");
+				Saved(server, 1);
+				int usingDeck;
+				Assert.Equal(new[] { 0, 1, -1, -1, -1, -1, -1, -1 }, Uploaded(server, out usingDeck)[0]);
+			}
+		}
+
+		[Fact]
+		public void ABattleGoesThroughJankenTurnsDamageAndASpecialMoveToTheResultItsRewardAndBackToTheMap()
+		{
+			using (GameServer.Server server = AtTitle())
+			{
+				int coin = GameResData.coin;
+				Time.timeScale = 10f;
+				try
+				{
+					BattleEntrance.SetSurpriseAttack(1, 1);
+					SeqList.Battle.EntryLoading(true);
+					BattleManager battle = null;
+					int[][] cards = { new[] { 1, 0 }, new[] { 2 }, new int[0] };
+					for (int turn = 0; ; turn++)
+					{
+						Assert.True(Player.RunUntil(() => (battle = BattleManager.GetInstance()) != null
+							&& (battle.uiJanken.goIcons[0].activeInHierarchy && battle.uiJanken.goIcons[0].collider.enabled || battle.uiResult.gameObject.activeInHierarchy), 30));
+						if (battle.uiResult.gameObject.activeInHierarchy) break;
+						Assert.InRange(turn, 0, 2);
+						int enemyHp = battle.battlePlayer[1].hpNow;
+						Tap(battle.uiJanken.goIcons[(int)Sha]);
+						Assert.Equal(Sha, battle.uiWind.playerJanken);
+						Assert.True(Player.RunUntil(() => battle.goAttackSetMark.activeInHierarchy, 30));
+						foreach (int unit in cards[turn]) Tap(battle.unitCard.Single(c => c.unitId == unit).gameObject);
+						Tap(battle.goAttackSetMark);
+						if (cards[turn].Length > 0) Assert.True(Player.RunUntil(() => battle.battlePlayer[1].hpNow < enemyHp, 30));
+					}
+					Assert.True(battle.battlePlayer[1].hpNow < battle.battlePlayer[0].hpNow);
+					Assert.Equal(System.Math.Max(0, battle.battlePlayer[1].hpNow) + "/50", battle.uiHPbar[1].labelHpNowMax.text);
+					Assert.Contains(Text("uiSpName/Player/goName/Name"), new[] { "Knife Rush", "Quick Draw" });
+					Assert.Equal("150", battle.uiResult.uiCoinNum.text);
+					Assert.True(Player.RunUntil(() => GameResData.coin == coin + 150, 10));
+					Assert.Contains(server.Log, l => l.StartsWith("battle_reward_update ") && l.Contains("\"enemyID\":1") && l.Contains("\"type\":2"));
+
+					Tap(battle.uiResult.uiButtonNext);
+					Assert.True(Player.RunUntil(() => Object.FindObjectOfType<GameMain>() != null, 30));
+				}
+				finally { Time.timeScale = 1f; }
+			}
+		}
+
+		[Fact]
+		public void JankenGivesTheWindToTheWinnerOfEachPairAndBothWeaponsAgree()
+		{
+			Load("BattleManager");
+			BattleManager battle = BattleManager.GetInstance();
+			BattleDef.eWeaponType[] all = { Ran, Sha, Baku };
+			foreach (BattleDef.eWeaponType player in all)
+			{
+				foreach (BattleDef.eWeaponType enemy in all)
+				{
+					// Sha beats Ran, Ran beats Baku, Baku beats Sha
+					int expected = player == enemy ? 0 : (int)player == ((int)enemy + 1) % 3 ? 1 : -1;
+					battle.uiWind.playerJanken = player;
+					battle.uiWind.enemyJanken = enemy;
+					battle.uiWind.JankenResultConst();
+					battle.uiJankenCtrl.StartEffect(player, enemy);
+
+					Assert.Equal(expected, BattleDef.GetWeaponCompatibility(player, enemy));
+					Assert.Equal(-expected, BattleDef.GetWeaponCompatibility(enemy, player));
+					Assert.Equal(expected >= 0 ? player : enemy, battle.uiWind.wind);
+					Assert.Equal(expected > 0, battle.uiJankenCtrl.isPlayerWin);
+					Assert.Equal(expected == 0, battle.uiJankenCtrl.isAiko);
+					if (expected == 0) Assert.True(battle.uiWind.isDouble);
+				}
+			}
+		}
+	}
+}
