@@ -10,6 +10,8 @@ namespace Host
 		{
 			{ "FormationEditManagerMain", Formation() },
 			{ "BattleManager", Battle() },
+			{ "BattleBG_a", new[] { "BattleBG_a/BattleBG_a:" } },	// the backgrounds, loaded from their bundles
+			{ "BattleBG_b", new[] { "BattleBG_b/BattleBG_b:" } },
 		};
 
 		static readonly Dictionary<string, string[]> BattlePrefabs = new Dictionary<string, string[]>
@@ -62,7 +64,8 @@ namespace Host
 			return new[] {
 				"BattleScripts:BattleManager", "BattleScripts:UICamera", S + "cameraMain:BattleCameraScript", S + "tutorial:BattleTutorial", "DBAccess_Battle",
 				"BattleField", P + "PlayerAvater:BattleAvatar", "BattleField/EnemyField/EnemyAvater:BattleAvatar",
-				P + "PlayerAvater/Model:AvaterModel|U_Avaters=AvaterModelRes_M,AvaterModelRes_F",
+				P + "PlayerAvater:AvaterModel|U_Avaters=AvaterModelRes_M,AvaterModelRes_F|eventReciever=",		// a boss takes the enemy's place as its first child
+				"BattleField/EnemyField/EnemyAvater:AvaterModel|U_Avaters=AvaterModelRes_M,AvaterModelRes_F|eventReciever=",
 			}.Concat(Each(8, P + "PlayerPivot_{0}", "BattleField/EnemyField/EnemyPivot_{0}")).Concat(new[] {
 				S + "uiMgr:BattleUIManager", S + "uiMgr/panelTurnSides/Player:UIPanel", S + "uiMgr/panelTurnSides/Enemy:UIPanel",
 				S + "uiMgr/In:TweenScale|tweenGroup=1|eventReceiver=" + S + "uiMgr|callWhenFinished=OnTweenFinished",
@@ -91,6 +94,7 @@ namespace Host
 				S + "goAttackSetMark:BoxCollider", S + "goAttackSetMark.active=false", S + "goAttackSetMark>OnClick_Fight",
 				S + "uiResult:BattleUIResult", S + "uiResult.active=false", S + "uiResult/Panel/Result:", S + "uiResult/uiWin:UIPanel", S + "uiResult/uiLose:UIPanel",
 				S + "uiResult/uiCoinNum:UILabel", S + "uiResult/uiExpNum:UILabel", S + "uiResult/sprWin:UISlicedSprite", S + "uiResult/sprWin:Animation",
+				S + "uiResult/sprWin2:UISlicedSprite", S + "uiResult/sprWin2:Animation", S + "uiResult/uiWin/SlicedSprite (Icon_Coin):UISlicedSprite", S + "uiResult/uiMafiaDisps:",
 				S + "uiResult/uiButtonNext:BoxCollider", S + "uiResult/uiButtonNext>OnClickNext", S + "uiResult/uiButtonNext:UIButtonMessage|target=BattleScripts|functionName=OnClickNext",
 			}).ToArray();
 		}

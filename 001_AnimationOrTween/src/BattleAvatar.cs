@@ -5,7 +5,9 @@ using System.Collections;
 public class BattleAvatar : MonoBehaviour
 {
 	public BattleField.eSide	side;
+	[System.NonSerialized]
 	public BattleUnit			battleUnit;
+	[System.NonSerialized]
 	public AvaterModel			avaterModel;
 	public int					weaponId;		// 装備中の武器ID
 	public int					bouguId;		// 装備中の防具ID (-1:なし)
