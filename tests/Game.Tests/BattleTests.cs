@@ -23,12 +23,11 @@ namespace Game.Tests
 			return server;
 		}
 
-		static FormationEditManagerMain EnterFormation()
+		static void EnterFormation()
 		{
 			SeqList.UnitMake.EntryLoading(true);
 			FormationEditManagerMain form = null;
 			Assert.True(Player.RunUntil(() => (form = Object.FindObjectOfType<FormationEditManagerMain>()) != null && form.getStep() == 20 && Host.Commands.Resolve("BasePanels").GetComponent<InOutPanelUnion>().IsOn(), 30));
-			return form;
 		}
 
 		static void ChangeUnits()
