@@ -120,16 +120,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ABattleGoesThroughJankenTurnsDamageAndASpecialMoveToTheResultItsRewardAndBackToTheMap()
+		public void AnAttackBalloonsBattleGoesThroughJankenTurnsDamageAndASpecialMoveToTheResultItsRewardAndBackToTheMap()
 		{
 			using (GameServer.Server server = AtTitle())
 			{
+				Tap("ButtonStart");
+				Assert.True(Player.RunUntil(() => Object.FindObjectOfType<BPbar>() != null && Object.FindObjectOfType<BPbar>().IsDownloadEnd() && MapDef.isTimerDownloadEnd, 30));
+				Frames(1);
 				int coin = GameResData.coin;
 				Time.timeScale = 10f;
 				try
 				{
-					BattleEntrance.SetSurpriseAttack(1, 1);
-					SeqList.Battle.EntryLoading(true);
+					Tap("AtkBalloon_150_138/Balloon");
+					Tap("AtkBalloon_150_138/Window/Attack Button");
 					BattleManager battle = null;
 					int[][] cards = { new[] { 1, 0 }, new[] { 2 }, new int[0] };
 					for (int turn = 0; ; turn++)
