@@ -11,17 +11,16 @@ namespace Game.Tests
 		{
 			using (GameServer.Server server = StartServer())
 			{
-				try
-				{
-					Jalsato.Authorizer.DirectLogin(user => { }, error => { }, Jalsato.User.UserGrade.UserGrade0);
-					Frames(1);
-					Load("BattleDebug");
-					Assert.True(Player.RunUntil(() => server.Log.Exists(l => l.StartsWith("unit_enemy_get")), 60));
-					string asked = server.Log.Find(l => l.StartsWith("unit_enemy_get"));
-					Assert.Contains("\"ID\":1", asked);
-					Assert.Contains("\"type\":" + (int)BattleDef.eBattleType.Mission, asked);
-				}
-				finally { Define.isAccessingDB = Define.isUsingTimeoutTimerDB = false; }	// the battle's download is left unanswered
+				Jalsato.Authorizer.DirectLogin(user => { }, error => { }, Jalsato.User.UserGrade.UserGrade0);
+				Frames(1);
+				Load("BattleDebug");
+				Assert.True(Player.RunUntil(() => server.Log.Exists(l => l.StartsWith("unit_enemy_get")), 60));
+				string asked = server.Log.Find(l => l.StartsWith("unit_enemy_get"));
+				Assert.Contains("\"ID\":1", asked);
+				Assert.Contains("\"type\":" + (int)BattleDef.eBattleType.Mission, asked);
+				BattleManager battle = null;
+				Assert.True(Player.RunUntil(() => (battle = BattleManager.GetInstance()) != null && battle.battlePlayer != null && battle.battlePlayer[1].hpMax > 0, 60));
+				Assert.Equal("Thug Family", battle.battlePlayer[1].dispName);
 			}
 		}
 	}
