@@ -43,7 +43,12 @@ namespace GameServer
 				try { ctx = m_listener.GetContext(); }
 				catch (Exception) { return; }
 				try { Answer(ctx); }
-				catch (Exception e) { Write("error: " + e.Message); ctx.Response.StatusCode = 500; ctx.Response.Close(); }
+				catch (Exception e)
+				{
+					Write("error: " + e.Message);
+					try { ctx.Response.StatusCode = 500; ctx.Response.Close(); }
+					catch (Exception) { }	// closed with the listener: no one to answer
+				}
 			}
 		}
 

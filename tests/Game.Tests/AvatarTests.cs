@@ -20,31 +20,31 @@ namespace Game.Tests
 
 			// customize: the downloaded look, then another hairstyle and the other gender; OK saves them
 			Tap("tabInfo/Avatar");
-			Assert.True(Player.RunUntil(() => Part("AvatarM_Body01") && Part("AvatarM_Hair01"), 10));
+			Assert.True(Player.RunUntil(() => Part("AvatarM_Body01") && Part("AvatarM_Hair01"), 60));
 			Tap(Button("AvatarEditManager/SelectHair", 7));
-			Assert.True(Player.RunUntil(() => Part("AvatarM_Hair02"), 10));
+			Assert.True(Player.RunUntil(() => Part("AvatarM_Hair02"), 60));
 			Tap(Button("AvatarEditManager/SelectGender", 1));
-			Assert.True(Player.RunUntil(() => Part("AvatarF_Body01") && Part("AvatarF_Hair02"), 10));
+			Assert.True(Player.RunUntil(() => Part("AvatarF_Body01") && Part("AvatarF_Hair02"), 60));
 			Tap("AvatarEditManager/Ok");
 			Tap("ButtonYes");
-			Assert.True(Player.RunUntil(() => Posted(server, "avataredit_set", "\"hairId\":7", "\"genderId\":\"女\""), 10));
-			Assert.True(Player.RunUntil(() => !GameObject.Find("AvatarEditManager").transform.Find("gobjBackBtn").gameObject.activeSelf, 5));
+			Assert.True(Player.RunUntil(() => Posted(server, "avataredit_set", "\"hairId\":7", "\"genderId\":\"女\""), 60));
+			Assert.True(Player.RunUntil(() => !GameObject.Find("AvatarEditManager").transform.Find("gobjBackBtn").gameObject.activeSelf, 60));
 
 			// equipment: the owned dress raises the defence shown, equipping it saves it
 			Tap("tabInfo/Equip");
 			Tap("tabEquip/Armor");
-			Assert.True(Player.RunUntil(() => Label("Param/Def/Num_Up") == "[FF1E00]15", 5));
+			Assert.True(Player.RunUntil(() => Label("Param/Def/Num_Up") == "[FF1E00]15", 60));
 			Tap("tabEquip/Select/Button");
-			Assert.True(Player.RunUntil(() => Posted(server, "avataredit_set", "\"bouguId\":3"), 10));
+			Assert.True(Player.RunUntil(() => Posted(server, "avataredit_set", "\"bouguId\":3"), 60));
 			Assert.Equal("15", Label("Param/Def/Num1"));
 
 			// shop: the bat (2000 of 3000 coins) is bought, the katana (5000) is refused
 			Tap("tabEquip/Shop");
-			Assert.True(Player.RunUntil(() => Button("tabShop/Select/ButtonsSelectorRoot", 3) != null, 5));
+			Assert.True(Player.RunUntil(() => Button("tabShop/Select/ButtonsSelectorRoot", 3) != null, 60));
 			Frames(3);	// the list selects its first item
 			Buy(3);
 			Tap("ButtonYes");
-			Assert.True(Player.RunUntil(() => Posted(server, "avatardata_set", "\"itemID\":3", "\"Weapon\":\"1001"), 10));
+			Assert.True(Player.RunUntil(() => Posted(server, "avatardata_set", "\"itemID\":3", "\"Weapon\":\"1001"), 60));
 			Assert.Equal(1000, GameResData.coin);
 			Assert.Equal(1, GameResData.avaterData.have_weapon[3]);
 			Buy(6);

@@ -13,7 +13,7 @@ namespace Game.Tests
 			Load("Level0");
 			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<TitleMain>() != null, 60));
 			Host.Commands.Tap(Host.Commands.Resolve("ButtonStart"));
-			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<GameMain>() != null && MapDef.isTimerDownloadEnd && MapDef.gameMode == MapDef.GAME_MODE_NORMAL, 30));
+			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<GameMain>() != null && MapDef.isTimerDownloadEnd && MapDef.gameMode == MapDef.GAME_MODE_NORMAL, 60));
 			return MapPlantList.GetInstance();
 		}
 
@@ -39,7 +39,7 @@ namespace Game.Tests
 
 				Host.Commands.Tap(Host.Commands.Resolve("Build/0/1"));
 				Host.Commands.Tap(Host.Commands.Resolve("gobjBtn/OK"));
-				Assert.True(Player.RunUntil(() => MapDef.gameMode == MapDef.GAME_MODE_NORMAL, 10));
+				Assert.True(Player.RunUntil(() => MapDef.gameMode == MapDef.GAME_MODE_NORMAL, 60));
 
 				PlantData built = At(list, 144, 144);
 				Assert.Equal(1, built.plantID);

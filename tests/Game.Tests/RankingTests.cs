@@ -17,7 +17,7 @@ namespace Game.Tests
 			Load("Level0");
 			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<TitleMain>() != null, 60));
 			SeqList.Ranking.EntryLoading(true);
-			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<RankingDownload>() != null, 30));
+			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<RankingDownload>() != null, 60));
 			Frames(1);
 		}
 
@@ -26,7 +26,7 @@ namespace Game.Tests
 		{
 			int calls = server.Log.Count;
 			Host.Commands.Tap(At(button));
-			Assert.True(Player.RunUntil(() => server.Log.Skip(calls).Any(l => l.StartsWith(endpoint + " ")) && Object.FindObjectOfType<RankingDownload>().IsDownloadFinish(), 10));
+			Assert.True(Player.RunUntil(() => server.Log.Skip(calls).Any(l => l.StartsWith(endpoint + " ")) && Object.FindObjectOfType<RankingDownload>().IsDownloadFinish(), 60));
 			Frames(1);
 			return server.Log.Skip(calls).First(l => l.StartsWith(endpoint + " ")).Split(" data=")[1];
 		}

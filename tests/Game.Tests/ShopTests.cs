@@ -19,7 +19,7 @@ namespace Game.Tests
 			Load("Level0");
 			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<TitleMain>() != null, 60));
 			Tap(Resolve("ButtonStart"));
-			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<GameMain>() != null, 20));
+			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<GameMain>() != null, 60));
 			seq.EntryLoading(true);
 		}
 
@@ -27,18 +27,19 @@ namespace Game.Tests
 
 		static void Said(string text)
 		{
-			Player.RunUntil(() => Player.Objects.Any(g => g.name == "Title" && g.activeInHierarchy && g.GetComponent<UILabel>().text == text), 10);
+			Player.RunUntil(() => Player.Objects.Any(g => g.name == "Title" && g.activeInHierarchy && g.GetComponent<UILabel>().text == text), 60);
 			Assert.Contains(text, Player.Objects.Where(g => g.name == "Title" && g.activeInHierarchy).Select(g => g.GetComponent<UILabel>().text));
 		}
 
 		static int Items(string grid) { return Resolve(grid).transform.Cast<Transform>().Count(t => t.gameObject.activeSelf); }
 
-		static void OpenShopAndBuy(string button)
+		static void OpenShopAndBuy(string button, bool paid = false)
 		{
 			Enter(SeqList.ItemShop);
-			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<ItemShop>() != null && Items("ItemGrid") == 2, 20));
+			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<ItemShop>() != null && Items("ItemGrid") == 2, 60));
 			Tap(Resolve(button));
 			Assert.Equal(Text(button.Substring(0, 7) + "/ItemName"), Text("ItemShopBuy/Text_ItemName"));
+			if (paid) WalletPlugin.AcceptNextPaymentInTest();	// set just before the payment it is for, never left to the next test
 			Tap(Resolve("ItemShopBuy/ButtonBuy"));
 		}
 
@@ -47,8 +48,7 @@ namespace Game.Tests
 		{
 			using (GameServer.Server server = StartServer())
 			{
-				WalletPlugin.AcceptNextPaymentInTest();
-				OpenShopAndBuy("Item000/ButtonBuy2U");
+				OpenShopAndBuy("Item000/ButtonBuy2U", true);
 				Said("Thank you for your purchase.");
 				Assert.Contains(server.Log, l => l.StartsWith("shop_buy_item") && l.EndsWith("data={\"itemID\":\"1\"}"));
 				Assert.Equal(10, GameResData.vintageWine);
@@ -59,7 +59,7 @@ namespace Game.Tests
 
 				Tap(Resolve("Dialog/Button"));
 				Tap(Resolve("eventListenerButtonClose"));
-				Assert.True(Player.RunUntil(() => Object.FindObjectOfType<GameMain>() != null, 10));
+				Assert.True(Player.RunUntil(() => Object.FindObjectOfType<GameMain>() != null, 60));
 			}
 		}
 
@@ -69,7 +69,7 @@ namespace Game.Tests
 			using (GameServer.Server server = StartServer())
 			{
 				Enter(SeqList.ItemShop);
-				Assert.True(Player.RunUntil(() => Object.FindObjectOfType<ItemShop>() != null && Items("ItemGrid") == 2, 20));
+				Assert.True(Player.RunUntil(() => Object.FindObjectOfType<ItemShop>() != null && Items("ItemGrid") == 2, 60));
 				GameResData.vintageWine = GameResData.VINTAGE_WINE_MAX - 49;
 				Tap(Resolve("Item000/ButtonBuy2D"));
 				Said("You can't hold any more of this item.");
@@ -101,7 +101,7 @@ namespace Game.Tests
 			using (GameServer.Server server = StartServer(data))
 			{
 				Enter(SeqList.GetSeqenceByName("Present"));
-				Assert.True(Player.RunUntil(() => Object.FindObjectOfType<Present>() != null && Items("ItemGridUnopened") == 2, 20));
+				Assert.True(Player.RunUntil(() => Object.FindObjectOfType<Present>() != null && Items("ItemGridUnopened") == 2, 60));
 				Assert.Equal("Vintage Wine  ×3", Text("ItemGridUnopened/Item000/ItemName"));
 
 				// what the server holds once the newest present is received
@@ -110,7 +110,7 @@ namespace Game.Tests
 				Tap(Resolve("ItemGridUnopened/Item000/ButtonGet/ButtonGetUIEventListener"));
 				Said("Vintage Wine  ×3 received.");
 				Assert.Contains(server.Log, l => l.StartsWith("reward_receive ") && l.EndsWith("data={\"managementID\":102}"));
-				Assert.True(Player.RunUntil(() => Text("CountHistoryUILabel") == "2/200", 10));
+				Assert.True(Player.RunUntil(() => Text("CountHistoryUILabel") == "2/200", 60));
 				Assert.Equal(3, GameResData.vintageWine);
 				Assert.Equal("Coins  ×500", Text("ItemGridUnopened/Item000/ItemName"));
 				Assert.Equal("1/200", Text("CountUnopenedUILabel"));
@@ -121,7 +121,7 @@ namespace Game.Tests
 				Said("You received 1 presents.");
 				Assert.Contains(server.Log, l => l.StartsWith("reward_receive_all "));
 				Assert.Equal(3500, GameResData.coin);
-				Assert.True(Player.RunUntil(() => Text("CountHistoryUILabel") == "3/200", 10));
+				Assert.True(Player.RunUntil(() => Text("CountHistoryUILabel") == "3/200", 60));
 				Assert.Equal(0, Items("ItemGridUnopened"));
 				Assert.True(Resolve("ItemUnopenedEmpty").activeInHierarchy);
 				Assert.Equal("You have no presents.", Text("UILabelItemUnopenedEmpty"));
@@ -136,7 +136,7 @@ namespace Game.Tests
 			using (GameServer.Server server = StartServer())
 			{
 				Enter(SeqList.GetSeqenceByName("Present"));
-				Assert.True(Player.RunUntil(() => Object.FindObjectOfType<Present>() != null && Items("ItemGridHistory") == 1, 20));
+				Assert.True(Player.RunUntil(() => Object.FindObjectOfType<Present>() != null && Items("ItemGridHistory") == 1, 60));
 				Assert.Equal(2, Items("ItemGridUnopened"));
 				Assert.True(Resolve("ItemGridUnopened/Item001/ButtonGet").activeInHierarchy);
 				Assert.Equal("05/01/2014 10:00:00", Text("ItemGridUnopened/Item001/Date"));

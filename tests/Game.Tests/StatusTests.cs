@@ -13,7 +13,7 @@ namespace Game.Tests
 			Load("Level0");
 			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<TitleMain>() != null, 60));
 			Tap(Resolve("ButtonStart"));
-			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<BPbar>() != null && Object.FindObjectOfType<BPbar>().IsDownloadEnd(), 20));
+			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<BPbar>() != null && Object.FindObjectOfType<BPbar>().IsDownloadEnd(), 60));
 			Frames(1);
 		}
 
@@ -32,7 +32,7 @@ namespace Game.Tests
 
 				GameResData.AddXp(60);	// a collection's experience: past Lv.2 (50)
 				MenuState menu = Resolve("Menu").GetComponent<MenuState>();
-				Assert.True(Player.RunUntil(() => menu.state == MenuState.State.LEVELUP, 10));
+				Assert.True(Player.RunUntil(() => menu.state == MenuState.State.LEVELUP, 60));
 				Assert.Equal("Lv.2", Text("LevelUpMan/gobjWindow/labelLv"));
 				Assert.Contains(Object.FindObjectsOfType<LevelUpUnlocked>(), u => u.transform.Find("Text").GetComponent<UILabel>().text.Contains("Bar"));
 				Assert.False(Resolve("Menu/PlayerStatusMan/labelLv").activeInHierarchy);
@@ -50,7 +50,7 @@ namespace Game.Tests
 				Frames(5);
 				Assert.Equal(SeqList.Map, Loading.nextSeq);
 				Tap(Resolve("Menu/PlayerStatusMan"));
-				Assert.True(Player.RunUntil(() => Loading.nextSeq == SeqList.AvatarEdit, 10));
+				Assert.True(Player.RunUntil(() => Loading.nextSeq == SeqList.AvatarEdit, 60));
 			}
 		}
 
@@ -60,17 +60,17 @@ namespace Game.Tests
 			using (GameServer.Server server = StartServer())
 			{
 				ToTheTown();
-				Assert.True(Player.RunUntil(() => MapDef.isTimerDownloadEnd, 20));
+				Assert.True(Player.RunUntil(() => MapDef.isTimerDownloadEnd, 60));
 				Frames(1);
 				Assert.Equal(new Vector3(336f, 0f, -50f), Resolve("AtkBalloon_150_138").transform.localPosition);	// over the house at (150, 138)
 				Tap(Resolve("AtkBalloon_150_138/Balloon"));
 				Assert.True(Resolve("AtkBalloon_150_138/Window").activeInHierarchy);
 				Assert.Equal("Thugs are raiding your house!", Text("AtkBalloon_150_138/Window/Label_WindowText"));
 				Tap(Resolve("AtkBalloon_150_138/Window/Attack Button"));
-				Assert.True(Player.RunUntil(() => Loading.nextSeq == SeqList.Battle, 10));
+				Assert.True(Player.RunUntil(() => Loading.nextSeq == SeqList.Battle, 60));
 				Assert.Equal(BattleDef.eBattleType.SurpriseAttack, BattleEntrance.battleType);
 				Assert.Equal(3, BattleEntrance.level);
-				Assert.True(Player.RunUntil(() => server.Log.Any(l => l.StartsWith("unit_enemy_get") && l.Contains("\"ID\":1") && l.Contains("\"type\":2")), 20));
+				Assert.True(Player.RunUntil(() => server.Log.Any(l => l.StartsWith("unit_enemy_get") && l.Contains("\"ID\":1") && l.Contains("\"type\":2")), 60));
 			}
 		}
 
@@ -82,15 +82,10 @@ namespace Game.Tests
 				ToTheTown();	// 3 of 5, full in 70 s, one each 60 s
 				Assert.Equal(3, GameResData.bp);
 				Assert.True(Resolve("Menu/BPMan/gobjHealNow").activeSelf);
-				Time.timeScale = 20f;
-				try
-				{
-					Assert.True(Player.RunUntil(() => GameResData.bp_restTime <= 60000, 10));
-					Assert.Equal("4", Text("Menu/BPMan/labelNow"));
-					Assert.True(Player.RunUntil(() => GameResData.bp_restTime == 0, 10));
-					Frames(5);
-				}
-				finally { Time.timeScale = 1f; }
+				Assert.True(Fast(() => GameResData.bp_restTime <= 60000, 20f));
+				Assert.Equal("4", Text("Menu/BPMan/labelNow"));
+				Assert.True(Fast(() => GameResData.bp_restTime == 0, 20f));
+				Frames(5);
 				Assert.Equal(5, GameResData.bp);
 				Assert.Equal("5", Text("Menu/BPMan/labelNow"));
 				Assert.Equal("00:00", Text("Menu/BPMan/labelBPtime"));

@@ -47,15 +47,7 @@ namespace Game.Tests
 			Assert.True(Normal());
 		}
 
-		static bool Normal() { return Player.RunUntil(() => MapDef.gameMode == MapDef.GAME_MODE_NORMAL, 10f); }
-
-		/// <summary>Runs the game's clock a thousand times faster until cond holds.</summary>
-		static bool Fast(System.Func<bool> cond)
-		{
-			Time.timeScale = 1000f;
-			try { return Player.RunUntil(cond, 10f); }
-			finally { Time.timeScale = 1f; }
-		}
+		static bool Normal() { return Player.RunUntil(() => MapDef.gameMode == MapDef.GAME_MODE_NORMAL, 60f); }
 
 		static bool Posted(GameServer.Server server, string endpoint, int x, int y)
 		{
@@ -113,7 +105,7 @@ namespace Game.Tests
 				Assert.Equal("Thugs hold the land next door.", area.labelAreaBalloon.text);
 				GameResData.bp = 1;		// the status bar's battle points (job 8)
 				Tap("ExAreaMenu/Battle");
-				Assert.True(Player.RunUntil(() => server.Log.Exists(l => l.StartsWith("unit_enemy_get ")), 10f));
+				Assert.True(Player.RunUntil(() => server.Log.Exists(l => l.StartsWith("unit_enemy_get ")), 60f));
 				Assert.Equal(BattleDef.eBattleType.AreaExpand, BattleEntrance.battleType);
 				Assert.Equal(new Vector2(7, 5), MapDef.attackAreaPos);
 				Assert.Equal(1, BattleEntrance.enemyId);

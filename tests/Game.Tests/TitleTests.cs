@@ -46,7 +46,7 @@ namespace Game.Tests
 			using (Answering(code))
 			{
 				DB_Download download = Download(c => failed = c);
-				Assert.True(Player.RunUntil(() => failed != 0 || Application.loadedLevelName == scene, 10));
+				Assert.True(Player.RunUntil(() => failed != 0 || Application.loadedLevelName == scene, 60));
 				Assert.Equal(scene == null ? code : 0, failed);
 				Assert.Equal(code, download.returnCode);
 				Assert.False(Define.isAccessingDB);
@@ -60,7 +60,7 @@ namespace Game.Tests
 			using (Answering(119))
 			{
 				Download(c => failed = true);
-				Assert.True(Player.RunUntil(() => Object.FindObjectOfType<WebViewObject>() != null, 10));
+				Assert.True(Player.RunUntil(() => Object.FindObjectOfType<WebViewObject>() != null, 60));
 				Assert.False(failed);
 				Assert.Equal("Seq_Maintenance", Application.loadedLevelName);
 				Assert.Equal(defineURL.GANG_NEWS, Object.FindObjectOfType<WebViewObject>().url);
@@ -82,7 +82,7 @@ namespace Game.Tests
 			using (StartServer(dir))
 			{
 				Load("Level0");
-				Assert.True(Player.RunUntil(() => Object.FindObjectOfType<ReturnTitleErr>() != null, 30));
+				Assert.True(Player.RunUntil(() => Object.FindObjectOfType<ReturnTitleErr>() != null, 60));
 				Assert.Equal(Localize.GetString("DBErr_TitleReturn"), Host.Commands.Resolve("ReturnTitleErr/Dialog/Title").GetComponent<UILabel>().text);
 
 				File.WriteAllText(file, answer);

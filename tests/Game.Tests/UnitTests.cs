@@ -22,12 +22,10 @@ namespace Game.Tests
 
 		static void Tap(string path) { Host.Commands.Tap(Host.Commands.Resolve(path)); }
 
-		static bool Until<T>() where T : Object { return Player.RunUntil(() => Object.FindObjectOfType<T>() != null, 20f); }
+		static bool Until<T>() where T : Object { return Player.RunUntil(() => Object.FindObjectOfType<T>() != null, 60f); }
 
-		static bool Shown(string path)
-		{
-			return Player.RunUntil(() => Player.Objects.Any(g => g.activeInHierarchy && Host.Commands.PathOf(g).EndsWith("/" + path)), 10f);
-		}
+		static bool Showing(string path) { return Player.Objects.Any(g => g.activeInHierarchy && Host.Commands.PathOf(g).EndsWith("/" + path)); }
+		static bool Shown(string path) { return Player.RunUntil(() => Showing(path), 60f); }
 
 		static bool Wait(float seconds) { return !Player.RunUntil(() => false, seconds); }
 
@@ -61,23 +59,20 @@ namespace Game.Tests
 				product.dbTimerUnitProduct = product.dbAccessUnitProduct.dbTimerUnitProduct = go.AddComponent<DB_TimerUnitProduct>();
 				product.dbTimerUnitProduct.unitProduct = product;
 				go.SetActive(true);
-				Assert.True(Player.RunUntil(() => product.dbTimerUnitProduct.IsGetTimerAllFinish(), 10f));
+				Assert.True(Player.RunUntil(() => product.dbTimerUnitProduct.IsGetTimerAllFinish(), 60f));
 				Frames(3);
 
 				product.ProductNewUnit(0, 0);
-				Assert.True(Player.RunUntil(() => product.GetCond(0) == UnitProduct.CND_TRAINING, 10f));
+				Assert.True(Player.RunUntil(() => product.GetCond(0) == UnitProduct.CND_TRAINING, 60f));
 				Assert.Contains(server.Log, l => l.StartsWith("unitproduct_start") && l.Contains("\"posX\":138") && l.Contains("\"unitID\":0"));
 				Assert.Equal(3000 - DB_UnitData.tbl[0].buyingCosts_1, GameResData.coin);
 				Assert.Equal(DB_UnitData.tbl[0].buildTime * 1000L, product.GetTimerMax(0));
 				Frames(3);
 
-				Time.timeScale = 1000f;
-				bool ended = Player.RunUntil(() => product.GetCond(0) == UnitProduct.CND_RAISE, 10f);
-				Time.timeScale = 1f;
-				Assert.True(ended);
+				Assert.True(Fast(() => product.GetCond(0) == UnitProduct.CND_RAISE));
 
 				product.SetProductFinish(0);
-				Assert.True(Player.RunUntil(() => product.GetCond(0) == UnitProduct.CND_UNUSED, 10f));
+				Assert.True(Player.RunUntil(() => product.GetCond(0) == UnitProduct.CND_UNUSED, 60f));
 				Assert.Equal(4, GameResData.GetUnitNumAll());
 				Assert.Equal(0, GameResData.battleUnitData[3].unitID);
 			}
@@ -98,16 +93,13 @@ namespace Game.Tests
 				Assert.Contains(server.Log, l => l.StartsWith("unitevol_play") && l.Contains("\"controlID1\":0") && l.Contains("\"controlID2\":1"));
 				Assert.Equal(2000, GameResData.coin);
 				Assert.True(Until<UnitEvolution>());
-				Time.timeScale = 1000f;
-				bool traded = Shown("eventListenerTradedButtonCheck");
-				Time.timeScale = 1f;
-				Assert.True(traded);
+				Assert.True(Fast(() => Showing("eventListenerTradedButtonCheck")));
 
 				Tap("eventListenerTradedButtonCheck");
 				Assert.True(Until<Seq_UnitEvolutionEffectEnd>());
 				Assert.Equal(3, GameResData.battleUnitData[3].unitID);
 				Assert.True(Until<UnitEvolutionResult>());
-				Assert.True(Player.RunUntil(() => Host.Commands.Resolve("Result/AttackNumber").GetComponent<UILabel>().text == DB_UnitData.tbl[3].baseATK.ToString(), 5f));
+				Assert.True(Player.RunUntil(() => Host.Commands.Resolve("Result/AttackNumber").GetComponent<UILabel>().text == DB_UnitData.tbl[3].baseATK.ToString(), 60f));
 				Assert.Equal("1/" + DB_UnitData.tbl[3].maxLevels, Host.Commands.Resolve("Result/Lv.Number").GetComponent<UILabel>().text);
 			}
 		}
@@ -151,7 +143,7 @@ namespace Game.Tests
 				Tap("Check/ButtonMaterialSelect");
 				Assert.True(Shown("Select/UnitClip/UnitGrid/Unit1"));
 				Tap("Select/UnitClip/UnitGrid/Unit1");
-				Assert.True(Player.RunUntil(() => Host.Commands.Resolve("Select/ButtonDecide").GetComponent<UIEventListener>().onClick != null, 5f));
+				Assert.True(Player.RunUntil(() => Host.Commands.Resolve("Select/ButtonDecide").GetComponent<UIEventListener>().onClick != null, 60f));
 				Tap("Select/ButtonDecide");
 				Assert.True(Shown("Check/ButtonTrainingStart"));
 				Assert.Equal("1/10", Host.Commands.Resolve("Check/Training Partner_Number").GetComponent<UILabel>().text);

@@ -16,6 +16,7 @@ namespace Game.Tests
 			Player.Reset();
 			Host.Scenes.Install();
 			Define.isAccessingDB = Define.isUsingTimeoutTimerDB = false;	// no request left in flight by the last world
+			Time.timeScale = 1f;
 		}
 
 		/// <summary>Starts the game server stand-in on a free port (answering from dataDir if given) and points the game at it.</summary>
@@ -36,6 +37,14 @@ namespace Game.Tests
 		{
 			Application.LoadLevel(scene);
 			Player.Frame();
+		}
+
+		/// <summary>Runs frames with the game's clock scale times faster until cond holds, at its own pace while a server request
+		/// is in flight: the request's timeout (DB_Download.CountTimeout) counts the game's clock.</summary>
+		protected static bool Fast(Func<bool> cond, float scale = 1000f)
+		{
+			try { return Player.RunUntil(() => { Time.timeScale = Define.isAccessingDB || Define.isUsingTimeoutTimerDB ? 1f : scale; return cond(); }, 60f); }
+			finally { Time.timeScale = 1f; }
 		}
 
 		protected static void Frames(int n) { for (int i = 0; i < n; i++) Player.Frame(); }
