@@ -33,6 +33,7 @@ namespace Game.Tests
 		static void ToEvolutionSelect()
 		{
 			GameResData.battleUnitData[0].level = GameResData.battleUnitData[1].level = 10;	// units that may trade
+			MapDef.selTimerID = 0;		// the evolution building, as the map's touch selects it (a town test may have selected another)
 			SeqList.UnitEvolution.EntryLoading(true);
 			Assert.True(Until<UnitEvolution>());
 			Assert.True(Shown("eventListenerButtonRequest"));
