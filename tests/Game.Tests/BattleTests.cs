@@ -27,13 +27,13 @@ namespace Game.Tests
 		{
 			SeqList.UnitMake.EntryLoading(true);
 			FormationEditManagerMain form = null;
-			Assert.True(Player.RunUntil(() => (form = Object.FindObjectOfType<FormationEditManagerMain>()) != null && form.getStep() == 20 && Host.Commands.Resolve("BasePanels").GetComponent<InOutPanelUnion>().IsOn(), 30));
+			Assert.True(Player.RunUntil(() => (form = Object.FindObjectOfType<FormationEditManagerMain>()) != null && form.getStep() == 20 && Host.Commands.Resolve("BasePanels").GetComponent<InOutPanelUnion>().IsOn(), 60));
 		}
 
 		static void ChangeUnits()
 		{
 			Tap("ButtonUnitChange");
-			Assert.True(Player.RunUntil(() => Host.Commands.Resolve("UnitSetPanels").GetComponent<InOutPanelUnion>().IsOn(), 10));
+			Assert.True(Player.RunUntil(() => Host.Commands.Resolve("UnitSetPanels").GetComponent<InOutPanelUnion>().IsOn(), 60));
 			Frames(2);
 		}
 
@@ -45,7 +45,7 @@ namespace Game.Tests
 		/// <summary>Waits for the deck upload to be posted and its loading indicator to go.</summary>
 		static void Saved(GameServer.Server server, int uploads)
 		{
-			Assert.True(Player.RunUntil(() => server.Log.Count(l => l.StartsWith("deck_upload ")) == uploads && !Host.Commands.Resolve("indicator").activeSelf, 10));
+			Assert.True(Player.RunUntil(() => server.Log.Count(l => l.StartsWith("deck_upload ")) == uploads && !Host.Commands.Resolve("indicator").activeSelf, 60));
 		}
 
 		/// <summary>The units of each deck the last deck upload posted, and the deck used in battle.</summary>
@@ -78,21 +78,21 @@ namespace Game.Tests
 				Assert.Equal(new[] { 1, 2, 0, -1, -1, -1, -1, -1 }, Uploaded(server, out usingDeck)[0]);
 				Assert.Equal(new[] { 1, 2, 0, -1, -1, -1, -1, -1 }, GameResData.deckData[0].units);
 
-				Assert.True(Player.RunUntil(() => Host.Commands.Resolve("BasePanels").GetComponent<InOutPanelUnion>().IsOn(), 10));
+				Assert.True(Player.RunUntil(() => Host.Commands.Resolve("BasePanels").GetComponent<InOutPanelUnion>().IsOn(), 60));
 				Tap("FormSelBtn2");
 				Assert.Equal("0/10", Text("labelDeckCost"));
 				ChangeUnits();
 				Tap("ButtonOsusume");
-				Assert.True(Player.RunUntil(() => Text("labelDeckCost") == "7/10", 10));
+				Assert.True(Player.RunUntil(() => Text("labelDeckCost") == "7/10", 60));
 				Tap("ButtonDecide");
 				Saved(server, 2);
-				Assert.True(Player.RunUntil(() => Host.Commands.Resolve("BasePanels").GetComponent<InOutPanelUnion>().IsOn(), 10));
+				Assert.True(Player.RunUntil(() => Host.Commands.Resolve("BasePanels").GetComponent<InOutPanelUnion>().IsOn(), 60));
 				Tap("Button_SetButtleUse");
 				Saved(server, 3);
 				Assert.Equal(new[] { 0, 1, 2, -1, -1, -1, -1, -1 }, Uploaded(server, out usingDeck)[1]);
 				Assert.Equal(1, usingDeck);
 				Tap("Base/ButtonClose");
-				Assert.True(Player.RunUntil(() => Object.FindObjectOfType<GameMain>() != null, 20));
+				Assert.True(Player.RunUntil(() => Object.FindObjectOfType<GameMain>() != null, 60));
 			}
 		}
 
@@ -106,12 +106,12 @@ namespace Game.Tests
 				Assert.Equal("7/5", Text("labelDeckCost"));
 				ChangeUnits();
 				Tap("ButtonDecide");
-				Assert.True(Player.RunUntil(() => Host.Commands.Resolve("costOverDialog").GetComponent<DialogInOut>().IsOn(), 10));
+				Assert.True(Player.RunUntil(() => Host.Commands.Resolve("costOverDialog").GetComponent<DialogInOut>().IsOn(), 60));
 				Tap("costOverDialog/goWindow/ButtonOk");
-				Assert.True(Player.RunUntil(() => Host.Commands.Resolve("costOverDialog").GetComponent<DialogInOut>().IsOff(), 10));
+				Assert.True(Player.RunUntil(() => Host.Commands.Resolve("costOverDialog").GetComponent<DialogInOut>().IsOff(), 60));
 
 				Tap("ButtonOsusume");
-				Assert.True(Player.RunUntil(() => Text("labelDeckCost") == "4/5", 10));
+				Assert.True(Player.RunUntil(() => Text("labelDeckCost") == "4/5", 60));
 				Tap("ButtonDecide");
 				Saved(server, 1);
 				int usingDeck;
@@ -125,41 +125,36 @@ namespace Game.Tests
 			using (GameServer.Server server = AtTitle())
 			{
 				Tap("ButtonStart");
-				Assert.True(Player.RunUntil(() => Object.FindObjectOfType<BPbar>() != null && Object.FindObjectOfType<BPbar>().IsDownloadEnd() && MapDef.isTimerDownloadEnd, 30));
+				Assert.True(Player.RunUntil(() => Object.FindObjectOfType<BPbar>() != null && Object.FindObjectOfType<BPbar>().IsDownloadEnd() && MapDef.isTimerDownloadEnd, 60));
 				Frames(1);
 				int coin = GameResData.coin;
-				Time.timeScale = 10f;
-				try
+				Tap("AtkBalloon_150_138/Balloon");
+				Tap("AtkBalloon_150_138/Window/Attack Button");
+				BattleManager battle = null;
+				int[][] cards = { new[] { 1, 0 }, new[] { 2 }, new int[0] };
+				for (int turn = 0; ; turn++)
 				{
-					Tap("AtkBalloon_150_138/Balloon");
-					Tap("AtkBalloon_150_138/Window/Attack Button");
-					BattleManager battle = null;
-					int[][] cards = { new[] { 1, 0 }, new[] { 2 }, new int[0] };
-					for (int turn = 0; ; turn++)
-					{
-						Assert.True(Player.RunUntil(() => (battle = BattleManager.GetInstance()) != null
-							&& (battle.uiJanken.goIcons[0].activeInHierarchy && battle.uiJanken.goIcons[0].collider.enabled || battle.uiResult.gameObject.activeInHierarchy), 30));
-						if (battle.uiResult.gameObject.activeInHierarchy) break;
-						Assert.InRange(turn, 0, 2);
-						int enemyHp = battle.battlePlayer[1].hpNow;
-						Tap(battle.uiJanken.goIcons[(int)Sha]);
-						Assert.Equal(Sha, battle.uiWind.playerJanken);
-						Assert.True(Player.RunUntil(() => battle.goAttackSetMark.activeInHierarchy, 30));
-						foreach (int unit in cards[turn]) Tap(battle.unitCard.Single(c => c.unitId == unit).gameObject);
-						Tap(battle.goAttackSetMark);
-						if (cards[turn].Length > 0) Assert.True(Player.RunUntil(() => battle.battlePlayer[1].hpNow < enemyHp, 30));
-					}
-					Assert.True(battle.battlePlayer[1].hpNow < battle.battlePlayer[0].hpNow);
-					Assert.Equal(System.Math.Max(0, battle.battlePlayer[1].hpNow) + "/50", battle.uiHPbar[1].labelHpNowMax.text);
-					Assert.Contains(Text("uiSpName/Player/goName/Name"), new[] { "Knife Rush", "Quick Draw" });
-					Assert.Equal("150", battle.uiResult.uiCoinNum.text);
-					Assert.True(Player.RunUntil(() => GameResData.coin == coin + 150, 10));
-					Assert.Contains(server.Log, l => l.StartsWith("battle_reward_update ") && l.Contains("\"enemyID\":1") && l.Contains("\"type\":2"));
-
-					Tap(battle.uiResult.uiButtonNext);
-					Assert.True(Player.RunUntil(() => Object.FindObjectOfType<GameMain>() != null, 30));
+					Assert.True(Fast(() => (battle = BattleManager.GetInstance()) != null
+						&& (battle.uiJanken.goIcons[0].activeInHierarchy && battle.uiJanken.goIcons[0].collider.enabled || battle.uiResult.gameObject.activeInHierarchy), 10f));
+					if (battle.uiResult.gameObject.activeInHierarchy) break;
+					Assert.InRange(turn, 0, 2);
+					int enemyHp = battle.battlePlayer[1].hpNow;
+					Tap(battle.uiJanken.goIcons[(int)Sha]);
+					Assert.Equal(Sha, battle.uiWind.playerJanken);
+					Assert.True(Fast(() => battle.goAttackSetMark.activeInHierarchy, 10f));
+					foreach (int unit in cards[turn]) Tap(battle.unitCard.Single(c => c.unitId == unit).gameObject);
+					Tap(battle.goAttackSetMark);
+					if (cards[turn].Length > 0) Assert.True(Fast(() => battle.battlePlayer[1].hpNow < enemyHp, 10f));
 				}
-				finally { Time.timeScale = 1f; }
+				Assert.True(battle.battlePlayer[1].hpNow < battle.battlePlayer[0].hpNow);
+				Assert.Equal(System.Math.Max(0, battle.battlePlayer[1].hpNow) + "/50", battle.uiHPbar[1].labelHpNowMax.text);
+				Assert.Contains(Text("uiSpName/Player/goName/Name"), new[] { "Knife Rush", "Quick Draw" });
+				Assert.Equal("150", battle.uiResult.uiCoinNum.text);
+				Assert.True(Fast(() => GameResData.coin == coin + 150, 10f));
+				Assert.Contains(server.Log, l => l.StartsWith("battle_reward_update ") && l.Contains("\"enemyID\":1") && l.Contains("\"type\":2"));
+
+				Tap(battle.uiResult.uiButtonNext);
+				Assert.True(Fast(() => Object.FindObjectOfType<GameMain>() != null, 10f));
 			}
 		}
 

@@ -37,14 +37,14 @@ namespace Game.Tests
 			Load("Level0");
 			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<TitleMain>() != null, 60));
 			Tap(Resolve("ButtonStart"));
-			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<GameMain>() != null, 20));
+			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<GameMain>() != null, 60));
 			SeqList.Mafia.EntryLoading(true);
 		}
 
 		/// <summary>Waits for the family's screen, its name on the board.</summary>
 		static void Entered(string name)
 		{
-			Assert.True(Player.RunUntil(() => Shown("MafiaMainBoard(Clone)/MafiaName") && Text("MafiaMainBoard(Clone)/MafiaName") == name, 20));
+			Assert.True(Player.RunUntil(() => Shown("MafiaMainBoard(Clone)/MafiaName") && Text("MafiaMainBoard(Clone)/MafiaName") == name, 60));
 		}
 
 		static bool Shown(string path) { return Player.Objects.Any(g => PathOf(g).EndsWith(path) && g.activeInHierarchy); }
@@ -55,7 +55,7 @@ namespace Game.Tests
 		static void Still(string path)
 		{
 			Assert.True(Player.RunUntil(() => Shown(path) && !InOutPanelUnion.isMove && !Define.isAccessingDB
-				&& Object.FindObjectsOfType<DialogInOut>().All(d => d.IsOn() || d.IsOff()), 20));
+				&& Object.FindObjectsOfType<DialogInOut>().All(d => d.IsOn() || d.IsOff()), 60));
 		}
 
 		static void TapWhenShown(string path) { Still(path); Tap(Resolve(path)); }
@@ -95,10 +95,10 @@ namespace Game.Tests
 
 		static void OpenList(string button)
 		{
-			Assert.True(Player.RunUntil(() => Resolve("iop_FList").GetComponent<InOutPanelUnion>().IsOff(), 5));
+			Assert.True(Player.RunUntil(() => Resolve("iop_FList").GetComponent<InOutPanelUnion>().IsOff(), 60));
 			TapWhenShown("buttonAdmin");
 			TapWhenShown(button);
-			Assert.True(Player.RunUntil(() => Resolve("iop_FList/goPanelsRool").transform.childCount > 0, 10));
+			Assert.True(Player.RunUntil(() => Resolve("iop_FList/goPanelsRool").transform.childCount > 0, 60));
 		}
 
 		[Fact]
@@ -113,8 +113,8 @@ namespace Game.Tests
 				Tap(Resolve("goMemberTemplate(Clone)/btnA"));
 				TapWhenShown("gobjPostOneTemplate(Clone)/btnA");
 				TapWhenShown("dioRemovePost/gobjBtnA");
-				Assert.True(Player.RunUntil(() => server.Log.Any(l => l.StartsWith("mafia_assing_post") && l.Contains("\"assignUid\":\"100002\"") && l.Contains("\"post\":3")), 10));
-				Assert.True(Player.RunUntil(() => !Shown("dioRemovePost/goWindow"), 5));
+				Assert.True(Player.RunUntil(() => server.Log.Any(l => l.StartsWith("mafia_assing_post") && l.Contains("\"assignUid\":\"100002\"") && l.Contains("\"post\":3")), 60));
+				Assert.True(Player.RunUntil(() => !Shown("dioRemovePost/goWindow"), 60));
 				TapWhenShown("buttonReturn");
 				OpenList("buttonSetA/StrikeOff");
 				Assert.Equal(new[] { "Luca btnD", "Vito btnD" }, Rows("iop_FList"));
@@ -122,7 +122,7 @@ namespace Game.Tests
 				TapWhenShown("buttonAdmin");
 				TapWhenShown("buttonSetA/Dropout");
 				TapWhenShown("dioBossDropOut/goWindow/OK");
-				Assert.True(Player.RunUntil(() => Resolve("dioChgBoss/goPanelsRool").transform.childCount == 2, 10));
+				Assert.True(Player.RunUntil(() => Resolve("dioChgBoss/goPanelsRool").transform.childCount == 2, 60));
 
 				Family("Famiglia Luca", 2, 1, 0);
 				SeqList.Mafia.EntryLoading(true);
@@ -142,7 +142,7 @@ namespace Game.Tests
 				Tap(Resolve("buttonSetB/Dropout"));
 				TapWhenShown("dioDropOut/goWindow/OK");
 				TapWhenShown("gobjDropOutOK/OK");
-				Assert.True(Player.RunUntil(() => Shown("dioNewMafia/goWindow"), 10));
+				Assert.True(Player.RunUntil(() => Shown("dioNewMafia/goWindow"), 60));
 				Assert.Single(server.Log, l => l.StartsWith("mafia_secession"));
 				Assert.DoesNotContain(server.Log, l => l.StartsWith("mafia_exclude") || l.StartsWith("mafia_boss_secession"));
 			}

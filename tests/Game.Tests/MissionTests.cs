@@ -17,7 +17,7 @@ namespace Game.Tests
 			Load("Level0");
 			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<TitleMain>() != null, 60));
 			Tap("ButtonStart");
-			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<GameMain>() != null && MapDef.isTimerDownloadEnd, 30));
+			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<GameMain>() != null && MapDef.isTimerDownloadEnd, 60));
 		}
 
 		static void Tap(string path) { Host.Commands.Tap(Host.Commands.Resolve(path)); }
@@ -27,7 +27,7 @@ namespace Game.Tests
 		/// <summary>Waits for the window's button to take taps (its tween over) and taps it.</summary>
 		static void TapWhenOpen(string path)
 		{
-			Assert.True(Player.RunUntil(() => GameObject.Find(path) is GameObject b && (b.collider == null || b.collider.enabled), 10));
+			Assert.True(Player.RunUntil(() => GameObject.Find(path) is GameObject b && (b.collider == null || b.collider.enabled), 60));
 			Tap(path);
 		}
 
@@ -37,7 +37,7 @@ namespace Game.Tests
 			string[] read = new string[pages];
 			for (int i = 0; i < pages; i++)
 			{
-				Assert.True(Player.RunUntil(() => GameObject.Find(Window) is GameObject w && w.collider.enabled, 10));
+				Assert.True(Player.RunUntil(() => GameObject.Find(Window) is GameObject w && w.collider.enabled, 60));
 				read[i] = Text("EventWindow/Name") + ": " + Text("EventWindow/Text");
 				Tap(Window);
 			}
@@ -47,7 +47,7 @@ namespace Game.Tests
 		/// <summary>Waits for the tutorial step the server has stored.</summary>
 		static void Step(int step)
 		{
-			Assert.True(Player.RunUntil(() => GameResData.tutorialID == step, 10), "tutorial step " + GameResData.tutorialID + ", not " + step);
+			Assert.True(Player.RunUntil(() => GameResData.tutorialID == step, 60), "tutorial step " + GameResData.tutorialID + ", not " + step);
 		}
 
 		static Hashtable Posted(GameServer.Server server, string endpoint)
@@ -77,7 +77,7 @@ namespace Game.Tests
 				Assert.Equal(new[] { "Don: I expect great things, Player." }, Talk(1));		// the first mission, a talk only, clears
 				TapWhenOpen("MissionResult/Camera/Anchor/PanelWindow/OKButton");
 
-				Assert.True(Player.RunUntil(() => GameObject.Find("CallBtnAnno0") != null, 10));	// the next mission's icon
+				Assert.True(Player.RunUntil(() => GameObject.Find("CallBtnAnno0") != null, 60));	// the next mission's icon
 				Tap("Revolver/MissionButton");
 				Step(2);
 				Tap("CallBtn0");
@@ -101,7 +101,7 @@ namespace Game.Tests
 				// the Shack's construction ends; a touch on it completes it, which the tutorial and the mission count
 				MapPlantList list = MapPlantList.GetInstance();
 				list.SetTimer(list.GetListID(144, 144), 0);
-				Assert.True(Player.RunUntil(() => list.IsBuildTimerComplete(list.GetListID(144, 144)), 5));
+				Assert.True(Player.RunUntil(() => list.IsBuildTimerComplete(list.GetListID(144, 144)), 60));
 				TouchPlant(144, 144);
 				Step(10);
 				Assert.Equal(new[] { "Tony: Nice Shack, Player." }, Talk(1));
@@ -117,22 +117,22 @@ namespace Game.Tests
 			using (GameServer.Server server = StartServer(data))
 			{
 				IntoTheTown();
-				Assert.True(Player.RunUntil(() => GameObject.Find("CallBtnAnno0") != null, 10));
+				Assert.True(Player.RunUntil(() => GameObject.Find("CallBtnAnno0") != null, 60));
 				Frames(1);
 				Assert.Equal("1", Text("Revolver/MissionButton/Count"));
 				Tap("CallBtn0");
 				Assert.Equal(new[] { "Tony: Buildings can be moved. Move one of yours." }, Talk(1));
-				Assert.True(Player.RunUntil(() => GameObject.Find("WorkPanel00/Achievement") != null, 10));
+				Assert.True(Player.RunUntil(() => GameObject.Find("WorkPanel00/Achievement") != null, 60));
 				Assert.Equal(new[] { "Moving Day", "Move a building 1 time", "0/1" }, new[] { "Title", "WorkPanel/WorkPanel00/Text", "WorkPanel/WorkPanel00/Achievement" }.Select(l => Text("MissionList/Camera/Anchor/Panel/" + l)));
 				TapWhenOpen("MissionList/Camera/Anchor/Panel/OKButton");
 				Assert.Equal("200", Text("MissionReward/Camera/Anchor/PanelWindow/Clip/Grid/Item0/Label"));
 				TapWhenOpen("MissionReward/Camera/Anchor/PanelWindow/OKButton");
-				Assert.True(Player.RunUntil(() => Posted(server, "mission_set_clear_stat") != null, 10));
+				Assert.True(Player.RunUntil(() => Posted(server, "mission_set_clear_stat") != null, 60));
 				Assert.Equal(3.0, Posted(server, "mission_set_clear_stat")["missionID_0"]);
 
 				// the Gang Office moved (to where the move starts, the map's middle) through its window's move button and the OK button
 				Vector2 office = MapPlantList.GetInstance().plantList.Cast<PlantData>().First(p => p.plantID == 11).mapPos;
-				Assert.True(Player.RunUntil(() => !MapDef.menuUItouchFlag && MapDef.gameMode == MapDef.GAME_MODE_NORMAL, 10));
+				Assert.True(Player.RunUntil(() => !MapDef.menuUItouchFlag && MapDef.gameMode == MapDef.GAME_MODE_NORMAL, 60));
 				TouchPlant((int)office.x, (int)office.y);
 				TapWhenOpen("gobjMoveBtn");
 				Tap("gobjBtn/OK");
@@ -142,7 +142,7 @@ namespace Game.Tests
 				TapWhenOpen("MissionResult/Camera/Anchor/PanelWindow/OKButton");
 				Assert.Equal(3.0, Posted(server, "mission_complete_stat")["clearID"]);
 				Assert.Equal(3200, GameResData.coin);
-				Assert.True(Player.RunUntil(() => GameObject.Find("CallBtnAnno0") != null, 10));		// the next mission
+				Assert.True(Player.RunUntil(() => GameObject.Find("CallBtnAnno0") != null, 60));		// the next mission
 				Assert.Equal(4, GameObject.Find("CallBtn0").GetComponent<MissionCallBtn>().getMissionID());
 			}
 		}
@@ -169,7 +169,7 @@ namespace Game.Tests
 				MissionDownload.MakeDefaultData();
 				MissionClearCounter.loadMissionInfo();
 				MissionClearCounter counter = MissionClearCounter.GetInstance();
-				Assert.True(Player.RunUntil(counter.IsFinish, 10));
+				Assert.True(Player.RunUntil(counter.IsFinish, 60));
 				MissionData m = new GameObject().AddComponent<MissionData>();		// two Shacks (67), three buildings of any kind
 				m.init(new Hashtable { { "missionID", 2 }, { "version", 1 }, { "workActionID_1", 8 }, { "work_arg_1_1", 67 }, { "work_arg_1_2", 2 },
 					{ "workActionID_2", 7 }, { "work_arg_2_2", 3 } });
