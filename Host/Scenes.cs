@@ -172,7 +172,7 @@ namespace Host
 					made.Add(root);
 				}
 				return parts.Length > 1 ? Child(root.transform, parts[1]) : root;
-			}, made);
+			});
 			foreach (GameObject go in made) go.SetActive(true);
 		}
 
@@ -180,17 +180,14 @@ namespace Host
 		{
 			GameObject go = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
 			go.SetActive(false);
-			List<GameObject> made = new List<GameObject>();
 			string[] entries;
-			if (Prefabs.TryGetValue(path, out entries)) Build(entries, (p, script) => p == null ? go : Child(go.transform, p), made);
-			Player.MakeAsset(go);
-			foreach (GameObject part in made) part.SetActive(true);
-			return go;
+			if (Prefabs.TryGetValue(path, out entries)) Build(entries, (p, script) => p == null ? go : Child(go.transform, p));
+			return Player.MakeAsset(go);
 		}
 
 		/// <summary>Adds each entry's script where its path says, sets the inspector values it gives, then fills the
 		/// other public fields.</summary>
-		static void Build(string[] entries, Func<string, string, GameObject> at, List<GameObject> made)
+		static void Build(string[] entries, Func<string, string, GameObject> at)
 		{
 			Dictionary<Type, Component> shared = new Dictionary<Type, Component>();
 			List<Component> scripts = new List<Component>();
@@ -241,7 +238,7 @@ namespace Host
 				Set(v.Key, v.Value.Substring(0, eq), v.Value.Substring(eq + 1), p => at(p, null));
 				given.Add(v.Key.GetHashCode() + v.Value.Substring(0, eq));
 			}
-			foreach (Component c in scripts) Fill(c, shared, made, given);
+			foreach (Component c in scripts) Fill(c, shared, given);
 			foreach (KeyValuePair<GameObject, string> b in buttons)
 			{
 				UIButtonMessage message = b.Key.AddComponent<UIButtonMessage>();
@@ -311,7 +308,7 @@ namespace Host
 			return null;
 		}
 
-		static void Fill(Component c, Dictionary<Type, Component> shared, List<GameObject> made, HashSet<string> given)
+		static void Fill(Component c, Dictionary<Type, Component> shared, HashSet<string> given)
 		{
 			GameObject owner = c.gameObject;
 			foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
