@@ -96,9 +96,7 @@ namespace Game.Tests
 
 		static string Label(string path) { return Host.Commands.Resolve(path).GetComponent<UILabel>().text; }
 
-		static void Tap(string path) { Host.Commands.Tap(Host.Commands.Resolve(path)); }
 
-		static void Tap(GameObject go) { Host.Commands.Tap(go); }
 
 		/// <summary>The choice button of a selector (customize options, shop items).</summary>
 		static GameObject Button(string selector, int id)

@@ -10,9 +10,6 @@ namespace Game.Tests
 	/// once the download is done.</summary>
 	public class BattleTests : World
 	{
-		static void Tap(GameObject go) { Host.Commands.Tap(go); }
-		static void Tap(string path) { Host.Commands.Tap(Host.Commands.Resolve(path)); }
-		static string Text(string path) { return Host.Commands.Resolve(path).GetComponent<UILabel>().text; }
 
 		/// <summary>Signs in, downloads and waits at the title, as a player would before going anywhere.</summary>
 		static GameServer.Server AtTitle()

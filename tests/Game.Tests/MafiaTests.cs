@@ -49,7 +49,6 @@ namespace Game.Tests
 
 		static bool Shown(string path) { return Player.Objects.Any(g => PathOf(g).EndsWith(path) && g.activeInHierarchy); }
 
-		static string Text(string path) { return Resolve(path).GetComponent<UILabel>().text; }
 
 		/// <summary>Waits until the object shows and the screen is still (no panel moving, no call to the server), as a player would.</summary>
 		static void Still(string path)

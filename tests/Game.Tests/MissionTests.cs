@@ -20,9 +20,8 @@ namespace Game.Tests
 			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<GameMain>() != null && MapDef.isTimerDownloadEnd, 60));
 		}
 
-		static void Tap(string path) { Host.Commands.Tap(Host.Commands.Resolve(path)); }
 
-		static string Text(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
+		new static string Text(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
 
 		/// <summary>Waits for the window's button to take taps (its tween over) and taps it.</summary>
 		static void TapWhenOpen(string path)

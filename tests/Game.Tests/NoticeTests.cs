@@ -10,7 +10,6 @@ namespace Game.Tests
 	public class NoticeTests : World
 	{
 		static GameObject At(string path) { return Host.Commands.Resolve(path); }
-		static string Text(string path) { return At(path).GetComponent<UILabel>().text; }
 
 		[Fact]
 		public void TheTownCountsReadsAndListsNoticesShowsActivitiesAndSchedulesReminders()

@@ -9,7 +9,6 @@ namespace Game.Tests
 	public class RankingTests : World
 	{
 		static GameObject At(string path) { return Host.Commands.Resolve(path); }
-		static string Text(string path) { return At(path).GetComponent<UILabel>().text; }
 
 		/// <summary>Runs from the start through the download to the title, then enters the ranking.</summary>
 		static void Ranking()

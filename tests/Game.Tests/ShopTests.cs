@@ -23,7 +23,6 @@ namespace Game.Tests
 			seq.EntryLoading(true);
 		}
 
-		static string Text(string path) { return Resolve(path).GetComponent<UILabel>().text; }
 
 		static void Said(string text)
 		{

@@ -17,7 +17,6 @@ namespace Game.Tests
 			Frames(1);
 		}
 
-		static string Text(string path) { return Resolve(path).GetComponent<UILabel>().text; }
 
 		[Fact]
 		public void TheStatusBarShowsTheServersLevelAndBpALevelUpShowsWhatItUnlocksAndTheMenuButtonsOpenTheirScreens()

@@ -26,7 +26,7 @@ namespace Game.Tests
 			return mapPlant.GlobalPos2drawPos(mapPlant.MapPos2globalPos(mapPos));
 		}
 
-		static void Tap(string path) { Host.Commands.Tap(Host.Commands.Resolve(path)); Frames(2); }
+		new static void Tap(string path) { Host.Commands.Tap(Host.Commands.Resolve(path)); Frames(2); }
 
 		/// <summary>The window's upgrade button, then the check window's OK.</summary>
 		static void Upgrade(int x, int y, string button)

@@ -20,7 +20,6 @@ namespace Game.Tests
 			lock (server.Log) return server.Log.Any(l => l.StartsWith(call));
 		}
 
-		static void Tap(string path) { Host.Commands.Tap(Host.Commands.Resolve(path)); }
 
 		static bool Until<T>() where T : Object { return Player.RunUntil(() => Object.FindObjectOfType<T>() != null, 60f); }
 

@@ -57,6 +57,10 @@ namespace Game.Tests
 			finally { Time.timeScale = 1f; }
 		}
 
+		protected static void Tap(string path) { Host.Commands.Tap(Host.Commands.Resolve(path)); }
+		protected static void Tap(GameObject go) { Host.Commands.Tap(go); }
+		protected static string Text(string path) { return Host.Commands.Resolve(path).GetComponent<UILabel>().text; }
+
 		protected static void Frames(int n) { for (int i = 0; i < n; i++) Player.Frame(); }
 
 		public void Dispose() { Player.Reset(); }
