@@ -62,7 +62,7 @@ namespace Host
 		{
 			const string S = "BattleScripts/", P = "BattleField/PlayerField/", C = S + "unitCard/{0}";
 			return new[] {
-				"BattleScripts:BattleManager", "BattleScripts:UICamera", S + "cameraMain:BattleCameraScript", S + "tutorial:BattleTutorial", "DBAccess_Battle",
+				"BattleScripts:BattleManager", "BattleScripts:UICamera", S + "cameraMain:BattleCameraScript", S + "tutorial:BattleTutorial|unitCards=" + string.Join(",", Each(5, C)) + "|animArrow=" + S + "tutorial/gobjPointArrow", "DBAccess_Battle",
 				"BattleField", P + "PlayerAvater:BattleAvatar", "BattleField/EnemyField/EnemyAvater:BattleAvatar",
 				P + "PlayerAvater:AvaterModel|U_Avaters=AvaterModelRes_M,AvaterModelRes_F|eventReciever=",		// a boss takes the enemy's place as its first child
 				"BattleField/EnemyField/EnemyAvater:AvaterModel|U_Avaters=AvaterModelRes_M,AvaterModelRes_F|eventReciever=",

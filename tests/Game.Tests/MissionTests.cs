@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Jobs 18 and 19: missions from the server counted, cleared and rewarded on the map; the map tutorial.</summary>
+	/// <summary>Jobs 18 and 19: missions from the server counted, cleared and rewarded on the map; the map and battle tutorials.</summary>
 	public class MissionTests : World
 	{
 		const string Window = "MissionEvent/Camera/Anchor/Panel/EventWindow/Window";
@@ -143,6 +143,34 @@ namespace Game.Tests
 				Assert.Equal(3200, GameResData.coin);
 				Assert.True(Player.RunUntil(() => GameObject.Find("CallBtnAnno0") != null, 60));		// the next mission
 				Assert.Equal(4, GameObject.Find("CallBtn0").GetComponent<MissionCallBtn>().getMissionID());
+			}
+		}
+
+		[Fact]
+		public void TheFirstFightsMissionTakesANewPlayerIntoTheBattleTutorialWhichLeadsTheJankenPick()
+		{
+			using (StartServer(DataWith("mission_get_clear_stat", "{\"returnData\": [{\"clearData\": \"01111\", \"breakData\": \"\", \"menuUnlock\": \"000010\"}]}")))
+			{
+				IntoTheTown();
+				Assert.Equal(new[] { "Tony: The crew next door wants trouble. Let's go, Player!" }, Talk(1));		// mission 5 starts the tutorial battle
+				BattleManager battle = null;
+				Assert.True(Player.RunUntil(() => (battle = BattleManager.GetInstance()) != null && battle.tutorial.isTalking, 60));
+				Assert.Equal(BattleDef.eBattleType.Tutorial, BattleEntrance.battleType);
+				Assert.Equal(new[] { "Tony: Let me show you how we fight.", "Tony: First pick a weapon. The one the arrow shows." }, Talk(2));
+
+				GameObject arrow = battle.tutorial.gobjPointArrow, ran = battle.uiJanken.goIcons[(int)BattleDef.eWeaponType.Ran];
+				Assert.True(Player.RunUntil(() => battle.tutorial.mProc == BattleTutorial.eProc.T1_SelectJanken && ran.collider.enabled, 60));
+				Assert.True(arrow.activeSelf && battle.tutorial.animArrow.IsPlaying("Common_CursorArrow01"));
+				Assert.Equal(new[] { true, false, false }, battle.uiJanken.goIcons.Select(i => i.collider.enabled));		// only the weapon the arrow shows
+				Tap(ran);
+				Assert.Equal(BattleDef.eWeaponType.Ran, battle.uiWind.playerJanken);
+				Assert.True(Player.RunUntil(() => !arrow.activeSelf, 60));		// the step cleared once the manager sees the pick
+				Assert.Equal(new[] { "Tony: Now pick the fighter who goes in." }, Talk(1));
+				Assert.True(Player.RunUntil(() => battle.tutorial.mProc == BattleTutorial.eProc.T1_SelectCard, 60));
+				Assert.True(arrow.activeSelf);
+				Assert.Equal(new[] { true, false, false, false, false }, battle.unitCard.Select(c => c.collider.enabled));		// the first card only
+				Tap(battle.unitCard[0].gameObject);
+				Assert.True(Player.RunUntil(() => battle.tutorial.mProc == BattleTutorial.eProc.T1_SlashCard && battle.unitCard[0].isOnlyDrag, 60));
 			}
 		}
 
