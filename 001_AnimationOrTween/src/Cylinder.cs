@@ -24,4 +24,17 @@ public class Cylinder : MonoBehaviour
 		Tutorial t = Tutorial.GetInstance();
 		if (t != null) t.ClearCheck(Tutorial.PUSH_MENU_ICON);
 	}
+
+	// メニューアイコン（名前が MenuBtnKind）: 解放済みならそのシーケンスへ
+	void PushMenu(GameObject icon)
+	{
+		int kind = (int)System.Enum.Parse(typeof(GameResData.GameResource.MenuBtnKind), icon.name);
+		AudioSE se = MenuTools.FindObject<AudioSE>();
+		if (GameResData.MenuBtnUnlock[kind] || Define.debug_menuAllOpen) {
+			if (se != null) se.Play(37);	// シャキン
+			new Seq[] { SeqList.FormationEdit, SeqList.AvatarEdit, SeqList.Mafia, SeqList.MafiaLeague, SeqList.ItemShop, SeqList.Ranking }[kind].EntryLoading(true);
+		} else if (se != null) {
+			se.Play(1);	// 開封不能のとき用のSE
+		}
+	}
 }

@@ -88,7 +88,11 @@ public class MapWindow : MonoBehaviour {
 		case MapDef.TYPE_CONSTRUCTION:	SetSub(gobjTimerConstUI);											break;
 		case MapDef.TYPE_SHOPS:
 		case MapDef.TYPE_PARKS:			SetSub(gobjTimerCollectUI, gobjUpgradeUI, gobjMoveBtn, gobjSellBtn);	break;
-		case MapDef.TYPE_FACTORIES:		SetSub(gobjUnitMakeUI, gobjMoveBtn, gobjSellBtn);					break;
+		case MapDef.TYPE_FACTORIES:		// 雇うボタン (PushButton_GangEmploy) の行き先は建物で決まる
+			SetSub(gobjUnitMakeUI, gobjMoveBtn, gobjSellBtn);
+			MapDef.nextScene = (plantID == MapDef.PLANT_NEWBIE_TRAIN) ? MapDef.NEXT_SCENE_TRAINING
+				: (plantID == MapDef.PLANT_MILITARY_BASE) ? MapDef.NEXT_SCENE_EVOLUTION : MapDef.NEXT_SCENE_PRUDUCT;
+			break;
 		case MapDef.TYPE_UTILITIES:		SetSub(gobjUpgradeUI, gobjMoveBtn);								break;
 		case MapDef.TYPE_XX_STORAGE:	SetSub(gobjUpgradeStorageUI, gobjMoveBtn);							break;
 		default:						SetSub(gobjMoveBtn, gobjSellBtn);									break;

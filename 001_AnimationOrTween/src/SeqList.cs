@@ -30,7 +30,8 @@ public class SeqList {
 	public static Seq ItemShop = new Seq("ItemShop", true, ScreenOrientation.LandscapeLeft, Scenes("ItemShop"));
 	public static Seq Present = new Seq("Present", true, ScreenOrientation.LandscapeLeft, Scenes("Present"));
 	public static Seq Ranking = new Seq("Ranking", true, ScreenOrientation.LandscapeLeft, Scenes("RankingBoad"));
-	public static Seq UnitMake = new Seq("UnitMake", true, ScreenOrientation.LandscapeLeft, Scenes("FormationEditManagerMain"));
+	public static Seq UnitMake = new Seq("UnitMake", true, ScreenOrientation.LandscapeLeft, Scenes("UnitMake"));
+	public static Seq FormationEdit = new Seq("FormationEdit", true, ScreenOrientation.LandscapeLeft, Scenes("FormationEditManagerMain"));
 	public static Seq UnitEvolution = new Seq("UnitEvolution", true, ScreenOrientation.LandscapeLeft, Scenes("UnitEvolution"));
 	public static Seq UnitEvolutionEffect = new Seq("UnitEvolutionEffect", false, ScreenOrientation.LandscapeLeft, Scenes("Seq_UnitEvolutionEffect"));
 	public static Seq UnitEvolutionEffectEnd = new Seq("UnitEvolutionEffectEnd", false, ScreenOrientation.LandscapeLeft, Scenes("Seq_UnitEvolutionEffectEnd"));

@@ -6,23 +6,33 @@ using static BattleDef.eWeaponType;
 
 namespace Game.Tests
 {
-	/// <summary>Jobs 13 and 14: formation edit (the UnitMake sequence) and the battle, entered as the code enters them
-	/// once the download is done.</summary>
+	/// <summary>Jobs 13 and 14: formation edit (the town menu's UNIT icon) and the battle, entered from the town as a
+	/// player enters them.</summary>
 	public class BattleTests : World
 	{
 
 		/// <summary>Signs in, downloads and waits at the title, as a player would before going anywhere.</summary>
-		static GameServer.Server AtTitle()
+		static GameServer.Server AtTitle(string data = null)
 		{
-			GameServer.Server server = StartServer();
+			GameServer.Server server = StartServer(data);
 			Load("Level0");
 			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<TitleMain>() != null, 60));
 			return server;
 		}
 
+		/// <summary>A player whose missions have unlocked the unit menu (and the shop), at the title.</summary>
+		static GameServer.Server UnitMenuOpen()
+		{
+			return AtTitle(DataWith("mission_get_clear_stat", "{\"returnData\":[{\"clearData\":\"00000\",\"breakData\":\"\",\"menuUnlock\":\"100010\"}]}"));
+		}
+
+		/// <summary>Into the town, the menu button and its UNIT icon.</summary>
 		static void EnterFormation()
 		{
-			SeqList.UnitMake.EntryLoading(true);
+			Tap("ButtonStart");
+			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<GameMain>() != null && MapDef.isTimerDownloadEnd, 60));
+			Tap("Revolver/MenuButton");
+			Tap("Revolver/cylinder/UNIT");
 			FormationEditManagerMain form = null;
 			Assert.True(Player.RunUntil(() => (form = Object.FindObjectOfType<FormationEditManagerMain>()) != null && form.getStep() == 20 && Host.Commands.Resolve("BasePanels").GetComponent<InOutPanelUnion>().IsOn(), 60));
 		}
@@ -57,7 +67,7 @@ namespace Game.Tests
 		[Fact]
 		public void FormationShowsTheDownloadedDecksChangesUnitsFillsARecommendedDeckAndUploadsThem()
 		{
-			using (GameServer.Server server = AtTitle())
+			using (GameServer.Server server = UnitMenuOpen())
 			{
 				EnterFormation();
 				Assert.Equal("Deck 1", Text("labelDeckName").Trim());
@@ -96,7 +106,7 @@ namespace Game.Tests
 		[Fact]
 		public void ADeckOverTheCostLimitIsRefusedWithTheDialogAndTheRecommendedDeckStaysWithinIt()
 		{
-			using (GameServer.Server server = AtTitle())
+			using (GameServer.Server server = UnitMenuOpen())
 			{
 				GameResData.deckCost = 5;
 				EnterFormation();

@@ -7,20 +7,27 @@ using static Host.Commands;
 
 namespace Game.Tests
 {
-	/// <summary>Jobs 16 and 17: the item shop and the present box, entered from the town as its menu and notices enter them.</summary>
+	/// <summary>Jobs 16 and 17: the item shop and the present box, entered from the town as its menu and notices enter them;
+	/// the menu's icons, locked until the missions unlock them.</summary>
 	public class ShopTests : World
 	{
 		const string Wine = "{\"managementID\":102,\"rewardID\":6,\"arg1\":3,\"message\":\"Login bonus\",\"distributionTime\":\"2014-05-02 10:00:00\"}";
 		const string Coins = "{\"managementID\":101,\"rewardID\":2,\"arg1\":500,\"message\":\"Welcome\",\"distributionTime\":\"2014-05-01 10:00:00\"}";
 		const string Xp = "{\"managementID\":100,\"rewardID\":1,\"arg1\":20,\"message\":\"Thanks\",\"distributionTime\":\"2014-04-30 10:00:00\"}";
 
-		static void Enter(Seq seq)
+		static void IntoTheTown()
 		{
 			Load("Level0");
 			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<TitleMain>() != null, 60));
 			Tap(Resolve("ButtonStart"));
 			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<GameMain>() != null, 60));
-			seq.EntryLoading(true);
+		}
+
+		/// <summary>The town's menu button and that icon of its cylinder.</summary>
+		static void Menu(string icon)
+		{
+			Tap(Resolve("Revolver/MenuButton"));
+			Tap(Resolve("Revolver/cylinder/" + icon));
 		}
 
 
@@ -34,7 +41,8 @@ namespace Game.Tests
 
 		static void OpenShopAndBuy(string button, bool paid = false)
 		{
-			Enter(SeqList.ItemShop);
+			IntoTheTown();
+			Menu("SHOP");
 			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<ItemShop>() != null && Items("ItemGrid") == 2, 60));
 			Tap(Resolve(button));
 			Assert.Equal(Text(button.Substring(0, 7) + "/ItemName"), Text("ItemShopBuy/Text_ItemName"));
@@ -67,7 +75,8 @@ namespace Game.Tests
 		{
 			using (GameServer.Server server = StartServer())
 			{
-				Enter(SeqList.ItemShop);
+				IntoTheTown();
+				Menu("SHOP");
 				Assert.True(Player.RunUntil(() => Object.FindObjectOfType<ItemShop>() != null && Items("ItemGrid") == 2, 60));
 				GameResData.vintageWine = GameResData.VINTAGE_WINE_MAX - 49;
 				Tap(Resolve("Item000/ButtonBuy2D"));
@@ -90,6 +99,21 @@ namespace Game.Tests
 			}
 		}
 
+		[Fact]
+		public void AMenuIconEntersItsScreenOnlyOnceTheMissionsHaveUnlockedIt()
+		{
+			using (GameServer.Server server = StartServer())
+			{
+				IntoTheTown();
+				Menu("RANKING");
+				Frames(30);
+				Assert.True(TouchEX.isTouchExEnable);	// no sequence entered: the touch stays on
+				GameResData.MenuBtnUnlock[(int)GameResData.GameResource.MenuBtnKind.RANKING] = true;	// as a mission's clear unlocks it
+				Tap(Resolve("Revolver/cylinder/RANKING"));
+				Assert.True(Player.RunUntil(() => Object.FindObjectOfType<RankingBoad>() != null, 60));
+			}
+		}
+
 		static string Presents(params string[] items) { return "{\"returnData\":[" + string.Join(",", items) + "]}"; }
 
 		[Fact]
@@ -99,7 +123,8 @@ namespace Game.Tests
 			foreach (string file in Directory.GetFiles(Path.Combine(System.AppContext.BaseDirectory, "data"))) File.Copy(file, Path.Combine(data, Path.GetFileName(file)));
 			using (GameServer.Server server = StartServer(data))
 			{
-				Enter(SeqList.GetSeqenceByName("Present"));
+				IntoTheTown();
+				SeqList.GetSeqenceByName("Present").EntryLoading(true);
 				Assert.True(Player.RunUntil(() => Object.FindObjectOfType<Present>() != null && Items("ItemGridUnopened") == 2, 60));
 				Assert.Equal("Vintage Wine  ×3", Text("ItemGridUnopened/Item000/ItemName"));
 
@@ -134,7 +159,8 @@ namespace Game.Tests
 		{
 			using (GameServer.Server server = StartServer())
 			{
-				Enter(SeqList.GetSeqenceByName("Present"));
+				IntoTheTown();
+				SeqList.GetSeqenceByName("Present").EntryLoading(true);
 				Assert.True(Player.RunUntil(() => Object.FindObjectOfType<Present>() != null && Items("ItemGridHistory") == 1, 60));
 				Assert.Equal(2, Items("ItemGridUnopened"));
 				Assert.True(Resolve("ItemGridUnopened/Item001/ButtonGet").activeInHierarchy);

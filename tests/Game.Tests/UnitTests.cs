@@ -7,12 +7,19 @@ namespace Game.Tests
 	/// <summary>Unit production, evolution and training, each from the start (sign-in and the download) to its screen.</summary>
 	public class UnitTests : World
 	{
-		static GameServer.Server ToTitle()
+		static GameServer.Server ToTitle(string data = null)
 		{
-			GameServer.Server server = StartServer();
+			GameServer.Server server = StartServer(data);
 			Load("Level0");
 			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<TitleMain>() != null, 60f));
 			return server;
+		}
+
+		/// <summary>The server's town with a gym (plant 83, layout 0x615, built) at 132,132: the first cell of the area 5,5.</summary>
+		static string WithGym()
+		{
+			string town = System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "data", "asset_placementdat_dl_all.json"));
+			return DataWith("asset_placementdat_dl_all", new System.Text.RegularExpressions.Regex("\"0000").Replace(town, "\"6153", 1));
 		}
 
 		static bool Posted(GameServer.Server server, string call)
@@ -27,6 +34,18 @@ namespace Game.Tests
 		static bool Shown(string path) { return Player.RunUntil(() => Showing(path), 60f); }
 
 		static bool Wait(float seconds) { return !Player.RunUntil(() => false, seconds); }
+
+		/// <summary>Into the town, a touch on the building at that map position as the map's touch hands it to GameMain, and a tap on
+		/// its window's employ button.</summary>
+		static void Employ(int x, int y)
+		{
+			Tap("ButtonStart");
+			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<GameMain>() != null && MapDef.isTimerDownloadEnd, 60f));
+			Vector2 at = new Vector2(x, y);
+			typeof(GameMain).GetMethod("OpenPlantTouchMenu", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+				.Invoke(Object.FindObjectOfType<GameMain>(), new object[] { at, MapPlant.GetInstance().GetPlantCenterMapPos(at) });
+			Tap("gobjUnitMakeUI/Employ");
+		}
 
 		/// <summary>The evolution screen with the two lists of the player's units open.</summary>
 		static void ToEvolutionSelect()
@@ -51,18 +70,12 @@ namespace Game.Tests
 		{
 			using (GameServer.Server server = ToTitle())
 			{
-				// the production timers of the town's operation room (plant 8 at 138,150), as a screen away from the map holds them
-				GameObject go = new GameObject("TimerUnitProduct");
-				go.SetActive(false);
-				UnitProduct product = go.AddComponent<UnitProduct>();
-				product.dbAccessUnitProduct = go.AddComponent<DBAccess_UnitProduct>();
-				product.dbTimerUnitProduct = product.dbAccessUnitProduct.dbTimerUnitProduct = go.AddComponent<DB_TimerUnitProduct>();
-				product.dbTimerUnitProduct.unitProduct = product;
-				go.SetActive(true);
+				// the town's production building (plant 8 at 138,150): its production menu, and the Thug's button there
+				Employ(138, 150);
+				Assert.True(Until<UnitMake>());
+				UnitProduct product = UnitProduct.GetInstance();
 				Assert.True(Player.RunUntil(() => product.dbTimerUnitProduct.IsGetTimerAllFinish(), 60f));
-				Frames(3);
-
-				product.ProductNewUnit(0, 0);
+				Tap("UnitMake/0");
 				Assert.True(Player.RunUntil(() => product.GetCond(0) == UnitProduct.CND_TRAINING, 60f));
 				Assert.Contains(server.Log, l => l.StartsWith("unitproduct_start") && l.Contains("\"posX\":138") && l.Contains("\"unitID\":0"));
 				Assert.Equal(3000 - DB_UnitData.tbl[0].buyingCosts_1, GameResData.coin);
@@ -133,9 +146,9 @@ namespace Game.Tests
 		[Fact]
 		public void TrainingAUnitWithAMaterialSpendsTheServersCoinsAndRaisesItsLevel()
 		{
-			using (GameServer.Server server = ToTitle())
+			using (GameServer.Server server = ToTitle(WithGym()))
 			{
-				SeqList.UnitTraining.EntryLoading(true);
+				Employ(132, 132);
 				Assert.True(Until<UnitTrainingRoot>());
 				Assert.True(Shown("Start/UnitClip/UnitGrid/Unit0"));
 				Tap("Start/UnitClip/UnitGrid/Unit0");
