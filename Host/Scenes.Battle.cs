@@ -1,4 +1,4 @@
-// The Host's scenes of formation edit (the UnitMake sequence) and the battle, and their prefabs (see Scenes.cs).
+// The Host's scenes of formation edit (the FormationEdit sequence) and the battle, and their prefabs (see Scenes.cs).
 using System.Collections.Generic;
 using System.Linq;
 
