@@ -15,11 +15,11 @@ namespace Game.Tests
 			return server;
 		}
 
-		/// <summary>The server's town with a gym (plant 83, layout 0x615, built) at 132,132: the first cell of the area 5,5.</summary>
-		static string WithGym()
+		/// <summary>The server's town with a built factory (layout 1225 + 4 * plant, condition 3) at 132,132: the first cell of the area 5,5.</summary>
+		static string WithFactory(int plant)
 		{
 			string town = System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "data", "asset_placementdat_dl_all.json"));
-			return DataWith("asset_placementdat_dl_all", new System.Text.RegularExpressions.Regex("\"0000").Replace(town, "\"6153", 1));
+			return DataWith("asset_placementdat_dl_all", new System.Text.RegularExpressions.Regex("\"0000").Replace(town, "\"" + (1225 + 4 * plant).ToString("X3") + "3", 1));
 		}
 
 		static bool Posted(GameServer.Server server, string call)
@@ -50,9 +50,8 @@ namespace Game.Tests
 		/// <summary>The evolution screen with the two lists of the player's units open.</summary>
 		static void ToEvolutionSelect()
 		{
+			Employ(132, 132);
 			GameResData.battleUnitData[0].level = GameResData.battleUnitData[1].level = 10;	// units that may trade
-			MapDef.selTimerID = 0;		// the evolution building, as the map's touch selects it (a town test may have selected another)
-			SeqList.UnitEvolution.EntryLoading(true);
 			Assert.True(Until<UnitEvolution>());
 			Assert.True(Shown("eventListenerButtonRequest"));
 			Tap("eventListenerButtonRequest");
@@ -94,7 +93,7 @@ namespace Game.Tests
 		[Fact]
 		public void EvolvingTwoUnitsPostsThemRunsTheEffectsAndShowsTheEvolvedUnit()
 		{
-			using (GameServer.Server server = ToTitle())
+			using (GameServer.Server server = ToTitle(WithFactory(DefineAsset.EVOLUTION)))
 			{
 				ToEvolutionSelect();
 				Pick("UnitListL", 0);
@@ -120,7 +119,7 @@ namespace Game.Tests
 		[Fact]
 		public void EvolutionStartsOnlyWithBothUnitsChosenAndTheCoinsItNeeds()
 		{
-			using (GameServer.Server server = ToTitle())
+			using (GameServer.Server server = ToTitle(WithFactory(DefineAsset.EVOLUTION)))
 			{
 				ToEvolutionSelect();
 				Pick("UnitListL", 0);
@@ -146,7 +145,7 @@ namespace Game.Tests
 		[Fact]
 		public void TrainingAUnitWithAMaterialSpendsTheServersCoinsAndRaisesItsLevel()
 		{
-			using (GameServer.Server server = ToTitle(WithGym()))
+			using (GameServer.Server server = ToTitle(WithFactory(DefineAsset.TRAINING)))
 			{
 				Employ(132, 132);
 				Assert.True(Until<UnitTrainingRoot>());
