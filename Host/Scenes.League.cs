@@ -22,7 +22,8 @@ namespace Host
 		static string[] League()
 		{
 			List<string> e = new List<string> {
-				"MafiaLeagueLocalize",
+				// the first of a type stands for the fields the table does not name
+				"MafiaLeagueLocalize", L + "OtherLabel:UILabel", L + "OtherPanel:InOutPanelUnion",
 				"MafiaLeagueMain:InOutPanelUnion", "MafiaLeagueMain:MafiaLeagueMain|MlBpre=" + Pre, LMain + ":InOutPanelUnion",
 				L + "dioSituation:DialogInOut", L + "dioInfo:DialogInOut", L + "labelRemainingTime:UILabel", L + "labelLeagueCloseTime:UILabel",
 				LMain + "gobjOpenLeague/Battle>OnGoBattle", LMain + "gobjCloseLeague", LMain + "Info>OnInfo", LMain + "Ranking>OnRanking", LMain + "Close>OnCloseBtn",
@@ -30,7 +31,7 @@ namespace Host
 				LMain + "Occupation>OnOccupation", Sends(LMain + "Occupation", Occ, "InStart"),
 				// the area map: each area's pieces coloured by who holds them
 				Occ + ":InOutPanelUnion|SendMessageAtOnObj=" + Occ + "|SendAtOnFunc=Init|SendMessageAtOffObj=" + Occ + "|SendAtOffFunc=Exit", Occ + ":MafiaLeagueOccMap",
-				Occ + "/Back>OnOccupationBackBtn", Sends(Occ + "/Back", Occ, "OutStart"), Occ + "/mapselSmall:MafiaLeagueMapSelect", Occ + "/mapselBig:MafiaLeagueMapSelect",
+				Occ + "/Back>OnOccupationBackBtn", Sends(Occ + "/Back", Occ, "OutStart"), Occ + "/mapselSmall:MafiaLeagueMapSelect|gobjHitRoot=", Occ + "/mapselBig:MafiaLeagueMapSelect|gobjHitRoot=",
 				Occ + "/gobjWhite:UISprite|color=1 1 1", Occ + "/gobjBlue:UISprite|color=0 0.4 1", Occ + "/gobjRed:UISprite|color=1 0.1 0", Occ + "/gobjInfoWindow:Animation",
 				Occ + "/dioInfoVoid:DialogInOut", Occ + "/labelData0:UILabel", Occ + "/labelData1:UILabel",
 				// the pre-battle panel: both families, the opponent, the chain, the fight and back buttons
