@@ -12,8 +12,17 @@ namespace Host
 		static readonly Dictionary<string, string[]> LeagueScenes = new Dictionary<string, string[]>
 		{
 			{ "MafiaLeagueMain", League() },
+			{ "MafiaMain", new[] { "MafiaStateMain/buttonLeague>OnGoLeague" } },
 			{ "Menu", new[] { "DB_MafiaLeague|MlMain=", "Menu/GangLeague:GangLeague", "Menu/GangLeague:MenuAction", "Menu/GangLeague/labelText:UILabel",
-				"Menu/GangLeague/labelTime:UILabel", "Menu/GangLeague/slicedSpriteMark:UISlicedSprite" } },
+				"Menu/GangLeague/labelTime:UILabel", "Menu/GangLeague/slicedSpriteMark:UISlicedSprite",
+				// shown when the menu opens it
+				"Menu/GangLeague/labelText.active=false", "Menu/GangLeague/labelTime.active=false", "Menu/GangLeague/slicedSpriteMark.active=false" } },
+		};
+
+		// the family screen's board: its league button (red while the league is on, blue before it)
+		static readonly Dictionary<string, string[]> LeaguePrefabs = new Dictionary<string, string[]>
+		{
+			{ "Prefabs/MafiaMainBoard", new[] { "LeagueRed>OnGoLeague", "LeagueBlue>OnGoLeague" } },
 		};
 
 		/// <summary>A button that sends function to the object at target (a second message on a button, as NGUI allows).</summary>
