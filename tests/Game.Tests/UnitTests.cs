@@ -40,11 +40,17 @@ namespace Game.Tests
 		static void Employ(int x, int y)
 		{
 			Tap("ButtonStart");
+			Touch(x, y);
+			Tap("gobjUnitMakeUI/Employ");
+		}
+
+		/// <summary>A touch on the town's building at that map position once the town has its timers.</summary>
+		static void Touch(int x, int y)
+		{
 			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<GameMain>() != null && MapDef.isTimerDownloadEnd, 60f));
 			Vector2 at = new Vector2(x, y);
 			typeof(GameMain).GetMethod("OpenPlantTouchMenu", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
 				.Invoke(Object.FindObjectOfType<GameMain>(), new object[] { at, MapPlant.GetInstance().GetPlantCenterMapPos(at) });
-			Tap("gobjUnitMakeUI/Employ");
 		}
 
 		/// <summary>The evolution screen with the two lists of the player's units open.</summary>
@@ -65,9 +71,10 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AProductionBuildingStartsAUnitWhoseTimerEndsAndCompletingAddsItToThePlayersUnits()
+		public void AProductionBuildingStartsAUnitWhoseTimerEndsAndTouchingItAddsTheUnit()
 		{
-			using (GameServer.Server server = ToTitle())
+			string data = DataWith();
+			using (GameServer.Server server = ToTitle(data))
 			{
 				// the town's production building (plant 8 at 138,150): its production menu, and the Thug's button there
 				Employ(138, 150);
@@ -80,13 +87,16 @@ namespace Game.Tests
 				Assert.Equal(3000 - DB_UnitData.tbl[0].buyingCosts_1, GameResData.coin);
 				Assert.Equal(DB_UnitData.tbl[0].buildTime * 1000L, product.GetTimerMax(0));
 				Frames(3);
-
 				Assert.True(Fast(() => product.GetCond(0) == UnitProduct.CND_RAISE));
 
-				product.SetProductFinish(0);
-				Assert.True(Player.RunUntil(() => product.GetCond(0) == UnitProduct.CND_UNUSED, 60f));
-				Assert.Equal(4, GameResData.GetUnitNumAll());
+				// back in the town, whose timers the server now gives with this one ended: a touch on the building takes the unit
+				System.IO.File.WriteAllText(System.IO.Path.Combine(data, "unitproduct_getall.json"), "{\"returnData\": [{\"restTime\": 0, \"unitID\": 0, \"posX\": 138, \"posY\": 150}]}");
+				Tap("UnitMake/Close");
+				Touch(138, 150);
+				Assert.True(Player.RunUntil(() => GameResData.GetUnitNumAll() == 4, 60f));
+				Assert.Contains(server.Log, l => l.StartsWith("unitproduct_gettime") && l.Contains("\"posX\":138"));
 				Assert.Equal(0, GameResData.battleUnitData[3].unitID);
+				Assert.Equal(UnitProduct.CND_UNUSED, GameResData.unitProductData[0].cnd);
 			}
 		}
 
