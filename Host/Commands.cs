@@ -28,6 +28,10 @@ namespace Host
 				case "key":
 					Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), words[1]), words.Length > 2 ? int.Parse(words[2]) : 1);
 					return 0;
+				case "touch":
+					words = command.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+					Touch(new Vector3(float.Parse(words[1]), float.Parse(words[2]), 0f), words.Length > 3 ? int.Parse(words[3]) : 1);
+					return 0;
 				case "load":
 					Application.LoadLevel(words[1]);
 					return 0;
@@ -67,6 +71,14 @@ namespace Host
 			go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 			go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		}
+
+		/// <summary>A finger on the screen at that point (pixels from the bottom left) for the given frames: the mouse's position
+		/// and its button, which the game reads when no touch device is attached. A touch while one is held moves it (a drag).</summary>
+		public static void Touch(Vector3 at, int frames = 1)
+		{
+			Input.mousePosition = at;
+			Input.Press(KeyCode.Mouse0, frames);
 		}
 
 		/// <summary>Selects the input, sends the typed text and the return key (submit), as UICamera does.</summary>

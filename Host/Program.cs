@@ -4,6 +4,8 @@
 //   type PATH TEXT    selects that input, types TEXT and submits it
 //   show [PATH]       prints the labels and sprites under it (every root when no PATH)
 //   key KEY [N]       presses a key (a KeyCode name; Mouse0 the mouse button) for N frames (1), as the editor's keyboard
+//   touch X Y [N]     a finger on the screen at X Y (pixels from the bottom left) for N frames (1); another touch
+//                     while it is held moves it (a drag)
 //   load SCENE        loads a scene, as the editor opens a test scene
 //   frames N          runs N frames before the next command
 //   quit

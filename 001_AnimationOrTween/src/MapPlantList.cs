@@ -452,7 +452,7 @@ public class MapPlantList : MonoBehaviour {
 			new Vector3(glbPos.x + MapDef.BALLOON_OFS_POS_X, glbPos.y + MapDef.BALLOON_OFS_POS_Y, MapDef.PRI_BALLOON);
 	}
 
-	// 表示中のバルーン (建物の足元から上) を押したか : 押した建物のマップ座標、なければ zero
+	// 表示中のバルーン (看板の位置から上。足元の建物はメニューを開く) を押したか : 押した建物のマップ座標、なければ zero
 	public Vector2 CheckBalloonPos(Vector2 drawPos, Vector2 worldMapPos) {
 		Vector2 glbPos = mapPlant.DrawPos2globalPos(drawPos);
 		foreach (PlantData plData in plantList) {
@@ -460,7 +460,7 @@ public class MapPlantList : MonoBehaviour {
 				continue;
 			}
 			Vector3 blnPos = plData.blnGobj.transform.localPosition;
-			float baseY = blnPos.y - MapDef.BALLOON_OFS_POS_Y;
+			float baseY = blnPos.y;
 			if (Mathf.Abs(glbPos.x - blnPos.x) <= MapDef.BALLOON_HIT_WIDTH_HALF &&
 			    glbPos.y >= baseY && glbPos.y <= baseY + MapDef.BALLOON_HIT_HEIGHT) {
 				return plData.mapPos;

@@ -1,5 +1,5 @@
 // Stands in for Unity's Input, GUI and the script attributes. No touch device is attached (the Host sends UI taps
-// as NGUI messages instead); a key (or mouse button) is down only while the Host presses it (Press).
+// as NGUI messages instead); a key (or mouse button) is down only while the Host presses it (Press), the mouse where the Host's touch puts it.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -9,17 +9,20 @@ namespace Game.Tests
 	{
 		static GameServer.Server ToTitle(string data = null)
 		{
+			data = data ?? DataWith();	// a player past the first mission's talk, which holds the town's touch
+			System.IO.File.WriteAllText(System.IO.Path.Combine(data, "mission_get_clear_stat.json"), "{\"returnData\": [{\"clearData\": \"011\", \"breakData\": \"\", \"menuUnlock\": \"000010\"}]}");
 			GameServer.Server server = StartServer(data);
 			Load("Level0");
 			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<TitleMain>() != null, 60f));
 			return server;
 		}
 
-		/// <summary>The server's town with a built factory (layout 1225 + 4 * plant, condition 3) at 132,132: the first cell of the area 5,5.</summary>
+		/// <summary>The server's town with a built factory (layout 1225 + 4 * plant, condition 3) at 143,132: the last cell of the area
+		/// 5,5's first row, clear of the other buildings' balloons.</summary>
 		static string WithFactory(int plant)
 		{
 			string town = System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "data", "asset_placementdat_dl_all.json"));
-			return DataWith("asset_placementdat_dl_all", new System.Text.RegularExpressions.Regex("\"0000").Replace(town, "\"" + (1225 + 4 * plant).ToString("X3") + "3", 1));
+			return DataWith("asset_placementdat_dl_all", new System.Text.RegularExpressions.Regex("(?<=\"areaData\": \"(....){11})0000").Replace(town, (1225 + 4 * plant).ToString("X3") + "3", 1));
 		}
 
 		static bool Posted(GameServer.Server server, string call)
@@ -35,8 +38,7 @@ namespace Game.Tests
 
 		static bool Wait(float seconds) { return !Player.RunUntil(() => false, seconds); }
 
-		/// <summary>Into the town, a touch on the building at that map position as the map's touch hands it to GameMain, and a tap on
-		/// its window's employ button.</summary>
+		/// <summary>Into the town, a touch on the building at that map position, and a tap on its window's employ button.</summary>
 		static void Employ(int x, int y)
 		{
 			Tap("ButtonStart");
@@ -44,19 +46,21 @@ namespace Game.Tests
 			Tap("gobjUnitMakeUI/Employ");
 		}
 
-		/// <summary>A touch on the town's building at that map position once the town has its timers.</summary>
+		/// <summary>A finger on the town's building at that map position (the screen point of its cell through the map's camera; the
+		/// map is not scrolled, so the point may lie past the screen's edge) once the town takes touches.</summary>
 		static void Touch(int x, int y)
 		{
-			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<GameMain>() != null && MapDef.isTimerDownloadEnd, 60f));
-			Vector2 at = new Vector2(x, y);
-			typeof(GameMain).GetMethod("OpenPlantTouchMenu", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-				.Invoke(Object.FindObjectOfType<GameMain>(), new object[] { at, MapPlant.GetInstance().GetPlantCenterMapPos(at) });
+			GameMain main = null;
+			Assert.True(Player.RunUntil(() => (main = Object.FindObjectOfType<GameMain>()) != null && MapDef.isTimerDownloadEnd && !MapDef.menuUItouchFlag && MapDef.gameMode == MapDef.GAME_MODE_NORMAL, 60f));
+			MapPlant map = MapPlant.GetInstance();
+			Host.Commands.Touch(main.mainCamera.WorldToScreenPoint(map.GlobalPos2drawPos(map.MapPos2globalPos(new Vector2(x, y)))));
+			Frames(3);
 		}
 
 		/// <summary>The evolution screen with the two lists of the player's units open.</summary>
 		static void ToEvolutionSelect()
 		{
-			Employ(132, 132);
+			Employ(143, 132);
 			GameResData.battleUnitData[0].level = GameResData.battleUnitData[1].level = 10;	// units that may trade
 			Assert.True(Until<UnitEvolution>());
 			Assert.True(Shown("eventListenerButtonRequest"));
@@ -157,7 +161,7 @@ namespace Game.Tests
 		{
 			using (GameServer.Server server = ToTitle(WithFactory(DefineAsset.TRAINING)))
 			{
-				Employ(132, 132);
+				Employ(143, 132);
 				Assert.True(Until<UnitTrainingRoot>());
 				Assert.True(Shown("Start/UnitClip/UnitGrid/Unit0"));
 				Tap("Start/UnitClip/UnitGrid/Unit0");
