@@ -19,8 +19,10 @@ public class MenuCommon
 		s_menuState = null;
 	}
 
+	// HUDメニューに戻る : 街のタッチも通常に戻る (移動・配置の終わり)
 	public static void OpenHUDMenu()
 	{
+		MapDef.gameUImode = MapDef.UIMODE_MAP;
 		SetState(MenuState.State.REVOLVER);
 	}
 

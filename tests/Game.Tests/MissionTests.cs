@@ -56,15 +56,6 @@ namespace Game.Tests
 			return line == null ? null : (Hashtable)MiniJSON.jsonDecode(line.Substring(line.IndexOf(" data=") + 6));
 		}
 
-		/// <summary>A touch on the building at that map position, as the map's touch hands it to GameMain.</summary>
-		static void TouchPlant(int x, int y)
-		{
-			GameMain main = Object.FindObjectOfType<GameMain>();
-			Vector2 center = MapPlant.GetInstance().GetPlantCenterMapPos(new Vector2(x, y));
-			typeof(GameMain).GetMethod("OpenPlantTouchMenu", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-				.Invoke(main, new object[] { new Vector2(x, y), center });
-		}
-
 		[Fact]
 		public void ANewPlayerIsLedFromTheFirstTalkThroughBuildingAShackToTheNextMission()
 		{
@@ -101,7 +92,7 @@ namespace Game.Tests
 				MapPlantList list = MapPlantList.GetInstance();
 				list.SetTimer(list.GetListID(144, 144), 0);
 				Assert.True(Player.RunUntil(() => list.IsBuildTimerComplete(list.GetListID(144, 144)), 60));
-				TouchPlant(144, 144);
+				Touch(144, 144, true);
 				Step(10);
 				Assert.Equal(new[] { "Tony: Nice Shack, Player." }, Talk(1));
 				Step(11);
@@ -131,8 +122,8 @@ namespace Game.Tests
 
 				// the Gang Office moved (to where the move starts, the map's middle) through its window's move button and the OK button
 				Vector2 office = MapPlantList.GetInstance().plantList.Cast<PlantData>().First(p => p.plantID == 11).mapPos;
-				Assert.True(Player.RunUntil(() => !MapDef.menuUItouchFlag && MapDef.gameMode == MapDef.GAME_MODE_NORMAL, 60));
-				TouchPlant((int)office.x, (int)office.y);
+				Touch((int)office.x, (int)office.y, true);		// its balloon first: the server's collection is done
+				Touch((int)office.x, (int)office.y);
 				TapWhenOpen("gobjMoveBtn");
 				Tap("gobjBtn/OK");
 

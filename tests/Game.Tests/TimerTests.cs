@@ -1,5 +1,4 @@
 using System.Collections;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -9,17 +8,6 @@ namespace Game.Tests
 	/// and the stock plant.</summary>
 	public class TimerTests : World
 	{
-		/// <summary>Touches a building on the map as GameMain's touch does (the engine has no touch).</summary>
-		static void Touch(int x, int y)
-		{
-			Frames(10);		// the touch guard (MapDef.assetTouchTimer) of the last action runs out
-			GameMain gameMain = Object.FindObjectOfType<GameMain>();
-			Vector2 mapPos = new Vector2(x, y);
-			typeof(GameMain).GetField("touchAssetDrawPos", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(gameMain, DrawPos(mapPos));
-			typeof(GameMain).GetMethod("OpenPlantTouchMenu", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(gameMain, new object[] { mapPos, mapPos });
-			Frames(2);
-		}
-
 		static Vector2 DrawPos(Vector2 mapPos)
 		{
 			MapPlant mapPlant = MapPlant.GetInstance();
@@ -47,6 +35,9 @@ namespace Game.Tests
 			Assert.True(Normal());
 		}
 
+		/// <summary>The town with no raid on the house at 150,138 (a raided building's touch goes to its raid, not its window).</summary>
+		static string NoRaid() { return DataWith("mission_ver_check", "{\"returnData\": []}", "asset_battleinfo_getall", "{\"returnData\": []}"); }
+
 		static bool Normal() { return Player.RunUntil(() => MapDef.gameMode == MapDef.GAME_MODE_NORMAL, 60f); }
 
 		static bool Posted(GameServer.Server server, string endpoint, int x, int y)
@@ -64,7 +55,7 @@ namespace Game.Tests
 				PlantData office = MapTests.At(list, 138, 138);
 				Assert.Equal(4, office.cnd);			// the server's collection is done
 				int xp = GameResData.xp;
-				Touch(138, 138);
+				Touch(138, 138, true);
 				Assert.True(Normal());
 				Assert.True(Posted(server, "assetcollect_gettime", 138, 138));
 				Assert.Equal(xp + DB_AssetData.GetUpgradeData_CollectXP(11, 1), GameResData.xp);
@@ -76,7 +67,7 @@ namespace Game.Tests
 				Assert.Equal(1000, GameResData.coin);
 				Assert.Equal(5, office.cnd);
 				Assert.True(Fast(() => office.cnd == 6));
-				Touch(138, 138);
+				Touch(138, 138, true);
 				Assert.True(Normal());
 				Assert.Equal(2, office.level);
 				Assert.Equal(3, office.cnd);
@@ -87,7 +78,7 @@ namespace Game.Tests
 				PlantData house = MapTests.At(list, 144, 144);
 				Assert.Equal(1, house.cnd);
 				Assert.True(Fast(() => house.cnd == 2));
-				Touch(144, 144);
+				Touch(144, 144, true);
 				Assert.True(Normal());
 				Assert.True(Posted(server, "assetcollect_start", 144, 144));
 				Assert.Equal(3, house.cnd);				// collecting
@@ -122,7 +113,7 @@ namespace Game.Tests
 				int st = GameResData.GetStorageDataListID(146, 154);
 				Assert.Equal(1, warehouse.cnd);			// under construction
 				Assert.True(Fast(() => warehouse.cnd == 2));
-				Touch(146, 154);
+				Touch(146, 154, true);
 				Assert.True(Normal());
 				Assert.True(Posted(server, "warehouse_set", 146, 154));
 				Assert.Equal(1500, GameResData.resLimit_max);
@@ -134,7 +125,7 @@ namespace Game.Tests
 				Assert.Equal(DB_AssetData.GetUpgradeData_UpgradeTime(48, 2) * 1000L, GameResData.storageData[st].timerMax);
 				Assert.True(Fast(() => GameResData.storageData[st].cnd == TimerStorage.CND_CMP_WAIT));
 				Assert.Equal("Balloon_UpgradeComp", warehouse.blnSpr.spriteName);
-				Touch(146, 154);
+				Touch(146, 154, true);
 				Assert.True(Normal());
 				Assert.True(Posted(server, "warehouse_update", 146, 154));
 				Assert.Equal(2, GameResData.storageData[st].level);
@@ -148,7 +139,7 @@ namespace Game.Tests
 				Assert.True(Posted(server, "resource_stock_upgrade", 150, 150));
 				Assert.Equal(TimerStockPlant.CND_UP_UPGRADE, GameResData.stockPlantData[sp].cnd);
 				Assert.True(Fast(() => GameResData.stockPlantData[sp].cnd == TimerStockPlant.CND_UP_CMP_WAIT));
-				Touch(150, 150);
+				Touch(150, 150);		// its balloon takes no touch (OpenPlantTouchMenu_PushBalloon has no stock plant case): the building does
 				Assert.True(Normal());
 				Assert.True(Posted(server, "resource_stock_update", 150, 150));
 				Assert.Equal(2, GameResData.stockPlantData[sp].level);
@@ -167,7 +158,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheServersRestTimesCountDownWithTheGameClockAndAtZeroTheBuildingWaitsForItsTap()
 		{
-			using (GameServer.Server server = StartServer(DataWith("mission_ver_check", "{\"returnData\": []}")))
+			using (GameServer.Server server = StartServer(NoRaid()))
 			{
 				MapPlantList list = MapTests.IntoTheTown();
 				PlantData office = MapTests.At(list, 138, 138), house = MapTests.At(list, 150, 138);
@@ -197,9 +188,10 @@ namespace Game.Tests
 		[Fact]
 		public void ASecondUpgradeWhileOneRunsIsRefusedPastTheSameTimeLimit()
 		{
-			using (GameServer.Server server = StartServer(DataWith("mission_ver_check", "{\"returnData\": []}")))
+			using (GameServer.Server server = StartServer(NoRaid()))
 			{
 				MapPlantList list = MapTests.IntoTheTown();
+				Touch(138, 138, true);			// the office's collection, whose balloon shows
 				Upgrade(138, 138, "gobjUpgradeUI");
 				Touch(150, 138);
 				Tap("gobjUpgradeUI");

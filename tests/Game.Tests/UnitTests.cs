@@ -46,17 +46,6 @@ namespace Game.Tests
 			Tap("gobjUnitMakeUI/Employ");
 		}
 
-		/// <summary>A finger on the town's building at that map position (the screen point of its cell through the map's camera; the
-		/// map is not scrolled, so the point may lie past the screen's edge) once the town takes touches.</summary>
-		static void Touch(int x, int y)
-		{
-			GameMain main = null;
-			Assert.True(Player.RunUntil(() => (main = Object.FindObjectOfType<GameMain>()) != null && MapDef.isTimerDownloadEnd && !MapDef.menuUItouchFlag && MapDef.gameMode == MapDef.GAME_MODE_NORMAL, 60f));
-			MapPlant map = MapPlant.GetInstance();
-			Host.Commands.Touch(main.mainCamera.WorldToScreenPoint(map.GlobalPos2drawPos(map.MapPos2globalPos(new Vector2(x, y)))));
-			Frames(3);
-		}
-
 		/// <summary>The evolution screen with the two lists of the player's units open.</summary>
 		static void ToEvolutionSelect()
 		{

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -60,6 +61,24 @@ namespace Game.Tests
 		protected static void Tap(string path) { Host.Commands.Tap(Host.Commands.Resolve(path)); }
 		protected static void Tap(GameObject go) { Host.Commands.Tap(go); }
 		protected static string Text(string path) { return Host.Commands.Resolve(path).GetComponent<UILabel>().text; }
+
+		/// <summary>A finger on the town's building at that map position, or on its balloon (the screen point through the map's
+		/// camera; the map is not scrolled, so it may lie past the screen's edge), once the town takes touches.</summary>
+		protected static void Touch(int x, int y, bool balloon = false)
+		{
+			GameMain main = null;
+			Assert.True(Player.RunUntil(() => (main = UnityEngine.Object.FindObjectOfType<GameMain>()) != null && MapDef.isTimerDownloadEnd && !MapDef.menuUItouchFlag && MapDef.gameMode == MapDef.GAME_MODE_NORMAL && MapDef.assetTouchTimer == 0, 60f));
+			MapPlant map = MapPlant.GetInstance();
+			Vector2 at = map.MapPos2globalPos(new Vector2(x, y));
+			if (balloon)
+			{
+				GameObject b = MapPlantList.GetInstance().plantList.Cast<PlantData>().First(p => p.mapPos == new Vector2(x, y)).blnGobj;
+				Assert.True(b.activeSelf);
+				at = (Vector2)b.transform.localPosition + new Vector2(0f, MapDef.BALLOON_HIT_HEIGHT / 2);
+			}
+			Host.Commands.Touch(main.mainCamera.WorldToScreenPoint(map.GlobalPos2drawPos(at)));
+			Frames(3);
+		}
 
 		protected static void Frames(int n) { for (int i = 0; i < n; i++) Player.Frame(); }
 
