@@ -43,6 +43,7 @@ namespace Game.Tests
 		{
 			Tap("ButtonStart");
 			Touch(x, y);
+			Assert.Equal(DB_AssetData.tbl[MapPlant.GetInstance().GetPlantIDfromLayoutData(x, y)].displayName, Text("MapWindow/labelName"));
 			Tap("gobjUnitMakeUI/Employ");
 		}
 
