@@ -53,7 +53,9 @@ namespace Host
 				U + "UnitPanelsControl:UnitPanelsCtrl", U + "UnitPanelsControl/infoBtn:ButtonDisabler", U + "UnitPanelsControl/infoBtn>OnUnitInfo",
 				U + "UnitPanelsControl/UnitPanelA:UIPanel", U + "UnitPanelsControl/UnitPanelA/Grid:UIGrid",
 				"FormationEditField:SetField", "FormationEditField:UnitModelList",
-			}).ToArray();
+			}).Concat(new[] { "Name", "Lv", "Atk", "Def", "AP", "Cost", "SpName", "SpCond" }.Select(l => M + "dio_unitinfo/labelUnitInfo" + l + ":UILabel"))
+				.Concat(new[] { "Name", "Lv", "Atk", "Def", "Cost" }.Select(l => U + "UnitPanelsControl/labelUnitParam" + l + ":UILabel"))
+				.Concat(new[] { "Name", "Lv", "Atk", "Def", "SpName" }.Select(l => M + "unitMakeinfo/label" + l + ":UILabel")).ToArray();
 		}
 
 		/// <summary>The battle: the field with its places and avatars; the UI (janken, wind, unit cards, HP bars, special move
@@ -71,6 +73,8 @@ namespace Host
 				S + "uiMgr/In:TweenScale|tweenGroup=1|eventReceiver=" + S + "uiMgr|callWhenFinished=OnTweenFinished",
 				S + "uiMgr/Out:TweenScale|tweenGroup=2|eventReceiver=" + S + "uiMgr|callWhenFinished=OnTweenFinished",
 				S + "uiPlayer/Player:BattleUIPlayerStatus", S + "uiPlayer/Enemy:BattleUIPlayerStatus",
+			}).Concat(new[] { "Player", "Enemy" }.SelectMany(side => new[] { "labelPlayerName", "labelClass", "labelLv" }.Select(l => S + "uiPlayer/" + side + "/" + l + ":UILabel")))
+			.Concat(new[] { "uiFlying/panelTurn/sprTurn", "uiFlying/panelTurn/sprTurnNum", "uiWind/sprWind", "uiWind/sprColor", "uiWind/sprEffect" }.Select(s => S + s + ":UISlicedSprite")).Concat(new[] {
 				S + "uiHPbar/Player:BattleUIHPbar", S + "uiHPbar/Player/labelHpNowMax:UILabel", S + "uiHPbar/Enemy:BattleUIHPbar", S + "uiHPbar/Enemy/labelHpNowMax:UILabel",
 				S + "uiTurn:BattleUITurn", S + "uiTurn/SlicedSprite (Battle_Turn01):UISlicedSprite", S + "uiWind:BattleUIWind", S + "uiWind:NGUItexAnim",
 				S + "uiJanken:BattleUIJanken", S + "uiJanken:Animation", S + "uiJanken/goSelectFrames:", S + "uiJanken/goIconBases:", S + "uiJanken/goYajirushi:",

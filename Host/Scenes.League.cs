@@ -55,6 +55,8 @@ namespace Host
 			e.AddRange(new[] { "labelLeagueCloseTime", "labelMyMafiaNameWe", "labelOpponentMafiaName", "labelMyMafiaMP", "labelOpponentMafiaMP", "labelBP",
 				"labelBPtime", "labelHealBtlNum", "labelBonusNum", "labelBonusUp", "labelOpponentPNum" }.Select(l => Pre + "/" + l + ":UILabel"));
 			e.AddRange(Row(Pre + "/panelEneUser", "MafiaFamilyOne", ""));
+			e.AddRange(new[] { "labelNow", "labelMax", "labelBP", "labelBPtime", "labelUnitHeal" }.Select(l => Pre + "/bpBa/" + l + ":UILabel"));
+			e.AddRange(new[] { "MyName", "OpponentName", "MyMP", "OpponentMP", "YMD", "Time" }.Select(l => L + "dioSituation/labelDialog" + l + ":UILabel"));
 			for (int i = 0; i < 5; i++) e.Add(Chain + "/gobjAvatarIcon/" + i + "/thumbnail:ThumbnailTexture");
 			for (int a = 0; a < 2; a++)
 				for (int p = 0; p < 3; p++)

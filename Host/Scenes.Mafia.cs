@@ -37,6 +37,8 @@ namespace Host
 			e.Add(path + ":" + script + "|SendMessageObj=" + target + sends);
 			string[] labels = script == "MafiaPostOne" ? new[] { "labelPostName", "labelNum" } : script == "MafiaPanelOne"
 				? new[] { "labelName", "labelNum" } : new[] { "labelName", "labelNickname", "labelLv", "labelMP", "labelAtk", "labelDef" };
+			if (script == "MafiaPanelOne") labels = labels.Concat(new[] { "labelLv", "labelCond", "labelOfferLv", "labelOfferAtm", "labelOfferExp", "labelMafiaOrGang" }).ToArray();
+			if (script == "MafiaFamilyOne") labels = labels.Concat(new[] { "labelRank", "labelRankText" }).ToArray();
 			return e.Concat(labels.Select(l => path + "/" + l + ":UILabel")).ToArray();
 		}
 
@@ -75,6 +77,7 @@ namespace Host
 			M + "dioBossDropOut:DialogInOut", M + "dioBossDropOut/goWindow/OK>OnBossDropOutOK", M + "dioDropOut:DialogInOut", M + "dioDropOut/goWindow/OK>OnDropOutOK",
 			Dialog(M + "dioChgBoss", M + "dioChgBoss", "OnIOPOn"), M + "dioChgBoss:MafiaChgBossSetting", M + "dioChgBossOK:DialogInOut",
 			M + "dioChgBossOK/goWindow/OK>OnChgBossDropOut", M + "panelChgBossOK:MafiaFamilyOne",
+			FList + "/labelFamilyName:UILabel", FList + "/dioBossFameUP/labelFameUpText:UILabel", Info + "/labelMafiaNameInJoin:UILabel", Info + "/labelMafiaNameInFixedNum:UILabel",
 			FList + ".iop_MainBoard=", FList + "/dioRemovePost:DialogInOut", FList + "/dioRemovePost:MafiaRemovePostSetting", FList + "/dioRemovePost/gobjBtnA>OnRemovePostOK",
 			FList + "/dioRemovePost/gobjBtnB>OnRemovePostCancel", FList + "/dioRemovePost/gobjBtnC>OnRemoveEndOK", ChgPost + ":DialogInOut",
 			ChgPost + ":MafiaFamilyChgPostSetting|me=" + ChgPost + "|panelRoot=" + ChgPost + "/panelRoot|SendMessageObj=" + FList
@@ -107,6 +110,7 @@ namespace Host
 			.Concat(Row(ChgPost + "/gobjPostOneTemplate", "MafiaPostOne", ChgPost, "btnA", "OnChgPostOne")).Concat(Row(ChgPost + "/gobjNowPost", "MafiaPostOne", ChgPost, "btnA", "OnRemovePost"))
 			.Concat(Row(Recruit + "/goTemplateMafia", "MafiaPanelOne", Recruit, "btnA", "OnMafiaInfo")).Concat(Row(Recruit + "/goTemplateScout", "MafiaFamilyOne", ""))
 			.Concat(Row(Search + "/goTemplateScout", "MafiaFamilyOne", "")).Concat(Row(Info + "/goMemberTemplate", "MafiaFamilyOne", ""))
+			.Concat(new[] { "labelName", "labelNickname", "labelLv", "labelMP", "labelAtk", "labelDef", "labelRank", "labelRankText" }.Select(l => M + "panelChgBossOK/" + l + ":UILabel"))
 			.ToArray();
 
 		static string[] MafiaMainBoard => new[] { "MafiaMainBoard", "InOutPanelUnion" }.Concat(new[] { "MafiaName", "BossName", "RankNum", "OutBreakTime" }

@@ -108,6 +108,8 @@ namespace Host
 				e.AddRange(new[] { M + "Param/" + p + "/Num1:UILabel", M + "Param/" + p + "/Num_Up:UILabel", M + "Param/" + p + "/SlicedSprite (Unit_Parameter_Up):UISprite" });
 			foreach (string s in new[] { "goEquipWeaponIcon", "golabelBtnTypeR", "goImageWeapon", "goImageWear" }) e.Add(Eq + "/" + s + ":UISprite");
 			e.Add(Sh + "/goEquipWeaponIcon:UISprite");
+			e.AddRange(new[] { "Name", "Level", "Exp", "MafiaName", "Class", "MP", "Win", "Lose", "GangNum", "GangNumMax" }.Select(l => M + "tabInfo/infoLabel_" + l + ":UILabel").Append(M + "inputName:UILabel"));
+			e.AddRange(new[] { "labelBtnItemR", "labelBtnItemA", "labelWeaponAtk", "labelWeaponDef", "labelArmorAtk", "labelArmorDef" }.Select(l => Eq + "/" + l + ":UILabel"));
 			// the item lists: a selector of item buttons that tells its screen OnSelectItem, and the equip/buy button
 			foreach (string[] list in new[] { new[] { Eq, "OnEquip" }, new[] { Sh, "OnButtonBuy" } })
 				e.AddRange(new[] { list[0] + "/Select:InOutPanelUnion", list[0] + "/Select:ItemsPanelSet|BtnPrefab=AvatarItemBtn|buttonEquip=" + list[0] + "/Select/Button",
