@@ -38,6 +38,7 @@ namespace Host
 			string[] labels = script == "MafiaPostOne" ? new[] { "labelPostName", "labelNum" } : script == "MafiaPanelOne"
 				? new[] { "labelName", "labelNum" } : new[] { "labelName", "labelNickname", "labelLv", "labelMP", "labelAtk", "labelDef" };
 			if (script == "MafiaPanelOne") labels = labels.Concat(new[] { "labelLv", "labelCond", "labelOfferLv", "labelOfferAtm", "labelOfferExp", "labelMafiaOrGang" }).ToArray();
+			if (script == "MafiaFamilyOne") e.AddRange(new[] { path + "/spriteUnit:UISprite", path + "/spriteUnitAttr:UISprite" });
 			if (script == "MafiaFamilyOne") labels = labels.Concat(new[] { "labelRank", "labelRankText" }).ToArray();
 			return e.Concat(labels.Select(l => path + "/" + l + ":UILabel")).ToArray();
 		}
