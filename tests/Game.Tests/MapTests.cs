@@ -56,11 +56,9 @@ namespace Game.Tests
 			using (GameServer.Server server = StartServer())
 			{
 				MapPlantList list = IntoTheTown();
-				MapPlant mapPlant = MapPlant.GetInstance();
 				Host.Commands.Tap(Host.Commands.Resolve("Build/0/1"));
 
-				// the drag (GameMain.Main_Move) moves the selection onto the Gang Office at 138,138
-				mapPlant.MoveSelectPlant(mapPlant.GlobalPos2drawPos(mapPlant.MapPos2globalPos(new Vector2(138, 138))));
+				Drag(144, 144, 138, 138);		// the new building, onto the Gang Office at 138,138
 				Assert.False(MapDef.setPlantOKFlag);
 				Host.Commands.Tap(Host.Commands.Resolve("gobjBtn/OK"));
 				Frames(30);

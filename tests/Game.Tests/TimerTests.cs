@@ -8,12 +8,6 @@ namespace Game.Tests
 	/// and the stock plant.</summary>
 	public class TimerTests : World
 	{
-		static Vector2 DrawPos(Vector2 mapPos)
-		{
-			MapPlant mapPlant = MapPlant.GetInstance();
-			return mapPlant.GlobalPos2drawPos(mapPlant.MapPos2globalPos(mapPos));
-		}
-
 		new static void Tap(string path) { Host.Commands.Tap(Host.Commands.Resolve(path)); Frames(2); }
 
 		/// <summary>The window's upgrade button, then the check window's OK.</summary>
@@ -30,7 +24,7 @@ namespace Game.Tests
 		{
 			Touch(x, y);
 			Tap("gobjMoveBtn");
-			MapPlant.GetInstance().MoveSelectPlant(DrawPos(new Vector2(toX, toY)));
+			Drag(x, y, toX, toY);
 			Tap("gobjBtn/OK");
 			Assert.True(Normal());
 		}
@@ -89,9 +83,7 @@ namespace Game.Tests
 				Assert.True(Host.Commands.Resolve("Area_7_5").activeSelf);		// next to the territory
 				Assert.False(Host.Commands.Resolve("Area_8_5").activeSelf);
 				MapArea area = Object.FindObjectOfType<MapArea>();
-				Vector2 areaPos = MapCmn.GetAreaCenterMapPos(7, 5);
-				area.DownBegan(DrawPos(areaPos), areaPos);
-				area.UpBegan(DrawPos(areaPos), areaPos);
+				Touch(MapCmn.GetAreaCenterMapPos(7, 5));
 				Assert.Equal(MapDef.GAME_MODE_EXAREA_DECIDE, MapDef.gameMode);
 				Assert.Equal("Thugs hold the land next door.", area.labelAreaBalloon.text);
 				GameResData.bp = 1;		// the status bar's battle points (job 8)

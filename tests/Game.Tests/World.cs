@@ -66,19 +66,35 @@ namespace Game.Tests
 		/// camera; the map is not scrolled, so it may lie past the screen's edge), once the town takes touches.</summary>
 		protected static void Touch(int x, int y, bool balloon = false)
 		{
-			GameMain main = null;
-			Assert.True(Player.RunUntil(() => (main = UnityEngine.Object.FindObjectOfType<GameMain>()) != null && MapDef.isTimerDownloadEnd && !MapDef.menuUItouchFlag && MapDef.gameMode == MapDef.GAME_MODE_NORMAL && MapDef.assetTouchTimer == 0, 60f));
-			MapPlant map = MapPlant.GetInstance();
-			Vector2 at = map.MapPos2globalPos(new Vector2(x, y));
+			Assert.True(Player.RunUntil(() => UnityEngine.Object.FindObjectOfType<GameMain>() != null && MapDef.isTimerDownloadEnd && !MapDef.menuUItouchFlag && MapDef.gameMode == MapDef.GAME_MODE_NORMAL && MapDef.assetTouchTimer == 0, 60f));
+			Vector2 at = MapPlant.GetInstance().MapPos2globalPos(new Vector2(x, y));
 			if (balloon)
 			{
 				GameObject b = MapPlantList.GetInstance().plantList.Cast<PlantData>().First(p => p.mapPos == new Vector2(x, y)).blnGobj;
 				Assert.True(b.activeSelf);
 				at = (Vector2)b.transform.localPosition + new Vector2(0f, MapDef.BALLOON_HIT_HEIGHT / 2);
 			}
-			Host.Commands.Touch(main.mainCamera.WorldToScreenPoint(map.GlobalPos2drawPos(at)));
+			Host.Commands.Touch(ScreenPoint(at));
 			Frames(3);
 		}
+
+		/// <summary>A finger on the map position in whatever mode the town is in.</summary>
+		protected static void Touch(Vector2 mapPos) { Host.Commands.Touch(ScreenPoint(MapPlant.GetInstance().MapPos2globalPos(mapPos))); Frames(3); }
+
+		/// <summary>A finger put down on the map position of the building being placed or moved, dragged to another and lifted
+		/// (GameMain.Main_Move moves the building with it and shows the OK menu where it is dropped).</summary>
+		protected static void Drag(int x, int y, int toX, int toY)
+		{
+			Assert.True(Player.RunUntil(() => MapDef.gameMode == MapDef.GAME_MODE_MOVE && MapDef.assetTouchTimer == 0, 60f));
+			MapPlant map = MapPlant.GetInstance();
+			Host.Commands.Touch(ScreenPoint(map.MapPos2globalPos(new Vector2(x, y))));
+			Frames(1);
+			Host.Commands.Touch(ScreenPoint(map.MapPos2globalPos(new Vector2(toX, toY))));
+			Frames(2);
+		}
+
+		/// <summary>The screen point of a point in the map's global coordinates, through the town's camera.</summary>
+		static Vector3 ScreenPoint(Vector2 at) { return UnityEngine.Object.FindObjectOfType<GameMain>().mainCamera.WorldToScreenPoint(MapPlant.GetInstance().GlobalPos2drawPos(at)); }
 
 		protected static void Frames(int n) { for (int i = 0; i < n; i++) Player.Frame(); }
 
