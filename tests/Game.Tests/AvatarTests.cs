@@ -33,10 +33,10 @@ namespace Game.Tests
 			// equipment: the owned dress raises the defence shown, equipping it saves it
 			Tap("tabInfo/Equip");
 			Tap("tabEquip/Armor");
-			Assert.True(Player.RunUntil(() => Label("Param/Def/Num_Up") == "[FF1E00]15", 60));
+			Assert.True(Player.RunUntil(() => Text("Param/Def/Num_Up") == "[FF1E00]15", 60));
 			Tap("tabEquip/Select/Button");
 			Assert.True(Player.RunUntil(() => Posted(server, "avataredit_set", "\"bouguId\":3"), 60));
-			Assert.Equal("15", Label("Param/Def/Num1"));
+			Assert.Equal("15", Text("Param/Def/Num1"));
 
 			// shop: the bat (2000 of 3000 coins) is bought, the katana (5000) is refused
 			Tap("tabEquip/Shop");
@@ -48,7 +48,7 @@ namespace Game.Tests
 			Assert.Equal(1000, GameResData.coin);
 			Assert.Equal(1, GameResData.avaterData.have_weapon[3]);
 			Buy(6);
-			Assert.Equal(Localize.GetString("AV_ShopNoMoneyText00"), Label("buyDialog/Title"));
+			Assert.Equal(Localize.GetString("AV_ShopNoMoneyText00"), Text("buyDialog/Title"));
 			Assert.True(GameObject.Find("buyDialog/Button").activeSelf);
 			Assert.Equal(1000, GameResData.coin);
 		}
@@ -94,7 +94,6 @@ namespace Game.Tests
 
 		static string Text(GameObject go, string child) { return go.transform.Find(child).GetComponent<UILabel>().text; }
 
-		static string Label(string path) { return Host.Commands.Resolve(path).GetComponent<UILabel>().text; }
 
 
 

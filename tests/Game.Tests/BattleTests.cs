@@ -15,8 +15,7 @@ namespace Game.Tests
 		static GameServer.Server AtTitle(string data = null)
 		{
 			GameServer.Server server = StartServer(data);
-			Load("Level0");
-			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<TitleMain>() != null, 60));
+			ToTheTitle();
 			return server;
 		}
 

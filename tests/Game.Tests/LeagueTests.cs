@@ -14,8 +14,7 @@ namespace Game.Tests
 		/// <summary>From the start to the town, whose league button shows the league is on; a tap on it enters the league.</summary>
 		static void EnterFromTheTown()
 		{
-			Load("Level0");
-			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<TitleMain>() != null, 60));
+			ToTheTitle();
 			Tap("ButtonStart");
 			TownShows("AHMInBattle", "59:");
 			Tap("Menu/GangLeague");
@@ -36,8 +35,6 @@ namespace Game.Tests
 			Frames(2);
 		}
 
-		static bool Posted(GameServer.Server server, string endpoint) { lock (server.Log) return server.Log.Any(l => l.StartsWith(endpoint + " ")); }
-
 		static Color Piece(string name) { return Host.Commands.Resolve("mapselBig/SlicedSprite (ML_Map_Pie" + name + ")").GetComponent<UISprite>().color; }
 
 		[Fact]
@@ -49,7 +46,7 @@ namespace Game.Tests
 				Assert.StartsWith("[9eee00]59:", Text("MafiaLeagueMain/labelLeagueCloseTime"));
 
 				Tap("iop_main/Occupation");
-				Assert.True(Player.RunUntil(() => Posted(server, "mafialeague_get_all_area") && Piece("00_00") != Color.white, 60));
+				Assert.True(Player.RunUntil(() => Called(server, "mafialeague_get_all_area") && Piece("00_00") != Color.white, 60));
 				Assert.Equal(new[] { new Color(0f, 0.4f, 1f), new Color(1f, 0.1f, 0f), Color.white, new Color(1f, 0.1f, 0f) },
 					new[] { "00_00", "00_01", "00_02", "01_00" }.Select(Piece).ToArray());
 				Tap("iop_OccMap/Back");
@@ -65,7 +62,7 @@ namespace Game.Tests
 				Assert.Equal(new[] { "Famiglia Player", "Famiglia Rossi", "Gino", "240", "400", "1<0.70,0.78>Chain<->" },
 					new[] { "labelMyMafiaNameWe", "labelOpponentMafiaName", "panelEneUser/labelName", "labelMyMafiaMP", "labelOpponentMafiaMP", "iop_chain/labelChainNum" }
 					.Select(l => Text("iop_battleP/" + l)).ToArray());
-				Assert.True(Posted(server, "matchingbattle_get_opponent") && Posted(server, "matchingbattle_cehck_chain"));
+				Assert.True(Called(server, "matchingbattle_get_opponent") && Called(server, "matchingbattle_cehck_chain"));
 
 				Tap("iop_battleP/Battle");
 				Assert.True(Player.RunUntil(() => Object.FindObjectOfType<BattleManager>() != null, 60));

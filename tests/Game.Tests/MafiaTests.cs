@@ -34,10 +34,7 @@ namespace Game.Tests
 
 		static void EnterFromTheTown()
 		{
-			Load("Level0");
-			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<TitleMain>() != null, 60));
-			Tap(Resolve("ButtonStart"));
-			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<GameMain>() != null, 60));
+			IntoTheTown();
 			SeqList.Mafia.EntryLoading(true);
 		}
 

@@ -8,22 +8,6 @@ namespace Game.Tests
 	/// <summary>Job 5: the town map, from the start; building through the build card and BuildOKMenu.</summary>
 	public class MapTests : World
 	{
-		internal static MapPlantList IntoTheTown()
-		{
-			Load("Level0");
-			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<TitleMain>() != null, 60));
-			Host.Commands.Tap(Host.Commands.Resolve("ButtonStart"));
-			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<GameMain>() != null && MapDef.isTimerDownloadEnd && MapDef.gameMode == MapDef.GAME_MODE_NORMAL, 60));
-			return MapPlantList.GetInstance();
-		}
-
-		/// <summary>The data the game posted to the endpoint (the server's log), or null.</summary>
-		internal static Hashtable Posted(GameServer.Server server, string endpoint)
-		{
-			string line = server.Log.LastOrDefault(l => l.StartsWith(endpoint + " "));
-			return line == null ? null : (Hashtable)MiniJSON.jsonDecode(line.Substring(line.IndexOf(" data=") + 6));
-		}
-
 		internal static PlantData At(MapPlantList list, int x, int y)
 		{
 			return list.plantList.Cast<PlantData>().FirstOrDefault(p => p.mapPos == new Vector2(x, y));

@@ -12,15 +12,6 @@ namespace Game.Tests
 	{
 		const string Window = "MissionEvent/Camera/Anchor/Panel/EventWindow/Window";
 
-		static void IntoTheTown()
-		{
-			Load("Level0");
-			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<TitleMain>() != null, 60));
-			Tap("ButtonStart");
-			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<GameMain>() != null && MapDef.isTimerDownloadEnd, 60));
-		}
-
-
 		new static string Text(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
 
 		/// <summary>Waits for the window's button to take taps (its tween over) and taps it.</summary>
@@ -47,13 +38,6 @@ namespace Game.Tests
 		static void Step(int step)
 		{
 			Assert.True(Player.RunUntil(() => GameResData.tutorialID == step, 60), "tutorial step " + GameResData.tutorialID + ", not " + step);
-		}
-
-		static Hashtable Posted(GameServer.Server server, string endpoint)
-		{
-			string line;
-			lock (server.Log) line = server.Log.LastOrDefault(l => l.StartsWith(endpoint + " "));
-			return line == null ? null : (Hashtable)MiniJSON.jsonDecode(line.Substring(line.IndexOf(" data=") + 6));
 		}
 
 		[Fact]

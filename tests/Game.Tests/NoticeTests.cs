@@ -9,15 +9,12 @@ namespace Game.Tests
 	/// <summary>Job 23: the town's notices, activity feed and league reminders; the telop's turn of texts.</summary>
 	public class NoticeTests : World
 	{
-		static GameObject At(string path) { return Host.Commands.Resolve(path); }
-
 		[Fact]
 		public void TheTownCountsReadsAndListsNoticesShowsActivitiesAndSchedulesReminders()
 		{
 			using (GameServer.Server server = StartServer())
 			{
-				Load("Level0");
-				Assert.True(Player.RunUntil(() => Object.FindObjectOfType<TitleMain>() != null, 60));
+				ToTheTitle();
 				new GameObject("Menu").AddComponent<MenuState>();	// the town's menu (the status bar's scene)
 				Application.LoadLevelAdditive("MapNotice");	// the Map sequence's overlay (the town itself is not usable yet)
 				// two notices and the presents' line
@@ -25,17 +22,17 @@ namespace Game.Tests
 				Assert.Equal("Vito took the harbour.     Sonny won a battle against Barzini.     ", Text("ActivityFeed/labelText"));
 				Assert.Contains(net.jalsato.asdk.unity.LocalNotificationPlugin.getInstance().scheduled.Values, s => s.StartsWith("Gang League: The league battles have begun."));
 
-				Assert.True(Player.RunUntil(() => At("NoticeButton").collider.enabled, 60));
-				Host.Commands.Tap(At("NoticeButton"));
-				Assert.True(Player.RunUntil(() => At("ItemGrid").transform.childCount == 3, 60));
+				Assert.True(Player.RunUntil(() => Host.Commands.Resolve("NoticeButton").collider.enabled, 60));
+				Host.Commands.Tap(Host.Commands.Resolve("NoticeButton"));
+				Assert.True(Player.RunUntil(() => Host.Commands.Resolve("ItemGrid").transform.childCount == 3, 60));
 				Assert.Equal("Maintenance", Text("Item001/Title"));
 				Assert.Equal(string.Format(Localize.GetString("Notice_Present"), 2), Text("Item000/Title"));
 
-				Host.Commands.Tap(At("Item001/ButtonOK"));
-				Assert.True(Player.RunUntil(() => At("ItemGrid").transform.childCount == 2, 60));
+				Host.Commands.Tap(Host.Commands.Resolve("Item001/ButtonOK"));
+				Assert.True(Player.RunUntil(() => Host.Commands.Resolve("ItemGrid").transform.childCount == 2, 60));
 				Assert.Contains(server.Log, l => l.StartsWith("ntfc_general_readed ") && l.EndsWith("data={\"ntfcID\":31}"));
 
-				Host.Commands.Tap(At("Notice/ButtonClose"));
+				Host.Commands.Tap(Host.Commands.Resolve("Notice/ButtonClose"));
 				Assert.True(Player.RunUntil(() => Text("NoticeButton/Count_News") == "2", 60));
 			}
 		}

@@ -8,13 +8,10 @@ namespace Game.Tests
 	/// <summary>Job 22: the ranking sequence, entered after the download; job 23: notices, activity feed and local notifications in the town.</summary>
 	public class RankingTests : World
 	{
-		static GameObject At(string path) { return Host.Commands.Resolve(path); }
-
 		/// <summary>Runs from the start through the download to the title, then enters the ranking.</summary>
 		static void Ranking()
 		{
-			Load("Level0");
-			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<TitleMain>() != null, 60));
+			ToTheTitle();
 			SeqList.Ranking.EntryLoading(true);
 			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<RankingDownload>() != null, 60));
 			Frames(1);
@@ -24,7 +21,7 @@ namespace Game.Tests
 		static string Tap(GameServer.Server server, string button, string endpoint)
 		{
 			int calls = server.Log.Count;
-			Host.Commands.Tap(At(button));
+			Host.Commands.Tap(Host.Commands.Resolve(button));
 			Assert.True(Player.RunUntil(() => server.Log.Skip(calls).Any(l => l.StartsWith(endpoint + " ")) && Object.FindObjectOfType<RankingDownload>().IsDownloadFinish(), 60));
 			Frames(1);
 			return server.Log.Skip(calls).First(l => l.StartsWith(endpoint + " ")).Split(" data=")[1];
@@ -45,18 +42,18 @@ namespace Game.Tests
 				Assert.Equal("[75fcff]My Family", Text("Item0/MafiaName"));
 				Assert.StartsWith("<1.3>41", Text("Item0/RankNum"));
 
-				Host.Commands.Tap(At("Ranking/BackButton"));
+				Host.Commands.Tap(Host.Commands.Resolve("Ranking/BackButton"));
 				Tap(server, "Ranking/Banner2", "ranking_get_weekly");
 				Assert.Equal(Localize.GetString("Ra_WeeklyMP"), Text("Item0/Unit_TotalMP"));
 				Assert.Equal("：980", Text("Item0/Unit_TotalMPNum"));
 
-				Host.Commands.Tap(At("Ranking/BackButton"));
+				Host.Commands.Tap(Host.Commands.Resolve("Ranking/BackButton"));
 				Tap(server, "Ranking/Banner1", "ranking_get_area");
 				Assert.Equal(Localize.GetString("Ra_TotalArea"), Text("Item0/attack"));
 				Assert.Equal("：9", Text("Item0/attackNum"));
 				Assert.Equal(string.Empty, Text("Item0/Unit_TotalMPNum"));
 
-				Host.Commands.Tap(At("Ranking/CloseButton"));
+				Host.Commands.Tap(Host.Commands.Resolve("Ranking/CloseButton"));
 				Assert.Same(SeqList.MafiaLeague, Loading.nextSeq);
 			}
 		}
@@ -70,34 +67,34 @@ namespace Game.Tests
 				Ranking();
 				Tap(server, "Ranking/Banner0", "ranking_get_total");
 				Assert.Equal(new[] { 1, 2, 3, 4, 5 }, Pages());
-				Assert.False(At("PageBtnL").collider.enabled);
-				Assert.Equal("Ranking_PageButton_2", At("PageBtn0/Button").GetComponent<UISlicedSprite>().spriteName);
+				Assert.False(Host.Commands.Resolve("PageBtnL").collider.enabled);
+				Assert.Equal("Ranking_PageButton_2", Host.Commands.Resolve("PageBtn0/Button").GetComponent<UISlicedSprite>().spriteName);
 
 				Assert.Equal("{\"page\":2}", Tap(server, "PageBtnR", "ranking_get_total"));
 				Assert.Equal("{\"page\":5}", Tap(server, "PageBtn4", "ranking_get_total"));
 				Assert.Equal(new[] { 3, 4, 5, 6, 7 }, Pages());
-				Assert.False(At("PageBtn2").collider.enabled);
+				Assert.False(Host.Commands.Resolve("PageBtn2").collider.enabled);
 
 				Assert.Equal("{\"page\":7}", Tap(server, "PageBtn4", "ranking_get_total"));
 				Assert.Equal(new[] { 3, 4, 5, 6, 7 }, Pages());
-				Assert.False(At("PageBtn4").collider.enabled);
+				Assert.False(Host.Commands.Resolve("PageBtn4").collider.enabled);
 				int calls = server.Log.Count;
-				Host.Commands.Tap(At("PageBtnR"));
+				Host.Commands.Tap(Host.Commands.Resolve("PageBtnR"));
 				Frames(5);
 				Assert.Equal(calls, server.Log.Count);
 				Assert.Equal("{\"page\":6}", Tap(server, "PageBtnL", "ranking_get_total"));
 
-				Host.Commands.Tap(At("Ranking/BackButton"));
+				Host.Commands.Tap(Host.Commands.Resolve("Ranking/BackButton"));
 				Tap(server, "Ranking/Banner2", "ranking_get_weekly");
 				Assert.Equal(string.Empty, Text("PageBtn2/PageNum"));
-				Assert.False(At("PageBtn2").collider.enabled);
-				Assert.True(At("PageBtn1").collider.enabled);
+				Assert.False(Host.Commands.Resolve("PageBtn2").collider.enabled);
+				Assert.True(Host.Commands.Resolve("PageBtn1").collider.enabled);
 			}
 		}
 
 		static int[] Pages()
 		{
-			return Enumerable.Range(0, 5).Select(i => At("PageBtn" + i).GetComponent<RankingPageBtn>().pageNum).ToArray();
+			return Enumerable.Range(0, 5).Select(i => Host.Commands.Resolve("PageBtn" + i).GetComponent<RankingPageBtn>().pageNum).ToArray();
 		}
 	}
 }

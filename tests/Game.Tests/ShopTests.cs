@@ -15,14 +15,6 @@ namespace Game.Tests
 		const string Coins = "{\"managementID\":101,\"rewardID\":2,\"arg1\":500,\"message\":\"Welcome\",\"distributionTime\":\"2014-05-01 10:00:00\"}";
 		const string Xp = "{\"managementID\":100,\"rewardID\":1,\"arg1\":20,\"message\":\"Thanks\",\"distributionTime\":\"2014-04-30 10:00:00\"}";
 
-		static void IntoTheTown()
-		{
-			Load("Level0");
-			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<TitleMain>() != null, 60));
-			Tap(Resolve("ButtonStart"));
-			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<GameMain>() != null, 60));
-		}
-
 		/// <summary>The town's menu button and that icon of its cylinder.</summary>
 		static void Menu(string icon)
 		{

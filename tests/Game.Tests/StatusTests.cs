@@ -10,8 +10,7 @@ namespace Game.Tests
 	{
 		static void ToTheTown()
 		{
-			Load("Level0");
-			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<TitleMain>() != null, 60));
+			ToTheTitle();
 			Tap(Resolve("ButtonStart"));
 			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<BPbar>() != null && Object.FindObjectOfType<BPbar>().IsDownloadEnd(), 60));
 			Frames(1);

@@ -36,7 +36,7 @@ namespace Game.Tests
 
 		static bool Posted(GameServer.Server server, string endpoint, int x, int y)
 		{
-			Hashtable data = MapTests.Posted(server, endpoint);
+			Hashtable data = Posted(server, endpoint);
 			return data != null && data["posX"].Equals((double)x) && data["posY"].Equals((double)y);
 		}
 
@@ -45,7 +45,7 @@ namespace Game.Tests
 		{
 			using (GameServer.Server server = StartServer(DataWith("mission_ver_check", "{\"returnData\": []}")))
 			{
-				MapPlantList list = MapTests.IntoTheTown();
+				MapPlantList list = IntoTheTown();
 				PlantData office = MapTests.At(list, 138, 138);
 				Assert.Equal(4, office.cnd);			// the server's collection is done
 				int xp = GameResData.xp;
@@ -100,7 +100,7 @@ namespace Game.Tests
 		{
 			using (GameServer.Server server = StartServer(DataWith("mission_ver_check", "{\"returnData\": []}")))
 			{
-				MapPlantList list = MapTests.IntoTheTown();
+				MapPlantList list = IntoTheTown();
 				PlantData warehouse = MapTests.At(list, 146, 154);
 				int st = GameResData.GetStorageDataListID(146, 154);
 				Assert.Equal(1, warehouse.cnd);			// under construction
@@ -152,7 +152,7 @@ namespace Game.Tests
 		{
 			using (GameServer.Server server = StartServer(NoRaid()))
 			{
-				MapPlantList list = MapTests.IntoTheTown();
+				MapPlantList list = IntoTheTown();
 				PlantData office = MapTests.At(list, 138, 138), house = MapTests.At(list, 150, 138);
 				Assert.Equal(4, office.cnd);			// rest time 0: done at once
 				Assert.True(office.blnGobj.activeSelf);
@@ -182,7 +182,7 @@ namespace Game.Tests
 		{
 			using (GameServer.Server server = StartServer(NoRaid()))
 			{
-				MapPlantList list = MapTests.IntoTheTown();
+				MapPlantList list = IntoTheTown();
 				Touch(138, 138, true);			// the office's collection, whose balloon shows
 				Upgrade(138, 138, "gobjUpgradeUI");
 				Touch(150, 138);

@@ -12,8 +12,7 @@ namespace Game.Tests
 			data = data ?? DataWith();	// a player past the first mission's talk, which holds the town's touch
 			System.IO.File.WriteAllText(System.IO.Path.Combine(data, "mission_get_clear_stat.json"), "{\"returnData\": [{\"clearData\": \"011\", \"breakData\": \"\", \"menuUnlock\": \"000010\"}]}");
 			GameServer.Server server = StartServer(data);
-			Load("Level0");
-			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<TitleMain>() != null, 60f));
+			ToTheTitle();
 			return server;
 		}
 
@@ -24,12 +23,6 @@ namespace Game.Tests
 			string town = System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "data", "asset_placementdat_dl_all.json"));
 			return DataWith("asset_placementdat_dl_all", new System.Text.RegularExpressions.Regex("(?<=\"areaData\": \"(....){11})0000").Replace(town, (1225 + 4 * plant).ToString("X3") + "3", 1));
 		}
-
-		static bool Posted(GameServer.Server server, string call)
-		{
-			lock (server.Log) return server.Log.Any(l => l.StartsWith(call));
-		}
-
 
 		static bool Until<T>() where T : Object { return Player.RunUntil(() => Object.FindObjectOfType<T>() != null, 60f); }
 
@@ -129,19 +122,19 @@ namespace Game.Tests
 				Pick("UnitListL", 0);
 				Tap("Select/ButtonStart");
 				Assert.True(Wait(0.5f));
-				Assert.False(Posted(server, "unitevol_play"));
+				Assert.False(Called(server, "unitevol_play"));
 
 				Pick("UnitListR", 1);
 				int need = DB_UniversalData.GetEvolutionNeedCoin(new[] { DB_UnitData.tbl[0].rarity, DB_UnitData.tbl[1].rarity });
 				GameResData.coin = need - 1;
 				Tap("Select/ButtonStart");
 				Assert.True(Wait(0.5f));
-				Assert.False(Posted(server, "unitevol_play"));
+				Assert.False(Called(server, "unitevol_play"));
 
 				GameResData.coin = need;
 				Tap("Select/ButtonStart");
 				Assert.True(Until<Seq_UnitEvolutionEffect>());
-				Assert.True(Posted(server, "unitevol_play"));
+				Assert.True(Called(server, "unitevol_play"));
 				Assert.Equal(0, GameResData.coin);
 			}
 		}

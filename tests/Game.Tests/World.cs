@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -56,6 +57,33 @@ namespace Game.Tests
 		{
 			try { return Player.RunUntil(() => { Time.timeScale = Define.isAccessingDB || Define.isUsingTimeoutTimerDB ? 1f : scale; return cond(); }, 60f); }
 			finally { Time.timeScale = 1f; }
+		}
+
+		/// <summary>Loads Level0 and runs the start (sign-in and the download) to the title.</summary>
+		protected static void ToTheTitle()
+		{
+			Load("Level0");
+			Assert.True(Player.RunUntil(() => UnityEngine.Object.FindObjectOfType<TitleMain>() != null, 60));
+		}
+
+		/// <summary>From the start into the town, its timers downloaded and its map in its normal mode.</summary>
+		protected static MapPlantList IntoTheTown()
+		{
+			ToTheTitle();
+			Tap("ButtonStart");
+			Assert.True(Player.RunUntil(() => UnityEngine.Object.FindObjectOfType<GameMain>() != null && MapDef.isTimerDownloadEnd && MapDef.gameMode == MapDef.GAME_MODE_NORMAL, 60));
+			return MapPlantList.GetInstance();
+		}
+
+		/// <summary>Whether the game has called the endpoint (the server's log).</summary>
+		protected static bool Called(GameServer.Server server, string endpoint) { lock (server.Log) return server.Log.Any(l => l.StartsWith(endpoint + " ")); }
+
+		/// <summary>The data the game last posted to the endpoint (the server's log), or null.</summary>
+		protected static Hashtable Posted(GameServer.Server server, string endpoint)
+		{
+			string line;
+			lock (server.Log) line = server.Log.LastOrDefault(l => l.StartsWith(endpoint + " "));
+			return line == null ? null : (Hashtable)MiniJSON.jsonDecode(line.Substring(line.IndexOf(" data=") + 6));
 		}
 
 		protected static void Tap(string path) { Host.Commands.Tap(Host.Commands.Resolve(path)); }
