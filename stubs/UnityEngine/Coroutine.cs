@@ -1,5 +1,6 @@
 // Stands in for Unity's coroutines and yield instructions: null and numbers wait a frame, WaitForSeconds
-// waits real time, WWW and AsyncOperation wait until done, a nested IEnumerator or Coroutine runs to its end.
+// waits real time, WWW and AsyncOperation wait until done, a nested IEnumerator or Coroutine runs to its end (a routine
+// that waits on a Coroutine goes on in the step that ends it, as Unity's does).
 using System.Collections;
 using System.Collections.Generic;
 
@@ -21,6 +22,7 @@ namespace UnityEngine
 		internal readonly IEnumerator m_root;
 		internal readonly string m_methodName;
 		readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
+		readonly List<Coroutine> m_waiters = new List<Coroutine>();
 		object m_wait;
 		float m_waitUntil;
 		internal bool m_done;
@@ -62,10 +64,14 @@ namespace UnityEngine
 				object y = top.Current;
 				if (y is IEnumerator nested) { m_stack.Push(nested); continue; }
 				m_wait = y;
+				if (y is Coroutine c && !c.m_done) c.m_waiters.Add(this);
 				if (y is WaitForSeconds ws) m_waitUntil = Time.time + ws.m_seconds;
 				return;
 			}
-			if (!m_done) Stop();
+			if (m_done) return;
+			Stop();
+			foreach (Coroutine w in m_waiters)
+				if (!w.m_done && w.m_wait == this && !w.m_owner.m_destroyed && w.m_owner.gameObject.activeInHierarchy) w.Step();
 		}
 	}
 

@@ -68,6 +68,16 @@ namespace Game.Tests
 				Assert.True(Player.RunUntil(() => Object.FindObjectOfType<BattleManager>() != null, 60));
 				Assert.Equal(BattleDef.eBattleType.MafiaLeague, BattleEntrance.battleType);
 				Assert.Equal("200002", BattleEntrance.GetMafiaEnemyData().m_opponentUserID);
+
+				// one turn won: the result shows the mafia points the merge answers, posted after the reward
+				BattleManager battle = BattleManager.GetInstance();
+				Assert.True(Fast(() => battle.uiJanken.goIcons[0].activeInHierarchy && battle.uiJanken.goIcons[0].collider.enabled, 10f));
+				Tap(battle.uiJanken.goIcons[(int)BattleDef.eWeaponType.Sha]);
+				Assert.True(Fast(() => battle.goAttackSetMark.activeInHierarchy, 10f));
+				foreach (BattleUnitCard card in battle.unitCard.Where(c => c.gameObject.activeInHierarchy)) Tap(card.gameObject);
+				Tap(battle.goAttackSetMark);
+				Assert.True(Fast(() => battle.uiResult.gameObject.activeInHierarchy && Called(server, "matchingbattle_merge"), 10f));
+				Assert.Equal("30", battle.uiResult.uiCoinNum.text);
 			}
 		}
 

@@ -19,7 +19,7 @@ namespace Game.Tests
 				Application.LoadLevelAdditive("MapNotice");	// the Map sequence's overlay (the town itself is not usable yet)
 				// two notices and the presents' line
 				Assert.True(Player.RunUntil(() => Object.FindObjectOfType<NoticeButton>() != null && Text("NoticeButton/Count_News") == "3", 60));
-				Assert.Equal("Vito took the harbour.     Sonny won a battle against Barzini.     ", Text("ActivityFeed/labelText"));
+				Assert.True(Player.RunUntil(() => Text("ActivityFeed/labelText") == "Vito took the harbour.     Sonny won a battle against Barzini.     ", 60));
 				Assert.Contains(net.jalsato.asdk.unity.LocalNotificationPlugin.getInstance().scheduled.Values, s => s.StartsWith("Gang League: The league battles have begun."));
 
 				Assert.True(Player.RunUntil(() => Host.Commands.Resolve("NoticeButton").collider.enabled, 60));
