@@ -10,8 +10,8 @@
 // "|field=value|..." for the values the scene's inspector gave it (see Value).
 // A field takes instead the object of its name the table made anywhere below its script's object (with its type);
 // an array field takes the children (or their components) of the child the table made under its name.
-// "Root/Path.field=value" sets a field of a script on that object as "|field=value" does; "Path.active=false" starts
-// the object inactive. Fields marked NonSerialized are not the inspector's and are left alone.
+// "Root/Path.field=value" sets a field of a script on that object as "|field=value" does (or its transform's, such as
+// "localPosition=x:1;y:2"); "Path.active=false" starts the object inactive. Fields marked NonSerialized are not the inspector's and are left alone.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -39,7 +39,10 @@ namespace Host
 				"UI Root (2D)/Camera/Anchor/Panel/ButtonMessage/ButtonOtherLogin>PushButton_OtherLogin", "UI Root (2D)/Camera/Anchor/Panel/LogoutDialog:Dialog",
 				"UI Root (2D)/Camera/Anchor/Panel/ButtonJalsato:UIEventListener", "UI Root (2D)/Camera/Anchor/Panel/ButtonHelp:TitleWebButton",
 				"UI Root (2D)/gobjHelpWindow:TitleWebButton" } },
-			{ "Seq_Maintenance", new[] { "MaintenanceMain", "MaintenanceWebView", "MaintenanceMain/ButtonReload>OnReload" } },
+			{ "Seq_Login", new[] { "Seq_Login", "Seq_Login/Camera:Camera", "Seq_Login/Camera:UICamera", "Seq_Login/Camera/ButtonLoginStart>OnPushButton_Start",
+				"Seq_Login/Camera/ButtonLoginOther>OnPushButton_Other" } },
+			{ "Seq_Maintenance", new[] { "MaintenanceMain", "MaintenanceWebView", "MaintenanceMain/ButtonReload>OnReload",
+				"MaintenanceWebView/TopLeft.localPosition=x:-463;y:22", "MaintenanceWebView/BottomRight.localPosition=x:-83;y:-255" } },
 			{ "Seq_VersionErr", new string[0] },
 			{ "Seq_ReturnTitleErr", new[] { "ReturnTitleErr" } },
 			{ "ItemShop", new[] { "ItemShop", "ItemShop:DB_ItemShop", "ItemShop/eventListenerButtonClose:UIEventListener",
@@ -229,7 +232,7 @@ namespace Host
 			{
 				GameObject go = at(d[0], null);
 				string field = d[1].Substring(0, d[1].IndexOf('='));
-				Component owner = go.GetComponents<MonoBehaviour>().FirstOrDefault(b => b.GetType().GetField(field) != null);
+				Component owner = go.GetComponents<MonoBehaviour>().FirstOrDefault(b => b.GetType().GetField(field) != null) ?? (typeof(Transform).GetProperty(field) != null ? go.transform : (Component)null);
 				if (owner == null) go.SetActive(bool.Parse(d[1].Substring(field.Length + 1)));
 				else values.Add(new KeyValuePair<Component, string>(owner, d[1]));
 			}

@@ -56,10 +56,12 @@ public static class NGUITools
 	}
 }
 
-/// <summary>The texts of one language, from a text asset of "key = value" lines; a missing key reads as itself.</summary>
+/// <summary>The texts of one language, from a text asset of "key = value" lines (when none is given, the one in Resources
+/// named after the starting language, as NGUI loads a language); a missing key reads as itself.</summary>
 public class Localization : MonoBehaviour
 {
 	static Localization s_instance;
+	public string startingLanguage = "English";
 	public TextAsset asset;
 	Dictionary<string, string> mTexts;
 
@@ -83,6 +85,7 @@ public class Localization : MonoBehaviour
 		if (mTexts == null)
 		{
 			mTexts = new Dictionary<string, string>();
+			if (asset == null) asset = Resources.Load(startingLanguage, typeof(TextAsset)) as TextAsset;
 			if (asset != null)
 				foreach (string line in asset.text.Split('\n'))
 				{

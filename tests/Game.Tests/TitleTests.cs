@@ -63,12 +63,36 @@ namespace Game.Tests
 				Assert.True(Player.RunUntil(() => Object.FindObjectOfType<WebViewObject>() != null, 60));
 				Assert.False(failed);
 				Assert.Equal("Seq_Maintenance", Application.loadedLevelName);
-				Assert.Equal(defineURL.GANG_NEWS, Object.FindObjectOfType<WebViewObject>().url);
+				WebViewObject page = Object.FindObjectOfType<WebViewObject>();
+				Assert.Equal(defineURL.GANG_NEWS, page.url);
+				Assert.True(page.margins.x + page.margins.z < Screen.width && page.margins.y + page.margins.w < Screen.height);
 
 				Host.Commands.Tap(Host.Commands.Resolve("ButtonReload"));
 				Frames(1);
 				Assert.Equal("Level0", Application.loadedLevelName);
 				Assert.False(Define.isAccessingDB);
+			}
+		}
+
+		[Fact]
+		public void OtherLoginAsksFirstAndYesSignsOutToTheLoginScreenWhoseStartSignsInAgain()
+		{
+			using (GameServer.Server server = StartServer())
+			{
+				ToTheTitle();
+				Tap("ButtonOtherLogin");
+				Assert.Equal("Log out and sign in with another account?", Text("LogoutDialog/Title"));
+				Tap("LogoutDialog/ButtonNo");
+				Assert.True(Object.FindObjectOfType<TitleMain>().wvo.visibility);
+
+				Tap("ButtonOtherLogin");
+				Tap("LogoutDialog/ButtonYes");
+				Assert.True(Player.RunUntil(() => Object.FindObjectOfType<Seq_Login>() is Seq_Login login && login.cameraMain.enabled, 60));
+				Assert.False(Jalsato.Authorizer.IsAuthorized());
+				lock (server.Log) server.Log.Clear();
+				Tap("ButtonLoginStart");
+				Assert.True(Player.RunUntil(() => Object.FindObjectOfType<TitleMain>() != null, 60));
+				Assert.True(Called(server, "user_register"));
 			}
 		}
 
