@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 /// <summary>
 /// 読み込んだアセットバンドルの管理 (URL とバージョンごと)
-/// この環境にはアセットバンドルがないので、中身は Resources から読む
 /// </summary>
 public class AssetBundleManager
 {
@@ -24,10 +23,17 @@ public class AssetBundleManager
 
 	public static IEnumerator downloadAssetBundle(string url, int version)
 	{
-		AssetBundle bundle = new AssetBundle();
-		bundle.name = System.IO.Path.GetFileNameWithoutExtension(url);
-		bundles[Key(url, version)] = bundle;
-		yield break;
+		// Web経由でアセットバンドルダウン (キャッシュにあればそこから)
+		WWW www = WWW.LoadFromCacheOrDownload(url, version);
+		yield return www;
+
+		if (www.error != null)
+		{
+			// 落とせなかった
+			Debug.Log(www.error);
+			yield break;
+		}
+		bundles[Key(url, version)] = www.assetBundle;
 	}
 
 	public static void Unload(string url, int version, bool allObjects)

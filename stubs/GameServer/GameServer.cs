@@ -3,6 +3,7 @@
 // data, and answers returnCode 1 (unless the file sets its own) with the endpoint's data from data/ENDPOINT.json,
 // encrypted the same way. An endpoint with no file answers returnCode 404, which the game handles as an error.
 // A string "$name" in a file stands for the field of that name in the posted data (the server echoes what it keeps).
+// An asset bundle (assetbundle/NAME.unity3d, as AssetBundleDownload.getUrl builds it) is logged and answered empty.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -56,6 +57,13 @@ namespace GameServer
 		void Answer(HttpListenerContext ctx)
 		{
 			string endpoint = ctx.Request.Url.AbsolutePath.Trim('/');
+			if (endpoint.StartsWith("assetbundle/"))
+			{
+				Write(endpoint + " " + ctx.Request.HttpMethod);	// its art is a blank placeholder: an empty bundle
+				ctx.Response.ContentType = "application/octet-stream";
+				ctx.Response.Close();
+				return;
+			}
 			string body = new StreamReader(ctx.Request.InputStream, Encoding.UTF8).ReadToEnd();
 			Dictionary<string, string> form = new Dictionary<string, string>();
 			foreach (string kv in body.Split('&'))

@@ -1,6 +1,6 @@
-// Stands in for the Jalsato SDK's package type and widget position (no value is named by the game).
+// Stands in for the Jalsato SDK's package type and widget position (the game names no value; the example, one position).
 namespace Jalsato
 {
 	public enum PackageType { }
-	public enum WidgetPosition { }
+	public enum WidgetPosition { TopLeft }
 }

@@ -21,6 +21,7 @@ namespace Game.Tests
 			// customize: the downloaded look, then another hairstyle and the other gender; OK saves them
 			Tap("tabInfo/Avatar");
 			Assert.True(Player.RunUntil(() => Part("AvatarM_Body01") && Part("AvatarM_Hair01"), 60));
+			Assert.True(Called(server, "assetbundle/AvatarM_Body01.unity3d"));	// its bundle asked of the server
 			Tap(Button("AvatarEditManager/SelectHair", 7));
 			Assert.True(Player.RunUntil(() => Part("AvatarM_Hair02"), 60));
 			Tap(Button("AvatarEditManager/SelectGender", 1));

@@ -158,6 +158,7 @@ namespace Game.Tests
 				Assert.Equal("150", battle.uiResult.uiCoinNum.text);
 				Assert.True(Fast(() => GameResData.coin == coin + 150, 10f));
 				Assert.Contains(server.Log, l => l.StartsWith("battle_reward_update ") && l.Contains("\"enemyID\":1") && l.Contains("\"type\":2"));
+				Assert.True(Called(server, "assetbundle/BattleBG_b.unity3d"));	// the background's bundle
 
 				Tap(battle.uiResult.uiButtonNext);
 				Assert.True(Fast(() => Object.FindObjectOfType<GameMain>() != null, 10f));
