@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -6,21 +7,19 @@ namespace Game.Tests
 	public class TexAnimTests : World
 	{
 		[Fact]
-		public void FightButtonShowsEachSpriteForItsFrameCountAndLoops()
+		public void TheTownsGangOfficeShowsEachSpriteForItsFrameCountAndLoops()
 		{
-			Load("NGUItexAnim");
-			NGUItexAnim anim = Object.FindObjectOfType<NGUItexAnim>();
-			UISprite sprite = anim.GetComponent<UISprite>();
-			anim.SetAnim(NGUItexAnim_ButtonFightOK.animData);
-			Assert.Equal("Battle_ButtonFight_OK0", sprite.spriteName);
-			Frames(29);
-			Assert.Equal("Battle_ButtonFight_OK0", sprite.spriteName);
-			Frames(1);
-			Assert.Equal("Battle_ButtonFight_OK1", sprite.spriteName);
-			Frames(30);
-			Assert.Equal("Battle_ButtonFight_OK2", sprite.spriteName);
-			Frames(30);
-			Assert.Equal("Battle_ButtonFight_OK0", sprite.spriteName);
+			using (StartServer())
+			{
+				IntoTheTown();
+				UISprite sprite = GameObject.Find("Plant_138_138/Sprite").GetComponent<UISprite>();
+				Assert.True(Player.RunUntil(() => sprite.spriteName == "P_Business001_06", 10f));
+				Assert.True(Player.RunUntil(() => sprite.spriteName == "P_Business001_01", 10f));
+				string[] seen = new string[30];
+				for (int i = 0; i < seen.Length; i++) { seen[i] = sprite.spriteName; Frames(1); }
+				Assert.Equal(Enumerable.Range(0, 30).Select(i => "P_Business001_0" + (i / 5 + 1)), seen);
+				Assert.Equal("P_Business001_01", sprite.spriteName);
+			}
 		}
 
 		[Fact]
