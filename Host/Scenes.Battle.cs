@@ -76,7 +76,7 @@ namespace Host
 			}).Concat(new[] { "Player", "Enemy" }.SelectMany(side => new[] { "labelPlayerName", "labelClass", "labelLv" }.Select(l => S + "uiPlayer/" + side + "/" + l + ":UILabel")))
 			.Concat(new[] { "uiFlying/panelTurn/sprTurn", "uiFlying/panelTurn/sprTurnNum", "uiWind/sprWind", "uiWind/sprColor", "uiWind/sprEffect" }.Select(s => S + s + ":UISlicedSprite")).Concat(new[] {
 				S + "uiHPbar/Player:BattleUIHPbar", S + "uiHPbar/Player/labelHpNowMax:UILabel", S + "uiHPbar/Enemy:BattleUIHPbar", S + "uiHPbar/Enemy/labelHpNowMax:UILabel",
-				S + "uiTurn:BattleUITurn", S + "uiTurn/SlicedSprite (Battle_Turn01):UISlicedSprite", S + "uiWind:BattleUIWind", S + "uiWind:NGUItexAnim",
+				S + "uiTurn:BattleUITurn", S + "uiTurn/SlicedSprite (Battle_Turn01):UISlicedSprite", S + "uiWind:BattleUIWind", S + "uiWind/sprEffect:NGUItexAnim",
 				S + "uiJanken:BattleUIJanken", S + "uiJanken:Animation", S + "uiJanken/goSelectFrames:", S + "uiJanken/goIconBases:", S + "uiJanken/goYajirushi:",
 			}).Concat(new[] { "Ran", "Sha", "Baku" }.SelectMany(w => new[] { S + "uiJanken/goIcons/" + w + ":BoxCollider", S + "uiJanken/goIcons/" + w + ">OnClickChild" })).Concat(new[] {
 				S + "uiJankenCtrl:BattleUIJankenCtrl|uiUnitCard=" + string.Join(",", Each(5, S + "unitCard/{0}")),

@@ -35,7 +35,7 @@ namespace Host
 				"MafiaLeagueLocalize", L + "OtherLabel:UILabel", L + "OtherPanel:InOutPanelUnion",
 				"MafiaLeagueMain:InOutPanelUnion", "MafiaLeagueMain:MafiaLeagueMain|MlBpre=" + Pre, LMain + ":InOutPanelUnion",
 				L + "dioSituation:DialogInOut", L + "dioInfo:DialogInOut", L + "labelRemainingTime:UILabel", L + "labelLeagueCloseTime:UILabel",
-				LMain + "gobjOpenLeague/Battle>OnGoBattle", LMain + "gobjCloseLeague", LMain + "Info>OnInfo", LMain + "Ranking>OnRanking", LMain + "Close>OnCloseBtn",
+				LMain + "gobjOpenLeague/Battle>OnGoBattle", LMain + "gobjOpenLeague/texAnimOpen:NGUItexAnim", LMain + "gobjCloseLeague/texAnimClose:NGUItexAnim", LMain + "Info>OnInfo", LMain + "Ranking>OnRanking", LMain + "Close>OnCloseBtn",
 				LMain + "gobjSituationButton:CommonButtonCopier", LMain + "gobjSituationButton:BoxCollider", LMain + "gobjSituationButton>OnSituation",
 				LMain + "Occupation>OnOccupation", Sends(LMain + "Occupation", Occ, "InStart"),
 				// the area map: each area's pieces coloured by who holds them

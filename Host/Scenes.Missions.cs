@@ -16,7 +16,7 @@ namespace Host
 				"MissionManager|missionEvent=MissionEvent|missionList=MissionList|missionResult=MissionResult|missionReward=MissionReward"
 					+ "|m_event=MissionEvent/" + EventSetter + "|mBtnNewLabel=Revolver/MissionButton/New|mBtnUILabel=Revolver/MissionButton/Label"
 					+ "|mBtnCntUILabel=Revolver/MissionButton/Count",
-				"Revolver", "Revolver/MissionButton>PushMissionBtn", "Revolver/MenuButton>PushMenuBtn", "Revolver/cylinder:Cylinder",
+				"Revolver", "Revolver/MissionButton/New:NGUItexAnim", "Revolver/MissionButton>PushMissionBtn", "Revolver/MenuButton>PushMenuBtn", "Revolver/cylinder:Cylinder",
 				"Revolver/cylinder/Build>PushBuild", "Revolver/cylinder.active=false",
 				"Build/0:BuildCategoryGroup|category=0", "Build/2:BuildCategoryGroup|category=2", "Build/0/67>PushCard", "Build/0/67/Info>PushInfo",
 				"Build/2/12>PushCard", "Build/2/12/Info>PushInfo", "Build/info/Use>PushInfoUse", "Build/info.active=false", "Build/Close>PushClose",

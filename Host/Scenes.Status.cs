@@ -14,7 +14,7 @@ namespace Host
 				MenuStatus + "/labelLv:UILabel", MenuStatus + "/labelEx:UILabel",
 				MenuBP + ":BPMan", MenuBP + ":BPbar|isMap=true", MenuBP + ":BPbarEventReceiver", MenuBP + ":DB_TimerBP", MenuBP + "/labelNow:UILabel", MenuBP + "/labelMax:UILabel",
 				MenuBP + "/labelBP:UILabel", MenuBP + "/labelBPtime:UILabel", MenuBP + "/labelUnitHeal:UILabel", MenuBP + "/Bar>PushButton_BpBar", MenuBP + "/gobjHealNow>PushButton_HealNow",
-				MenuGang + ":GangInfo", MenuGang + "/labelGangName:UILabel", MenuGang + "/labelRank:UILabel", MenuGang + "/evevtListenerButton:UIEventListener" } },
+				MenuGang + ":GangInfo", MenuGang + "/labelGangName:UILabel", MenuGang + "/labelRank:UILabel", MenuGang + "/sprPanel:UISlicedSprite", MenuGang + "/evevtListenerButton:UIEventListener" } },
 			{ "UIMapMainDialog", new[] { "UIMapMainDialog:Dialog" } },
 		};
 

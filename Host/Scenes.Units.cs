@@ -61,10 +61,11 @@ namespace Host
 		/// <summary>Unit training: the unit to train (Start), its materials (Select), the check and its start button (Check).</summary>
 		static string[] UnitTraining()
 		{
-			const string R = "UnitTrainingRoot/", S = R + "Camera/Anchor/MenuUnitSelected";
+			const string R = "UnitTrainingRoot/", S = R + "Camera/Anchor/MenuUnitSelected", A = "UnitTrainingUnitLevelRoot/Camera/Anchor/UnitTrainingCheckArrow/SlicedSprite (UnitStrengthArrow)";
 			return new[] { "DBUnitTraining:DBAccess_UnitTraining", "DBUnitTraining:DB_UnitTraining", "UnitTrainingRoot", R + "Camera:Camera", R + "eventListenerButtonClose:UIEventListener",
 				S + ":MenuUnitSelected", S + "/labelName:UILabel", S + "/labelLv:UILabel", S + "/labelAtk:UILabel", S + "/labelDef:UILabel", S + "/spriteUnit:UISlicedSprite",
 				"MenuUnitSelected3DRoot/Model:MenuUnitSelected3D", "UnitTrainingUnitLevelRoot", "UnitTrainingUnitLevelRoot/labelLv:UILabel", "UnitTrainingUnitLevelRoot/gaugeExp",
+				A + "_On:UISlicedSprite", A + "_On:NGUItexAnim", A + "_Off:UISlicedSprite",
 				R + "Start:UnitTrainingStart", R + "Select:UnitTrainingSelect", R + "Select/ButtonDecide:UIEventListener", R + "Check:UnitTrainingCheck",
 				R + "Check/eventListenerButtonBack:UIEventListener", R + "Check/ButtonMaterialSelect:UIEventListener", R + "Check/ButtonTrainingStart:UIEventListener",
 				R + "Check/ButtonTrainingStart:CommonButtonCopier", R + "Check/Training expense_Number:UILabel", R + "Check/Training Partner_Number:UILabel",
