@@ -13,6 +13,7 @@ namespace Host
 		{
 			{ "GameMain", MissionEvent("MissionEvent/", "|result=MissionResult|list=MissionList").Concat(MissionWindows()).Concat(new[] {
 				"MissionManager:MissionWindow", "MissionManager/mNewGoalAnm:Animation",
+				"MissionManager/mSatCopy:MenuState", "MissionManager/mSatCopy.active=false",	// its copy of the menu state, not the one the town's menus find
 				"MissionManager|missionEvent=MissionEvent|missionList=MissionList|missionResult=MissionResult|missionReward=MissionReward"
 					+ "|m_event=MissionEvent/" + EventSetter + "|mBtnNewLabel=Revolver/MissionButton/New|mBtnUILabel=Revolver/MissionButton/Label"
 					+ "|mBtnCntUILabel=Revolver/MissionButton/Count",

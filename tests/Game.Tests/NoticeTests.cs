@@ -2,38 +2,50 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
 	/// <summary>Job 23: the town's notices, activity feed and league reminders; the telop's turn of texts.</summary>
 	public class NoticeTests : World
 	{
+		/// <summary>Waits for the object to take touches and taps it.</summary>
+		static void TapWhenTouchable(string path)
+		{
+			Assert.True(Player.RunUntil(() => Host.Commands.Resolve(path) is GameObject b && b.activeInHierarchy && (b.collider == null || b.collider.enabled), 60));
+			Tap(path);
+		}
+
+		/// <summary>From the start into the town, past the first mission's talk, and a tap on the notice button: the list
+		/// of the presents' line and the server's two notices.</summary>
+		internal static void OpenTheNotices()
+		{
+			IntoTheTown();
+			foreach (string b in new[] { "EventWindow/Window", "EventWindow/Window", "EventWindow/Window", "MissionResult/Camera/Anchor/PanelWindow/OKButton", "NoticeButton" })
+				TapWhenTouchable(b);
+			Assert.True(Player.RunUntil(() => Host.Commands.Resolve("ItemGrid").transform.childCount == 3, 60));
+			Assert.False(Player.RunUntil(() => Host.Commands.Resolve("ItemGrid").transform.childCount != 3, 0.5f), "the list closed as it opened");
+		}
+
 		[Fact]
 		public void TheTownCountsReadsAndListsNoticesShowsActivitiesAndSchedulesReminders()
 		{
 			using (GameServer.Server server = StartServer())
 			{
-				ToTheTitle();
-				new GameObject("Menu").AddComponent<MenuState>();	// the town's menu (the status bar's scene)
-				Application.LoadLevelAdditive("MapNotice");	// the Map sequence's overlay (the town itself is not usable yet)
-				// two notices and the presents' line
-				Assert.True(Player.RunUntil(() => Object.FindObjectOfType<NoticeButton>() != null && Text("NoticeButton/Count_News") == "3", 60));
+				OpenTheNotices();
+				Assert.Equal("3", Text("NoticeButton/Count_News"));
 				Assert.Equal("Vito took the harbour.     Sonny won a battle against Barzini.     ", Text("ActivityFeed/labelText"));
 				Assert.Contains(net.jalsato.asdk.unity.LocalNotificationPlugin.getInstance().scheduled.Values, s => s.StartsWith("Gang League: The league battles have begun."));
-
-				Assert.True(Player.RunUntil(() => Host.Commands.Resolve("NoticeButton").collider.enabled, 60));
-				Host.Commands.Tap(Host.Commands.Resolve("NoticeButton"));
-				Assert.True(Player.RunUntil(() => Host.Commands.Resolve("ItemGrid").transform.childCount == 3, 60));
 				Assert.Equal("Maintenance", Text("Item001/Title"));
 				Assert.Equal(string.Format(Localize.GetString("Notice_Present"), 2), Text("Item000/Title"));
 
-				Host.Commands.Tap(Host.Commands.Resolve("Item001/ButtonOK"));
+				TapWhenTouchable("Item001/ButtonOK");
 				Assert.True(Player.RunUntil(() => Host.Commands.Resolve("ItemGrid").transform.childCount == 2, 60));
 				Assert.Contains(server.Log, l => l.StartsWith("ntfc_general_readed ") && l.EndsWith("data={\"ntfcID\":31}"));
 
-				Host.Commands.Tap(Host.Commands.Resolve("Notice/ButtonClose"));
+				Tap("Notice/ButtonClose");
 				Assert.True(Player.RunUntil(() => Text("NoticeButton/Count_News") == "2", 60));
+				Touch(138, 150);	// the town takes touches again: the building is chosen
+				Assert.Equal(MapPlantList.GetInstance().GetListID(138, 150), MapDef.selPlantListID);
 			}
 		}
 

@@ -115,8 +115,8 @@ namespace Game.Tests
 			foreach (string file in Directory.GetFiles(Path.Combine(System.AppContext.BaseDirectory, "data"))) File.Copy(file, Path.Combine(data, Path.GetFileName(file)));
 			using (GameServer.Server server = StartServer(data))
 			{
-				IntoTheTown();
-				SeqList.GetSeqenceByName("Present").EntryLoading(true);
+				NoticeTests.OpenTheNotices();
+				Tap("Item000/ButtonOK");	// the presents' line
 				Assert.True(Player.RunUntil(() => Object.FindObjectOfType<Present>() != null && Items("ItemGridUnopened") == 2, 60));
 				Assert.Equal("Vintage Wine  ×3", Text("ItemGridUnopened/Item000/ItemName"));
 
@@ -142,6 +142,10 @@ namespace Game.Tests
 				Assert.True(Resolve("ItemUnopenedEmpty").activeInHierarchy);
 				Assert.Equal("You have no presents.", Text("UILabelItemUnopenedEmpty"));
 				Assert.False(Resolve("transformButtonGetAll").activeSelf);
+
+				Tap("ButtonCloseUIEventListener");
+				Touch(138, 150);	// back in the town, which takes touches
+				Assert.Equal(MapPlantList.GetInstance().GetListID(138, 150), MapDef.selPlantListID);
 			}
 			Directory.Delete(data, true);
 		}
@@ -151,8 +155,8 @@ namespace Game.Tests
 		{
 			using (GameServer.Server server = StartServer())
 			{
-				IntoTheTown();
-				SeqList.GetSeqenceByName("Present").EntryLoading(true);
+				NoticeTests.OpenTheNotices();
+				Tap("Item000/ButtonOK");	// the presents' line
 				Assert.True(Player.RunUntil(() => Object.FindObjectOfType<Present>() != null && Items("ItemGridHistory") == 1, 60));
 				Assert.Equal(2, Items("ItemGridUnopened"));
 				Assert.True(Resolve("ItemGridUnopened/Item001/ButtonGet").activeInHierarchy);
