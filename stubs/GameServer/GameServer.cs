@@ -3,11 +3,13 @@
 // data, and answers returnCode 1 (unless the file sets its own) with the endpoint's data from data/ENDPOINT.json,
 // encrypted the same way. An endpoint with no file answers returnCode 404, which the game handles as an error.
 // A string "$name" in a file stands for the field of that name in the posted data (the server echoes what it keeps).
+// Notices ("general") are answered from the posted generalTime on, as the game asks for those it does not have yet.
 // An asset bundle (assetbundle/NAME.unity3d, as AssetBundleDownload.getUrl builds it) is logged and answered empty.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Text;
 using System.Threading;
@@ -82,6 +84,8 @@ namespace GameServer
 			text = System.Text.RegularExpressions.Regex.Replace(text, "\"\\$(\\w+)\"", m => posted.ContainsKey(m.Groups[1].Value) ? MiniJSON.jsonEncode(posted[m.Groups[1].Value]) : m.Value);
 			Hashtable answer = (Hashtable)MiniJSON.jsonDecode(text);
 			if (!answer.ContainsKey("returnCode")) answer["returnCode"] = File.Exists(file) ? 1 : 404;
+			if (posted["generalTime"] is string since && answer["general"] is ArrayList general)	// only the notices sent since the last the game has
+				answer["general"] = new ArrayList(general.ToArray().Where(n => string.CompareOrdinal((string)((Hashtable)n)["sendTime"], since) > 0).ToArray());
 			byte[] bytes = Encoding.UTF8.GetBytes(AESCrypt.EncryptString(MiniJSON.jsonEncode(answer), Key));
 			ctx.Response.ContentType = "text/plain";
 			ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);

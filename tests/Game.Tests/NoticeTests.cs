@@ -43,7 +43,9 @@ namespace Game.Tests
 				Assert.Contains(server.Log, l => l.StartsWith("ntfc_general_readed ") && l.EndsWith("data={\"ntfcID\":31}"));
 
 				Tap("Notice/ButtonClose");
-				Assert.True(Player.RunUntil(() => Text("NoticeButton/Count_News") == "2", 60));
+				Assert.True(Player.RunUntil(() => server.Log.Count(l => l.StartsWith("ntfc_all ")) == 2 && !Define.isAccessingDB, 60));	// the refresh brings no notice twice
+				Frames(2);
+				Assert.Equal("2", Text("NoticeButton/Count_News"));
 				Touch(138, 150);	// the town takes touches again: the building is chosen
 				Assert.Equal(MapPlantList.GetInstance().GetListID(138, 150), MapDef.selPlantListID);
 			}
