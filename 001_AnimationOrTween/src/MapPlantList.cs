@@ -452,17 +452,15 @@ public class MapPlantList : MonoBehaviour {
 			new Vector3(glbPos.x + MapDef.BALLOON_OFS_POS_X, glbPos.y + MapDef.BALLOON_OFS_POS_Y, MapDef.PRI_BALLOON);
 	}
 
-	// 表示中のバルーン (看板の位置から上。足元の建物はメニューを開く) を押したか : 押した建物のマップ座標、なければ zero
+	// 表示中のバルーン (看板を中心に、画面上の BALLOON_HIT の大きさ。外の建物はメニューを開く) を押したか : 押した建物のマップ座標、なければ zero
 	public Vector2 CheckBalloonPos(Vector2 drawPos, Vector2 worldMapPos) {
-		Vector2 glbPos = mapPlant.DrawPos2globalPos(drawPos);
 		foreach (PlantData plData in plantList) {
 			if (!plData.blnGobj.activeSelf) {
 				continue;
 			}
-			Vector3 blnPos = plData.blnGobj.transform.localPosition;
-			float baseY = blnPos.y;
-			if (Mathf.Abs(glbPos.x - blnPos.x) <= MapDef.BALLOON_HIT_WIDTH_HALF &&
-			    glbPos.y >= baseY && glbPos.y <= baseY + MapDef.BALLOON_HIT_HEIGHT) {
+			Vector2 blnPos = mapPlant.GlobalPos2drawPos(plData.blnGobj.transform.localPosition);
+			if (Mathf.Abs(drawPos.x - blnPos.x) <= MapDef.BALLOON_HIT_WIDTH_HALF &&
+			    Mathf.Abs(drawPos.y - blnPos.y) <= MapDef.BALLOON_HIT_HEIGHT / 2) {
 				return plData.mapPos;
 			}
 		}

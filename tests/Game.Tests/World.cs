@@ -100,7 +100,7 @@ namespace Game.Tests
 			{
 				GameObject b = MapPlantList.GetInstance().plantList.Cast<PlantData>().First(p => p.mapPos == new Vector2(x, y)).blnGobj;
 				Assert.True(b.activeSelf);
-				at = (Vector2)b.transform.localPosition + new Vector2(0f, MapDef.BALLOON_HIT_HEIGHT / 2);
+				at = b.transform.localPosition;
 			}
 			Host.Commands.Touch(ScreenPoint(at));
 			Frames(3);
