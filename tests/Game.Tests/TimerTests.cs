@@ -67,16 +67,26 @@ namespace Game.Tests
 				Assert.Equal(3, office.cnd);
 
 				Tap("Build/0/1");
+				Drag(144, 144, 142, 146);		// away from the map's middle, where the card puts it, beside the office
 				Tap("gobjBtn/OK");
 				Assert.True(Normal());
-				PlantData house = MapTests.At(list, 144, 144);
+				PlantData house = MapTests.At(list, 142, 146);
 				Assert.Equal(1, house.cnd);
+				Assert.True(house.blnGobj.activeSelf);
+				Touch(138, 138);						// the office, not the balloon of the house being built
+				Assert.True(Host.Commands.Resolve("MapWindow/gobjWindow").activeSelf);
+				Assert.Equal(MapTests.At(list, 138, 138), list.plantList[MapDef.selPlantListID]);
+				Tap("MapWindow/gobjWindow");
 				Assert.True(Fast(() => house.cnd == 2));
-				Touch(144, 144, true);
+				Touch(142, 146, true);
 				Assert.True(Normal());
-				Assert.True(Posted(server, "assetcollect_start", 144, 144));
+				Assert.True(Posted(server, "assetcollect_start", 142, 146));
 				Assert.Equal(3, house.cnd);				// collecting
 				Assert.Equal(DB_AssetData.tbl[1].collectTime * 60000L, house.timerMax);
+				Move(142, 146, 144, 144);
+				Upgrade(144, 144, "gobjUpgradeUI");
+				Assert.True(Posted(server, "asset_upgrade", 144, 144));
+				Assert.Equal(DB_AssetData.GetUpgradeData_UpgradeTime(1, 2) * 1000L, house.timerMax);	// the upgrade's timer, as the server names it
 
 				Tap("ExpandArea");
 				Assert.Equal(MapDef.GAME_MODE_EXAREA_SEL, MapDef.gameMode);
