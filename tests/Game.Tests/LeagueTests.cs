@@ -40,7 +40,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheTownsButtonEntersTheLeagueWhoseMapRankingAndDrawnOpponentLeadToALeagueBattle()
 		{
-			using (GameServer.Server server = StartServer(DataWith("matchingbattle_remaining_time_end", "{\"returnData\": 3600}", "mission_get_clear_stat", Unlocked)))
+			using (GameServer.Server server = StartServer(DataWith("mission_get_clear_stat", Unlocked)))
 			{
 				EnterFromTheTown();
 				Assert.StartsWith("[9eee00]59:", Text("MafiaLeagueMain/labelLeagueCloseTime"));
@@ -76,7 +76,7 @@ namespace Game.Tests
 		[Fact]
 		public void ALeagueEndedShowsItsMessageInsteadOfTheFightAndCountsDownToTheNext()
 		{
-			string data = DataWith("matchingbattle_remaining_time_end", "{\"returnData\": 3600}", "mission_get_clear_stat", Unlocked);
+			string data = DataWith("mission_get_clear_stat", Unlocked);
 			using (GameServer.Server server = StartServer(data))
 			{
 				EnterFromTheTown();

@@ -100,6 +100,7 @@ namespace Game.Tests
 		[Fact]
 		public void PostsExclusionAndLeavingGoByThePlayersPostInTheFamily()
 		{
+			File.WriteAllText(Path.Combine(data, "matchingbattle_remaining_time_end.json"), "{\"returnCode\": 110}");	// no one is excluded while the league runs
 			using (GameServer.Server server = StartServer(data))
 			{
 				EnterFromTheTown();
