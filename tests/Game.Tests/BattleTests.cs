@@ -19,17 +19,13 @@ namespace Game.Tests
 			return server;
 		}
 
-		/// <summary>A player whose missions have unlocked the unit menu (and the shop), at the title.</summary>
-		static GameServer.Server UnitMenuOpen()
-		{
-			return AtTitle(DataWith("mission_get_clear_stat", "{\"returnData\":[{\"clearData\":\"00000\",\"breakData\":\"\",\"menuUnlock\":\"100010\"}]}"));
-		}
-
-		/// <summary>Into the town, the menu button and its UNIT icon.</summary>
+		/// <summary>Into the town, the first mission cleared (which unlocks the unit menu), the menu button and its UNIT icon.</summary>
 		static void EnterFormation()
 		{
 			Tap("ButtonStart");
 			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<GameMain>() != null && MapDef.isTimerDownloadEnd, 60));
+			ClearTheFirstMission();
+			Assert.True(Player.RunUntil(() => GameResData.MenuBtnUnlock[(int)GameResData.GameResource.MenuBtnKind.UNIT] && !Define.isAccessingDB, 60));
 			Tap("Revolver/MenuButton");
 			Tap("Revolver/cylinder/UNIT");
 			FormationEditManagerMain form = null;
@@ -66,7 +62,7 @@ namespace Game.Tests
 		[Fact]
 		public void FormationShowsTheDownloadedDecksChangesUnitsFillsARecommendedDeckAndUploadsThem()
 		{
-			using (GameServer.Server server = UnitMenuOpen())
+			using (GameServer.Server server = AtTitle())
 			{
 				EnterFormation();
 				Assert.Equal("Deck 1", Text("labelDeckName").Trim());
@@ -105,7 +101,7 @@ namespace Game.Tests
 		[Fact]
 		public void ADeckOverTheCostLimitIsRefusedWithTheDialogAndTheRecommendedDeckStaysWithinIt()
 		{
-			using (GameServer.Server server = UnitMenuOpen())
+			using (GameServer.Server server = AtTitle())
 			{
 				GameResData.deckCost = 5;
 				EnterFormation();

@@ -9,13 +9,12 @@ namespace Game.Tests
 	/// <summary>Job 21: the Mafia league, entered from the town's league button; job 22's entry to the ranking from it.</summary>
 	public class LeagueTests : World
 	{
-		const string Unlocked = "{\"returnData\": [{\"clearData\": \"00000\", \"breakData\": \"\", \"menuUnlock\": \"000110\"}]}";
-
-		/// <summary>From the start to the town, whose league button shows the league is on; a tap on it enters the league.</summary>
+		/// <summary>From the start to the town, whose league button shows once the first mission's clear has unlocked it, and
+		/// that the league is on; a tap on it enters the league.</summary>
 		static void EnterFromTheTown()
 		{
-			ToTheTitle();
-			Tap("ButtonStart");
+			IntoTheTown();
+			ClearTheFirstMission();
 			TownShows("AHMInBattle", "59:");
 			Tap("Menu/GangLeague");
 			Entered();
@@ -40,7 +39,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheTownsButtonEntersTheLeagueWhoseMapRankingAndDrawnOpponentLeadToALeagueBattle()
 		{
-			using (GameServer.Server server = StartServer(DataWith("mission_get_clear_stat", Unlocked)))
+			using (GameServer.Server server = StartServer())
 			{
 				EnterFromTheTown();
 				Assert.StartsWith("[9eee00]59:", Text("MafiaLeagueMain/labelLeagueCloseTime"));
@@ -86,7 +85,7 @@ namespace Game.Tests
 		[Fact]
 		public void ALeagueEndedShowsItsMessageInsteadOfTheFightAndCountsDownToTheNext()
 		{
-			string data = DataWith("mission_get_clear_stat", Unlocked);
+			string data = DataWith();
 			using (GameServer.Server server = StartServer(data))
 			{
 				EnterFromTheTown();

@@ -14,13 +14,6 @@ namespace Game.Tests
 
 		new static string Text(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
 
-		/// <summary>Waits for the window's button to take taps (its tween over) and taps it.</summary>
-		static void TapWhenOpen(string path)
-		{
-			Assert.True(Player.RunUntil(() => GameObject.Find(path) is GameObject b && (b.collider == null || b.collider.enabled), 60));
-			Tap(path);
-		}
-
 		/// <summary>The talk window's next pages, read and tapped through.</summary>
 		static string[] Talk(int pages)
 		{
@@ -49,7 +42,7 @@ namespace Game.Tests
 				Assert.Equal(new[] { "Don: Welcome to the family, Player.", "Tony: I'm Tony. The Don wants to see what you can do." }, Talk(2));
 				Step(1);
 				Assert.Equal(new[] { "Don: I expect great things, Player." }, Talk(1));		// the first mission, a talk only, clears
-				TapWhenOpen("MissionResult/Camera/Anchor/PanelWindow/OKButton");
+				TapWhenTouchable("MissionResult/Camera/Anchor/PanelWindow/OKButton");
 
 				Assert.True(Player.RunUntil(() => GameObject.Find("CallBtnAnno0") != null, 60));	// the next mission's icon
 				Tap("Revolver/MissionButton");
@@ -58,8 +51,8 @@ namespace Game.Tests
 				Step(3);
 				Assert.Equal(new[] { "Tony: First, a roof. Build a Shack from the menu." }, Talk(1));
 				Step(4);
-				TapWhenOpen("MissionList/Camera/Anchor/Panel/OKButton");
-				TapWhenOpen("MissionReward/Camera/Anchor/PanelWindow/OKButton");
+				TapWhenTouchable("MissionList/Camera/Anchor/Panel/OKButton");
+				TapWhenTouchable("MissionReward/Camera/Anchor/PanelWindow/OKButton");
 
 				Tap("Revolver/MenuButton");
 				Step(5);
@@ -98,9 +91,9 @@ namespace Game.Tests
 				Assert.Equal(new[] { "Tony: Buildings can be moved. Move one of yours." }, Talk(1));
 				Assert.True(Player.RunUntil(() => GameObject.Find("WorkPanel00/Achievement") != null, 60));
 				Assert.Equal(new[] { "Moving Day", "Move a building 1 time", "0/1" }, new[] { "Title", "WorkPanel/WorkPanel00/Text", "WorkPanel/WorkPanel00/Achievement" }.Select(l => Text("MissionList/Camera/Anchor/Panel/" + l)));
-				TapWhenOpen("MissionList/Camera/Anchor/Panel/OKButton");
+				TapWhenTouchable("MissionList/Camera/Anchor/Panel/OKButton");
 				Assert.Equal("200", Text("MissionReward/Camera/Anchor/PanelWindow/Clip/Grid/Item0/Label"));
-				TapWhenOpen("MissionReward/Camera/Anchor/PanelWindow/OKButton");
+				TapWhenTouchable("MissionReward/Camera/Anchor/PanelWindow/OKButton");
 				Assert.True(Player.RunUntil(() => Posted(server, "mission_set_clear_stat") != null, 60));
 				Assert.Equal(3.0, Posted(server, "mission_set_clear_stat")["missionID_0"]);
 
@@ -108,12 +101,12 @@ namespace Game.Tests
 				Vector2 office = MapPlantList.GetInstance().plantList.Cast<PlantData>().First(p => p.plantID == 11).mapPos;
 				Touch((int)office.x, (int)office.y, true);		// its balloon first: the server's collection is done
 				Touch((int)office.x, (int)office.y);
-				TapWhenOpen("gobjMoveBtn");
+				TapWhenTouchable("gobjMoveBtn");
 				Tap("gobjBtn/OK");
 
 				Assert.Equal(new[] { "Tony: The town is yours to shape." }, Talk(1));
 				Assert.Equal("200", Text("MissionResult/Camera/Anchor/PanelWindow/Clip/Grid/Item0/Label"));
-				TapWhenOpen("MissionResult/Camera/Anchor/PanelWindow/OKButton");
+				TapWhenTouchable("MissionResult/Camera/Anchor/PanelWindow/OKButton");
 				Assert.Equal(3.0, Posted(server, "mission_complete_stat")["clearID"]);
 				Assert.Equal(3200, GameResData.coin);
 				Assert.True(Player.RunUntil(() => GameObject.Find("CallBtnAnno0") != null, 60));		// the next mission

@@ -8,20 +8,13 @@ namespace Game.Tests
 	/// <summary>Job 23: the town's notices, activity feed and league reminders; the telop's turn of texts.</summary>
 	public class NoticeTests : World
 	{
-		/// <summary>Waits for the object to take touches and taps it.</summary>
-		static void TapWhenTouchable(string path)
-		{
-			Assert.True(Player.RunUntil(() => Host.Commands.Resolve(path) is GameObject b && b.activeInHierarchy && (b.collider == null || b.collider.enabled), 60));
-			Tap(path);
-		}
-
 		/// <summary>From the start into the town, past the first mission's talk, and a tap on the notice button: the list
 		/// of the presents' line and the server's two notices.</summary>
 		internal static void OpenTheNotices()
 		{
 			IntoTheTown();
-			foreach (string b in new[] { "EventWindow/Window", "EventWindow/Window", "EventWindow/Window", "MissionResult/Camera/Anchor/PanelWindow/OKButton", "NoticeButton" })
-				TapWhenTouchable(b);
+			ClearTheFirstMission();
+			TapWhenTouchable("NoticeButton");
 			Assert.True(Player.RunUntil(() => Host.Commands.Resolve("ItemGrid").transform.childCount == 3, 60));
 			Assert.False(Player.RunUntil(() => Host.Commands.Resolve("ItemGrid").transform.childCount != 3, 0.5f), "the list closed as it opened");
 		}

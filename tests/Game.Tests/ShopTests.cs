@@ -100,7 +100,10 @@ namespace Game.Tests
 				Menu("RANKING");
 				Frames(30);
 				Assert.True(TouchEX.isTouchExEnable);	// no sequence entered: the touch stays on
-				GameResData.MenuBtnUnlock[(int)GameResData.GameResource.MenuBtnKind.RANKING] = true;	// as a mission's clear unlocks it
+				Tap(Resolve("Revolver/MenuButton"));	// closed again
+				ClearTheFirstMission();
+				Assert.True(Player.RunUntil(() => GameResData.MenuBtnUnlock[(int)GameResData.GameResource.MenuBtnKind.RANKING], 60));
+				Tap(Resolve("Revolver/MenuButton"));
 				Tap(Resolve("Revolver/cylinder/RANKING"));
 				Assert.True(Player.RunUntil(() => Object.FindObjectOfType<RankingBoad>() != null, 60));
 			}

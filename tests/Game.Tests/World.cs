@@ -86,6 +86,20 @@ namespace Game.Tests
 			return line == null ? null : (Hashtable)MiniJSON.jsonDecode(line.Substring(line.IndexOf(" data=") + 6));
 		}
 
+		/// <summary>In the town, the first mission's talk tapped through to its clear, whose answer unlocks the menus.</summary>
+		protected static void ClearTheFirstMission()
+		{
+			foreach (string b in new[] { "EventWindow/Window", "EventWindow/Window", "EventWindow/Window", "MissionResult/Camera/Anchor/PanelWindow/OKButton" })
+				TapWhenTouchable(b);
+		}
+
+		/// <summary>Waits for the object to take touches and taps it.</summary>
+		protected static void TapWhenTouchable(string path)
+		{
+			Assert.True(Player.RunUntil(() => Host.Commands.Resolve(path) is GameObject b && b.activeInHierarchy && (b.collider == null || b.collider.enabled), 60));
+			Tap(path);
+		}
+
 		protected static void Tap(string path) { Host.Commands.Tap(Host.Commands.Resolve(path)); }
 		protected static void Tap(GameObject go) { Host.Commands.Tap(go); }
 		protected static string Text(string path) { return Host.Commands.Resolve(path).GetComponent<UILabel>().text; }
