@@ -34,6 +34,24 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>The shooting range is sold from its window and leaves the town.</summary>
+		[Fact]
+		public void ABuildingIsSoldFromItsWindow()
+		{
+			using (GameServer.Server server = StartServer())
+			{
+				MapPlantList list = IntoTheTown();
+				ClearTheFirstMission();
+				Touch(138, 150);
+				TapWhenTouchable("MapWindow/gobjSellBtn");
+				TapWhenTouchable("MapEventReceiver/Dialog/ButtonYes");
+				Assert.True(Player.RunUntil(() => At(list, 138, 150) == null && MapDef.gameMode == MapDef.GAME_MODE_NORMAL, 60));
+				Hashtable posted = Posted(server, "asset_sell");
+				Assert.Equal(new object[] { 138.0, 150.0 }, new[] { posted["posX"], posted["posY"] });
+				Assert.Equal(3250, GameResData.coin);
+			}
+		}
+
 		[Fact]
 		public void PlacingANewBuildingOnATakenCellIsRefusedByTheOKButton()
 		{
