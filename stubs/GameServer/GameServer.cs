@@ -85,7 +85,7 @@ namespace GameServer
 			Hashtable answer = (Hashtable)MiniJSON.jsonDecode(text);
 			if (!answer.ContainsKey("returnCode")) answer["returnCode"] = File.Exists(file) ? 1 : 404;
 			if (posted["generalTime"] is string since && answer["general"] is ArrayList general)	// only the notices sent since the last the game has
-				answer["general"] = new ArrayList(general.ToArray().Where(n => string.CompareOrdinal((string)((Hashtable)n)["sendTime"], since) > 0).ToArray());
+				answer["general"] = new ArrayList(general.Cast<Hashtable>().Where(n => string.CompareOrdinal((string)n["sendTime"], since) > 0).ToArray());
 			byte[] bytes = Encoding.UTF8.GetBytes(AESCrypt.EncryptString(MiniJSON.jsonEncode(answer), Key));
 			ctx.Response.ContentType = "text/plain";
 			ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);

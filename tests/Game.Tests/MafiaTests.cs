@@ -10,12 +10,7 @@ namespace Game.Tests
 	/// <summary>Job 20: the mafia family, entered from the town as its family panel (GangInfo) enters it.</summary>
 	public class MafiaTests : World, System.IDisposable
 	{
-		readonly string data = Directory.CreateTempSubdirectory("mafia-data").FullName;
-
-		public MafiaTests()
-		{
-			foreach (string file in Directory.GetFiles(Path.Combine(System.AppContext.BaseDirectory, "data"))) File.Copy(file, Path.Combine(data, Path.GetFileName(file)));
-		}
+		readonly string data = DataWith();
 
 		/// <summary>What the server answers for the player's family: its name and the posts of Player, Luca and Vito (1 is the boss).</summary>
 		void Family(string name, params int[] posts)

@@ -114,8 +114,7 @@ namespace Game.Tests
 		[Fact]
 		public void PresentsAreReceivedOneAndAllIntoTheHistoryUntilTheBoxSaysItIsEmpty()
 		{
-			string data = Directory.CreateTempSubdirectory("shop-data").FullName;
-			foreach (string file in Directory.GetFiles(Path.Combine(System.AppContext.BaseDirectory, "data"))) File.Copy(file, Path.Combine(data, Path.GetFileName(file)));
+			string data = DataWith();
 			using (GameServer.Server server = StartServer(data))
 			{
 				NoticeTests.OpenTheNotices();

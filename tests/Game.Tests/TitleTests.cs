@@ -99,8 +99,7 @@ namespace Game.Tests
 		[Fact]
 		public void A333DuringTheDownloadShowsReturnTitleErrWhoseButtonLeadsBackToTheTitle()
 		{
-			string dir = DataDir();
-			foreach (string f in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "data"))) File.Copy(f, Path.Combine(dir, Path.GetFileName(f)));
+			string dir = DataWith();
 			string file = Path.Combine(dir, "userresource_get.json"), answer = File.ReadAllText(file);
 			File.WriteAllText(file, "{\"returnCode\":333}");
 			using (StartServer(dir))
