@@ -132,12 +132,9 @@ public class AttackBalloon : MonoBehaviour
 
 	public void SetDrawFlagAll( bool flag )
 	{
-		for( int listID = 0; listID < 30; ++listID )
+		for( int listID = 0; listID < atkBalloonList.Count; ++listID )
 		{
-			if( GameResData.attackBalloonData[listID].btlType != -1 )
-			{
-				SetDrawFlag( listID, flag );
-			}
+			SetDrawFlag( listID, flag );
 		}
 		if( flag )
 		{
