@@ -144,7 +144,7 @@ public class AvatarEditStartEnd : MonoBehaviour {
 
 		float wf;
 		
-		wf = 0.0f;
+		wf = timecounter;
 
 		// 2Dパネル移動
 		for (int i = 0; i < InOutPanel2D.Length; i++) 
