@@ -135,12 +135,12 @@ public class AvaterModel : MonoBehaviour
 	}
     public IEnumerator SetBody(int clothId, int bouguId)
     {
-        if (goBody)
-            Destroy(goBody);
-
         this.clothId = clothId;
         this.bouguId = bouguId;
         if (isReserveMode) { yield break; }
+
+        if (goBody)
+            Destroy(goBody);
 
         Debug.Log("bouguId =" + bouguId + ", clothId =" + clothId);
 		// 体のゲームオブジェクトをセット
@@ -357,10 +357,7 @@ public class AvaterModel : MonoBehaviour
         // Animationをセットする
         if (this.animationRoot != null)
         {
-            foreach (AnimationClip clip in this.animationRoot)
-            {
-                this.animationRoot.RemoveClip(clip.name);
-            }
+            RemoveAllClips(this.animationRoot);
         }
         foreach (AnimationState animState in go.animation)
         {
@@ -378,10 +375,7 @@ public class AvaterModel : MonoBehaviour
             
             if (goHair.animation != null)
             {
-                foreach (AnimationClip clip in goHair.animation)
-                {
-                    this.animationRoot.RemoveClip(clip.name);
-                }
+                RemoveAllClips(goHair.animation);
             }
             foreach (AnimationState animState in goHairMotion.animation)
             {
@@ -428,6 +422,19 @@ public class AvaterModel : MonoBehaviour
     public string GetWeaponName()
     {
         return res.weapon[weaponId].prefabMotion;
+    }
+
+    private static void RemoveAllClips(Animation anim)
+    {
+        var names = new List<string>();
+        foreach (AnimationState state in anim)
+        {
+            names.Add(state.name);
+        }
+        foreach (var n in names)
+        {
+            anim.RemoveClip(n);
+        }
     }
 	
 	/// <summary>
