@@ -26,6 +26,7 @@ public class BPbar : MonoBehaviour
 	private CommonLoadingIndicatorController cmnLoadingIndicatorCtrl;		// ローディングインジゲーター用
 	
 	private bool isCalledEntryLoading;					// EntryLoadingが呼ばれた後フラグ
+	private float elapsedFraction;						// 経過時間の端数（ミリ秒未満）
 
 	//------------------------------------------------------------------------
 	private void Awake ()
@@ -99,7 +100,9 @@ public class BPbar : MonoBehaviour
 	{
 		if (GameResData.bp_restTime > 0)
 		{
-			long elapedTime = (long)(Time.deltaTime * 1000);
+			float elapsedMs = Time.deltaTime * 1000 + elapsedFraction;
+			long elapedTime = (long)elapsedMs;
+			elapsedFraction = elapsedMs - elapedTime;
 			GameResData.bp_restTime -= elapedTime; 		// 単位を miriにして
 			if (GameResData.bp_restTime <= 0)
 			{

@@ -134,8 +134,11 @@ public class DBAccess_Mafia {
 		}
 		Define.isUsingTimeoutTimerDB = true;
 
+		float elapsedFraction = 0f;		// 経過時間の端数（ミリ秒未満）
 		while( !isFinish ) {
-			timeoutTimer -= (long)(Time.deltaTime * 1000);
+			float elapsedMs = Time.deltaTime * 1000 + elapsedFraction;
+			timeoutTimer -= (long)elapsedMs;
+			elapsedFraction = elapsedMs - (long)elapsedMs;
 			if( timeoutTimer <= 0 ) {
 				timeoutTimer = 0;
 				isTimeout = true;

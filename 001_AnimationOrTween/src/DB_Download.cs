@@ -123,8 +123,11 @@ public class DB_Download {
 		while (Define.isUsingTimeoutTimerDB) yield return 0;
 		Define.isUsingTimeoutTimerDB = true;
 		
+		float elapsedFraction = 0f;		// 経過時間の端数（ミリ秒未満）
 		while (!isFinish) {
-			timeoutTimer -= (long)(Time.deltaTime * 1000.0f);
+			float elapsedMs = Time.deltaTime * 1000.0f + elapsedFraction;
+			timeoutTimer -= (long)elapsedMs;
+			elapsedFraction = elapsedMs - (long)elapsedMs;
 			
 			if (timeoutTimer <= 0) {
 				timeoutTimer = 0;

@@ -29,6 +29,7 @@ public class MapPlantList : MonoBehaviour {
 	public ArrayList	plantList;
 
 	private NGUItexAnimData[] animTbl;		// 動く建物 (1コマ目のスプライト名で探す)
+	private float elapsedFraction;						// 経過時間の端数（ミリ秒未満）
 
 	public static MapPlantList GetInstance() {
 		return FindObjectOfType(typeof(MapPlantList)) as MapPlantList;
@@ -48,7 +49,9 @@ public class MapPlantList : MonoBehaviour {
 		if (!MapDef.isTimerDownloadEnd) {
 			return;
 		}
-		long delta = (long)(Time.deltaTime * 1000);
+		float elapsedMs = Time.deltaTime * 1000 + elapsedFraction;
+		long delta = (long)elapsedMs;
+		elapsedFraction = elapsedMs - delta;
 		for (int i = 0; i < plantList.Count; i++) {
 			PlantData plData = (PlantData)plantList[i];
 			if ((plData.cnd != 1 && plData.cnd != 3 && plData.cnd != 5) || (plData.cnd > 2 && plData.otherTimerID != -1)) {

@@ -16,6 +16,8 @@ public class TimerStockPlant : MonoBehaviour {
 	MapPlantList mapPlantList;
 	public DB_TimerStockPlant dbTimerStockPlant;
 	bool isDownloadFinish = false;
+	long elapedTime;
+	private float elapsedFraction;						// 経過時間の端数（ミリ秒未満）
 	
 	void Awake()
 	{
@@ -42,6 +44,9 @@ public class TimerStockPlant : MonoBehaviour {
 	}
 	
 	void Update () {
+		float elapsedMs = Time.deltaTime * 1000 + elapsedFraction;
+		elapedTime = (long)elapsedMs;
+		elapsedFraction = elapsedMs - elapedTime;
 		
 		if(isMap)
 			UpdateInMap();
@@ -75,7 +80,7 @@ public class TimerStockPlant : MonoBehaviour {
 		for(int i = 0; i < 30; i++){
 			if(GameResData.stockPlantData[i].posX == 0 && GameResData.stockPlantData[i].posY == 0) continue;
 			if(GameResData.stockPlantData[i].cnd == CND_UP_UPGRADE){
-				GameResData.stockPlantData[i].timerNow -= (long)(Time.deltaTime * 1000);
+				GameResData.stockPlantData[i].timerNow -= elapedTime;
 				if(GameResData.stockPlantData[i].timerNow <= 0){
 					GameResData.stockPlantData[i].timerNow = 0;					
 					Upgrade(i);
@@ -90,7 +95,7 @@ public class TimerStockPlant : MonoBehaviour {
 		for(int i = 0; i < 3; i++){
 			if(GameResData.stockPlantTypeData[i].boostTimerNow <= 0) continue;
 			
-			GameResData.stockPlantTypeData[i].boostTimerNow -= (long)(Time.deltaTime * 1000);
+			GameResData.stockPlantTypeData[i].boostTimerNow -= elapedTime;
 			if(GameResData.stockPlantTypeData[i].boostTimerNow <= 0){
 				GameResData.stockPlantTypeData[i].boostTimerNow = 0;
 				BoostEnd(i);
@@ -104,7 +109,7 @@ public class TimerStockPlant : MonoBehaviour {
 
 		for(int i = 0; i < 3; i++){
 			if(GameResData.stockPlantTypeData[i].cnd == CND_USEING && GameResData.stockPlantTypeData[i].timerNow > 0){
-				GameResData.stockPlantTypeData[i].timerNow -= (long)(Time.deltaTime*1000);
+				GameResData.stockPlantTypeData[i].timerNow -= elapedTime;
 				if(GameResData.stockPlantTypeData[i].timerNow <= 0){
 					GameResData.stockPlantTypeData[i].timerNow = 0;
 					

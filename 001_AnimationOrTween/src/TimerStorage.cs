@@ -10,6 +10,7 @@ public class TimerStorage : MonoBehaviour {
 	public DB_TimerStorage dbTimerStorage;
 
 	MapPlantList mapPlantList;
+	private float elapsedFraction;						// 経過時間の端数（ミリ秒未満）
 	
 	void Start () {
 		mapPlantList = MapPlantList.GetInstance();
@@ -17,11 +18,14 @@ public class TimerStorage : MonoBehaviour {
 	
 	void Update () {
 		if(!MapDef.isTimerDownloadEnd) return;
+		float elapsedMs = Time.deltaTime * 1000 + elapsedFraction;
+		long elapedTime = (long)elapsedMs;
+		elapsedFraction = elapsedMs - elapedTime;
 		
 		
 		for(int i = 0; i < 10; i++){
 			if(GameResData.storageData[i].cnd == CND_UPGRADE){
-				GameResData.storageData[i].timerNow -= (long)(Time.deltaTime * 1000);
+				GameResData.storageData[i].timerNow -= elapedTime;
 				if(GameResData.storageData[i].timerNow <= 0){
 					GameResData.storageData[i].timerNow = 0;					
 					UpGrade(i);						
@@ -29,7 +33,7 @@ public class TimerStorage : MonoBehaviour {
 			}else if(GameResData.storageData[i].cnd == CND_CMP_WAIT) continue;
 			else{
 				if(GameResData.storageData[i].supAtkTimerNow > 0){
-					GameResData.storageData[i].supAtkTimerNow -= (long)(Time.deltaTime * 1000);
+					GameResData.storageData[i].supAtkTimerNow -= elapedTime;
 					if(GameResData.storageData[i].supAtkTimerNow <= 0){
 						GameResData.storageData[i].supAtkTimerNow = 0;					
 						SupriseAttack(i);						

@@ -2,6 +2,8 @@ using UnityEngine;
 
 public class TimerUpgradeNum : MonoBehaviour
 {
+	private float elapsedFraction;						// 経過時間の端数（ミリ秒未満）
+
 	public TimerUpgradeNum()
 	{
 	}
@@ -20,7 +22,10 @@ public class TimerUpgradeNum : MonoBehaviour
 			return;
 		}
 		
-		GameResData.assetSameUpgradeNumData.timerNow -= (long)(Time.deltaTime * 1000);
+		float elapsedMs = Time.deltaTime * 1000 + elapsedFraction;
+		long elapedTime = (long)elapsedMs;
+		elapsedFraction = elapsedMs - elapedTime;
+		GameResData.assetSameUpgradeNumData.timerNow -= elapedTime;
 		if(GameResData.assetSameUpgradeNumData.timerNow <= 0){
 			GameResData.assetSameUpgradeNumData.timerNow = 0;				
 			GameResData.assetSameUpgradeNumData.upgradeNum = 2;

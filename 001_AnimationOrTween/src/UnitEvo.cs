@@ -17,6 +17,7 @@ public class UnitEvo : MonoBehaviour
 
 	private MapPlantList mapPlantList;
 	private bool isCalledEntryLoading;
+	private float elapsedFraction;						// 経過時間の端数（ミリ秒未満）
 
 	public bool isStarting;
 
@@ -58,6 +59,9 @@ public class UnitEvo : MonoBehaviour
 		{
 			return;
 		}
+		float elapsedMs = Time.deltaTime * 1000.0f + elapsedFraction;
+		long elapedTime = (long)elapsedMs;
+		elapsedFraction = elapsedMs - elapedTime;
 
 		for( int i = 0; i < 1; i++ )
 		{
@@ -66,7 +70,7 @@ public class UnitEvo : MonoBehaviour
 				continue;
 			}
 
-			GameResData.unitEvolutionData[i].timerNow -= (long)(Time.deltaTime * 1000.0f);
+			GameResData.unitEvolutionData[i].timerNow -= elapedTime;
 			if( GameResData.unitEvolutionData[i].timerNow > 0 )
 			{
 				continue;

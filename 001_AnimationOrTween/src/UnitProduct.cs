@@ -16,6 +16,7 @@ public class UnitProduct : MonoBehaviour
 
 	private MapPlantList mapPlantList;
 	private bool isCalledEntryLoading;
+	private float elapsedFraction;						// 経過時間の端数（ミリ秒未満）
 
 	public bool isStarting;
 
@@ -59,6 +60,9 @@ public class UnitProduct : MonoBehaviour
 		{
 			return;
 		}
+		float elapsedMs = Time.deltaTime * 1000.0f + elapsedFraction;
+		long elapedTime = (long)elapsedMs;
+		elapsedFraction = elapsedMs - elapedTime;
 
 		for( int i = 0; i < 20; i++ )
 		{
@@ -67,7 +71,7 @@ public class UnitProduct : MonoBehaviour
 				continue;
 			}
 
-			GameResData.unitProductData[i].timerNow -= (long)(Time.deltaTime * 1000.0f);
+			GameResData.unitProductData[i].timerNow -= elapedTime;
 			if( GameResData.unitProductData[i].timerNow > 0 )
 			{
 				continue;
