@@ -125,7 +125,7 @@ public class BattleField : MonoBehaviour {
 	{
 		Vector3 ret = new Vector3(0f, 0f, 0f);
 		//大統領以外無視
-		if (!GameResData.mafiaData.isMafia) {
+		if (!((int)side == 0 ? GameResData.mafiaData.isMafia : isMafiaEnemy)) {
 			return ret;
 		}
 		
