@@ -237,6 +237,15 @@ public class BattleFormation : MonoBehaviour
 			}
 			else {
 				unit.SlideOut();
+				
+				// 連携解除
+				spAttacks[cardIdx] = false;
+				List<int>	spPartners = SearchSpAttackers( cardIdx );
+				if ( spPartners != null ) {
+					for ( int i = 0; i < spPartners.Count; ++i ) {
+						spAttacks[spPartners[i]] = false;
+					}
+				}
 			}
 			
 		}
@@ -301,7 +310,7 @@ public class BattleFormation : MonoBehaviour
 			// まだ前列のユニットが配置されてないなら
 			if ( frontUnits[i] < 0 )
 			{
-				break;
+				continue;
 			}
 			
 			BattleUnitCard card = BattleManager.GetInstance().unitCard[i];
@@ -518,7 +527,7 @@ public class BattleFormation : MonoBehaviour
 	BattleUnit	GetSpAttackUnit ()
 	{
 		BattleUnit unit = null;
-		if( isAvatarSelect == true){
+		if( isAvatarSelect == true && ! battleAvater.battleUnit.isEndAct ){
 			return battleAvater.battleUnit;
 		}
 
