@@ -159,7 +159,9 @@ public class BattleManager : MonoBehaviour {
 			while (BG_ab == null) {
 				yield return StartCoroutine(AssetBundleManager.downloadAssetBundle(url, version));
 				BG_ab = AssetBundleManager.getAssetBundle(url, version);
-				Debug.Log("AssetBundle Loaded -> " + BG_ab.name);
+				if (BG_ab != null) {
+					Debug.Log("AssetBundle Loaded -> " + BG_ab.name);
+				}
 			}
 
 			UnityEngine.AsyncOperation async = Application.LoadLevelAdditiveAsync(bgName);
@@ -627,8 +629,14 @@ public class BattleManager : MonoBehaviour {
 				attackUnits = GetAttackUnits(attackSide);
 				
 				if (attackUnits == null || attackUnits.Length == 0) {
-					Debug.Log("ターン終了！");
-					subProc = 10;
+					if (damageInTurn == 0) {
+						Debug.Log("ターン終了！");
+						subProc = 10;
+					}
+					else {
+						attackPhase = eAttackPhase.TurnEnd;
+						subProc = 1;
+					}
 				}
 				else {
 					battleCamera.Play(BattleCameraScript.eAnimation.Attack, attackSide, 4);
@@ -680,7 +688,7 @@ public class BattleManager : MonoBehaviour {
 								}
 								this.hitEffects.Add(hitEffect);
 								EffectCombine ef = hitEffect.GetComponent<EffectCombine>();
-								ef.Init(this.attackUnit.transform, hitUnit.goModel.transform.parent);
+								ef.Init(this.attackUnitsInTurn[i].transform, hitUnit.goModel.transform.parent);
 							}
 						}
 						Debug.Log("attackUnitsInTurn.Count = " + this.attackUnitsInTurn.Count);
@@ -955,7 +963,7 @@ public class BattleManager : MonoBehaviour {
 		
 		case 2:
 			time += Time.deltaTime;
-			if (missionCounter.saveData.checkWWW()) {
+			if (missionCounter == null || missionCounter.saveData.checkWWW()) {
 				// チュートリアル戦闘が終了したのでアバター情報をアップロードしておく
 				if (BattleEntrance.battleType == BattleDef.eBattleType.Tutorial) {
 					DBAccess_Avatar dbAvatar = DBAccess_Avatar.GetInstance();
