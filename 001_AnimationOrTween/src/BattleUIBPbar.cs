@@ -80,7 +80,7 @@ public class BattleUIBPbar : MonoBehaviour
 
     public void SetDamage(int damage)
     {
-        isAnimation = false;
+        isAnimation = this.damage + damage != 0;
         this.damage += damage;
         bpTmp = bpNow;
         time = 0;

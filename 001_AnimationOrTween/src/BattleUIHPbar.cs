@@ -79,7 +79,7 @@ public class BattleUIHPbar : MonoBehaviour
 
     public void SetDamage(int damage)
     {
-        isAnimation = false;
+        isAnimation = damage != 0;
         this.damage = damage;
         hpTmp = hpNow;
         time = 0;
