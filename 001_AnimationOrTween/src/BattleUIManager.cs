@@ -43,6 +43,7 @@ public class BattleUIManager : MonoBehaviour {
 		switch ( seq )
 		{
 		case BattleUIManager.eSeq.Non:
+			m_count = 0;
 			break;
 
 		case BattleUIManager.eSeq.StartIn:
@@ -57,6 +58,7 @@ public class BattleUIManager : MonoBehaviour {
 			Play( BattleUIManager.eTweenGroup.ResultOut, true );
 			break;
 		}
+		isEnable = ( m_count > 0 );
 	}
 
 	/// <summary> play tween </summary>
