@@ -49,6 +49,7 @@ public class BattleUIWind : MonoBehaviour {
 		}
 		else
 		{
+			isDouble = false;
 			switch ( playerJanken )
 			{
 			case BattleDef.eWeaponType.Sha :

@@ -183,7 +183,7 @@ namespace Game.Tests
 					Assert.Equal(expected >= 0 ? player : enemy, battle.uiWind.wind);
 					Assert.Equal(expected > 0, battle.uiJankenCtrl.isPlayerWin);
 					Assert.Equal(expected == 0, battle.uiJankenCtrl.isAiko);
-					if (expected == 0) Assert.True(battle.uiWind.isDouble);
+					Assert.Equal(expected == 0, battle.uiWind.isDouble);
 				}
 			}
 		}
