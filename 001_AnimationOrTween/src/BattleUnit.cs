@@ -131,7 +131,7 @@ public class BattleUnit : MonoBehaviour
         if (isVisible)
         {
             //ターゲットカーソルを設定したモデルの子に設定
-            targetCursor = this.transform.FindChild("BattleUI_TargetTap_Eff");// ターゲットカーソルはプレハブで設定されてますので、親を再設定
+            if (!targetCursor) targetCursor = this.transform.FindChild("BattleUI_TargetTap_Eff");// ターゲットカーソルはプレハブで設定されてますので、親を再設定
             targetCursor.gameObject.SetActiveRecursively(isVisible);
 
             targetCursor.animation.Play();
