@@ -169,6 +169,8 @@ public class BattleUnitCard : MonoBehaviour
 			string typeName = "Unit_Attribute" + BattleDef.GetAttributeSuffix(weaponType) + BattleDef.GetRarityString(DB_UnitData.tbl[unitId].rarity);
 			spriteWeaponType.spriteName = typeName;
 			spriteWeaponType.enabled = true;
+			spriteEmpty.enabled = false;
+			collider.enabled = true;
 
             bpCost = DB_UnitData.tbl[unitId].costs;
             labelBP.text = bpCost.ToString();
@@ -212,10 +214,14 @@ public class BattleUnitCard : MonoBehaviour
 			string unitName = "U_Player" + BattleDef.GetAttributeSuffix(type) + "00";
 			Debug.Log("unitName =" + unitName);
             spriteUnit.spriteName = unitName;
+			spriteUnit.enabled = true;
 			
 			string typeName = "Unit_Attribute" + BattleDef.GetAttributeSuffix(type) + "Player";
 			Debug.Log("typeName = " + typeName);
 			spriteWeaponType.spriteName = typeName;
+			spriteWeaponType.enabled = true;
+			spriteEmpty.enabled = false;
+			collider.enabled = true;
 		} else {
 			spriteUnit.enabled = false;
 			spriteWeaponType.enabled = false;
