@@ -125,8 +125,12 @@ public class BuildOKMenu : MonoBehaviour
 	public int	GetSelectBtn( Vector2 touchPos )
 	{
 		int	x, y;
-		for( int ii = 0; ii < btnNum; ++ii )
+		for( int ii = 0; ii < (int)MapDef.SelectBtnType.MAX; ++ii )
 		{
+			if( btnType[ii] == (int)MapDef.SelectBtnType.NONE )
+			{
+				continue;
+			}
 			x = (int)gobjBtn[ii].transform.position.x;
 			y = (int)gobjBtn[ii].transform.position.y;
 			if( touchPos.x > x - 55 && touchPos.x <= x + 55 &&
