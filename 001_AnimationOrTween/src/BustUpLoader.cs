@@ -35,22 +35,22 @@ public class BustUpLoader : MonoBehaviour
 	/// </summary>
 	public void StartLoad(string bustupName, System.Action success, System.Action error = null)
 	{
-		Success = success;
-		Error = error;
-		StartCoroutine(loadBustUp(bustupName));
+		StartCoroutine(loadBustUp(bustupName, success, error));
 	}
 
 	/// <summary>
 	/// 指定アセットバンドル読み込み
 	/// </summary>
 	/// <returns></returns>
-	private IEnumerator loadBustUp(string bustupName)
+	private IEnumerator loadBustUp(string bustupName, System.Action success, System.Action error)
 	{
 		while (!isFinish)
 		{
 			yield return isFinish;
 		}
 		isFinish = false;
+		Success = success;
+		Error = error;
 		if (dicBustAB.ContainsKey(bustupName))
 		{
 			bustAB = dicBustAB[bustupName];
