@@ -119,6 +119,8 @@ public class ButtonMessage : MonoBehaviour
 			}
 		}, error => {
 			Debug.Log ("Logout Error" + error);
+			isPushOtherLogin = false;
+			OnLogoutCancelFinish();
 		});
 	}
 
