@@ -97,11 +97,13 @@ public class DBAccess_Mafia {
 
 				// メンテナンス中ならメンテナンスシーケンスへ
 				if( retcode == 119d ) {
+					End();
 					Application.LoadLevel("Seq_Maintenance");	// 後日コマンドへ
 
 				}else {
 					// クライアントが最新でなければ強制アップデートシーケンスへ
-					if( errCode == 200 ) {
+					if( retcode == 200d ) {
+						End();
 						Application.LoadLevel("Seq_VersionErr");
 					
 					} else {

@@ -104,12 +104,14 @@ public class DB_Download {
 
 		returnCode = errCode;
 		if(errCode == 119) {//メンテナンス
+			End();
 			Application.LoadLevel("Seq_Maintenance");
 		} else if(errCode == 200) {//バージョンエラー
 			Define.isAccessingDB = false;
 			Define.isUsingTimeoutTimerDB = false;
 			Application.LoadLevel("Seq_VersionErr");
 		} else if(errCode == 333){//データ不整合
+			End();
 			Application.LoadLevel("Seq_ReturnTitleErr");
 		} else {
 			End();
