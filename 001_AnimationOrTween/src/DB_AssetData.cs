@@ -253,7 +253,9 @@ public class DB_AssetData : MonoBehaviour
 		for ( int i=0; i<tblMax; i++ ) {
 			tbl[i] = new DB_AssetDataTbl();
 			tbl[i].SetData( (Hashtable)( dataList[i] ) );
-			tbl[i].SetUnlockData( (Hashtable)( unlockList[i] ) );
+			if ( i < unlockList.Count ) {
+				tbl[i].SetUnlockData( (Hashtable)( unlockList[i] ) );
+			}
 			if ( i == 48 ) {
 				tbl[i].SetUpgradeData_Storage( wareHouseList );
 			}
