@@ -90,7 +90,12 @@ public class DBAccess_Mafia {
 				Debug.Log( "DBAccessMain Success : dec = " + dec + "    url = " + urlStr);
 
 				// Parse
-				Hashtable retHasnTbl = (Hashtable)MiniJSON.jsonDecode( dec );
+				Hashtable retHasnTbl = MiniJSON.jsonDecode( dec ) as Hashtable;
+				if( retHasnTbl == null || !( retHasnTbl["returnCode"] is double ) ) {
+					End();
+					delFuncFailure( DB_Define.DB_ERROR_CLIENT403 );
+					yield break;
+				}
 
 				// return code
 				double retcode = (double)retHasnTbl["returnCode"];

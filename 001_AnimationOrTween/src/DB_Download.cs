@@ -79,8 +79,9 @@ public class DB_Download {
 			if (www.text != null) {
 				string dec = wMng.Decrypt(www.text);
 				Debug.Log("DLMain : dec = " + dec + "    url = " + urlStr);
-				retHashTbl = (Hashtable)MiniJSON.jsonDecode(dec);
-				double retcode = (double)retHashTbl["returnCode"];
+				retHashTbl = MiniJSON.jsonDecode(dec) as Hashtable;
+				object retObj = (retHashTbl != null) ? retHashTbl["returnCode"] : null;
+				double retcode = (retObj is double) ? (double)retObj : 403;
 				if(retcode == 1) {
 					returnCode = (int)retcode;
 					End();
