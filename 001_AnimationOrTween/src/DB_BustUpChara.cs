@@ -89,6 +89,13 @@ public class DB_BustUpChara : MonoBehaviour {
 		StartCoroutine(mDBDownload.DLMain());
 	}
 
+	/// <summary>
+	/// ダウンロードが終了しているか取得する
+	/// </summary>
+	public bool IsDownloadFinish(){
+		return mDBDownload.IsFinish();
+	}
+
 	public class BustUpCharaData {
 		public BustUpCharaData( Hashtable data ) {
 			this.ID = int.Parse( data["ID"].ToString() );

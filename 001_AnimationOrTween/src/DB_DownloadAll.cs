@@ -276,7 +276,7 @@ public class DB_DownloadAll : MonoBehaviour
 		// ブストアップキャラロード
 		dbBustUpChara = go.AddComponent<DB_BustUpChara>();
 		yield return StartCoroutine(dbBustUpChara.DownBustUpChara());
-		while( !dbTips.IsDownloadFinish() ) { yield return 0; }
+		while( !dbBustUpChara.IsDownloadFinish() ) { yield return 0; }
 		barVolume++;
 
 		// 経験値レベルデータ
