@@ -1045,7 +1045,7 @@ public class DB_MafiaLeague : MonoBehaviour
 		int t = (int)time;
 		string str = ":" + (t%60).ToString("D2");
 		t /= 60;
-		str = (t%60).ToString("D2")  + str;
+		str = t.ToString("D2")  + str;
 		return str;
 
 	}
