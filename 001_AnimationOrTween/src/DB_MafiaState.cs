@@ -855,7 +855,7 @@ public class DB_MafiaState : MonoBehaviour
 		StartCoroutine(dbDownload.CountTimeout());
 		StartCoroutine(dbDownload.DLMain());
 
-		m_retSecession = -1;
+		m_retBossSecession = -1;
 	}
 	
 	public void BossSecessionEndSuccess(Hashtable hashTbl)
@@ -1029,7 +1029,7 @@ public class DB_MafiaState : MonoBehaviour
 		StartCoroutine(dbDownload.CountTimeout());
 		StartCoroutine(dbDownload.DLMain());
 	
-		m_retScout = 1;
+		m_retScout = -1;
 	}
 	
 	public void InvitationEndSuccess(Hashtable hashTbl)
@@ -1058,11 +1058,14 @@ public class DB_MafiaState : MonoBehaviour
 			break;
 		default:	//スカウト対象が発見できない（ユーザー系統）
 			Debug.Log("!*!*!*! ShowErrorDialog : DB_DeckData DownloadRetryStart");
-			dbDownload.Init();
-			StartCoroutine(dbDownload.CountTimeout());
-			StartCoroutine(dbDownload.DLMain());
+			dbDownload.ShowErrorDialog(errCode, ReInvitation, null);
 			break;
 		}
+	}
+
+	private void ReInvitation()
+	{
+		Invitation(targetUidBuf, messageBuf);
 	}
 
 	//------------------------------------------------------------------------
