@@ -68,7 +68,7 @@ public class DB_TimerStockPlant : MonoBehaviour {
 		
 			GameResData.stockPlantTypeData[bdType].timerMax = max;
 		
-			GameResData.stockPlantTypeData[bdType].timerNow = restTime;
+			GameResData.stockPlantTypeData[bdType].timerNow = restTime * 1000;
 		
 			//　ミッションクリア・カウント
 			if(missionCC != null)
