@@ -279,18 +279,18 @@ public class DB_TimerUnitEvolution : MonoBehaviour
 		selUnitID = GameResData.battleUnitData[selCtrlID1].unitID;
 		selUnitID2 = GameResData.battleUnitData[selCtrlID2].unitID;
 		
-		if(MapDef.selTimerID != -1)
+		if(selTimerID != -1)
 		{
-			GameResData.unitEvolutionData[MapDef.selTimerID].unitID1 = GameResData.battleUnitData[selCtrlID1].unitID;
-			GameResData.unitEvolutionData[MapDef.selTimerID].unitID2 = GameResData.battleUnitData[selCtrlID2].unitID;
-			GameResData.unitEvolutionData[MapDef.selTimerID].evoUnitID = evolID;
+			GameResData.unitEvolutionData[selTimerID].unitID1 = GameResData.battleUnitData[selCtrlID1].unitID;
+			GameResData.unitEvolutionData[selTimerID].unitID2 = GameResData.battleUnitData[selCtrlID2].unitID;
+			GameResData.unitEvolutionData[selTimerID].evoUnitID = evolID;
 		}
-		GameResData.unitEvolutionData[MapDef.selTimerID].timerMax = DB_UnitData.tbl[evolID].evolveTime * 1000;	//開発に必要なタイマーのセット
-		GameResData.unitEvolutionData[MapDef.selTimerID].timerNow = GameResData.unitEvolutionData[MapDef.selTimerID].timerMax;
+		GameResData.unitEvolutionData[selTimerID].timerMax = DB_UnitData.tbl[evolID].evolveTime * 1000;	//開発に必要なタイマーのセット
+		GameResData.unitEvolutionData[selTimerID].timerNow = GameResData.unitEvolutionData[selTimerID].timerMax;
 
-		GameResData.unitEvolutionData[MapDef.selTimerID].cnd = 1;	//生産中のセット
+		GameResData.unitEvolutionData[selTimerID].cnd = 1;	//生産中のセット
      
-		unitEvo.SetTimer(MapDef.selTimerID);
+		unitEvo.SetTimer(selTimerID);
 		
 		//保持コインを減らす
 		int[] tmpRarity = new int[]{DB_UnitData.tbl[selUnitID].rarity,DB_UnitData.tbl[selUnitID2].rarity};
