@@ -549,9 +549,11 @@ public class GameResData
 		int id = FindPos(list, list.Length, posX, posY);
 		if (id == -1) {
 			id = FindPos(list, list.Length, 0, 0);
+			if (id != -1) {
+				list[id] = new T();
+			}
 		}
 		if (id != -1) {
-			list[id] = new T();
 			list[id].posX = posX;
 			list[id].posY = posY;
 		}
