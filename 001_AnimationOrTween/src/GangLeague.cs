@@ -52,7 +52,7 @@ public class GangLeague : MonoBehaviour
 		// 開くまで
 		if( !mOpen && mMenuState != null )
 		{
-			if( mMenuState.state == MenuState.State.REVOLVER && mDB_MafiaLeague.IsFinishDownloadTimer() )
+			if( mMenuState.state == MenuState.State.REVOLVER && mDB_MafiaLeague != null && mDB_MafiaLeague.IsFinishDownloadTimer() )
 			{
 				Open();
 			}
