@@ -280,7 +280,7 @@ public class InOutPanelUnion : MonoBehaviour {
         // 強制的にパネルをOnする時用 SetActiveがあるので気をつけること.
 
         SetActivePanels(true);
-        step = 10;      // アニメーションを行わせるため.
+        step = 12;      // アニメーションを行わせるため.
         funcOn          = isFuncOn;
         if (this.SendMessageAtOnObj && !string.IsNullOrEmpty(this.SendAtOnFunc) && funcOn == true)
         {
