@@ -29,7 +29,8 @@ public class InputKey : MonoBehaviour{
 	private KeyParam[] keys = new KeyParam[(int)eKeyCode.Max];
 	
 	public static InputKey GetObject(){
-		InputKey obj = (InputKey)GameObject.Find("InputKey").GetComponent("InputKey");
+		GameObject go = GameObject.Find("InputKey");
+		InputKey obj = (go != null) ? (InputKey)go.GetComponent("InputKey") : null;
 		if(obj == null){
 			obj = new InputKey();
 			obj.Start();
