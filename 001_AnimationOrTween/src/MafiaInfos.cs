@@ -44,6 +44,9 @@ public class MafiaInfos : MonoBehaviour {
 			prefabMainBoard.transform.localPosition = UI_Root.transform.localPosition;
 			prefabMainBoard.transform.localScale = UI_Root.transform.localScale;
         }        
+        if ((prefabMainBoard == null) && (iop_MainBoard != null)) {
+			prefabMainBoard = iop_MainBoard.gameObject;
+        }
         if ((iop_MafiaData == null) &&
 			(GameObject.Find("MafiaMainData(Clone)") == null)) {
 			prefabMafiaData = (GameObject)Instantiate(
@@ -55,10 +58,12 @@ public class MafiaInfos : MonoBehaviour {
 	}
 
 	public void InitRootPosition(){
+		if(prefabMainBoard == null){ return; }
 		prefabMainBoard.transform.localPosition = UI_Root.transform.localPosition;
 		prefabMainBoard.transform.localScale = UI_Root.transform.localScale;
 	}
 	public void SetPosition(Vector3 trans){
+		if(prefabMainBoard == null){ return; }
 		prefabMainBoard.transform.localPosition =trans;
 	}
 
@@ -99,7 +104,9 @@ public class MafiaInfos : MonoBehaviour {
     }
     
     public void SetMafiaData(DB_MafiaState.MafiaInfo mafiaInfo, bool isMyMafia = true ,bool isEnableLeagueButton = true) {
-        iop_MainBoard.GetComponent<MafiaMainBoard>().SetMainBoardData(mafiaInfo,isMyMafia , isEnableLeagueButton);
-        iop_MafiaData.GetComponent<MafiaMainData>().SetMainData(mafiaInfo,isMyMafia);
+        if(iop_MainBoard != null){
+        iop_MainBoard.GetComponent<MafiaMainBoard>().SetMainBoardData(mafiaInfo,isMyMafia , isEnableLeagueButton);}
+        if(iop_MafiaData != null){
+        iop_MafiaData.GetComponent<MafiaMainData>().SetMainData(mafiaInfo,isMyMafia);}
     }
 }
