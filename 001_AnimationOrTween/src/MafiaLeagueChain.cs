@@ -77,8 +77,8 @@ public class MafiaLeagueChain : MonoBehaviour {
 		if(nU >= 1){
 			for(int i=0; i<nUMax; i++){
 				int ni = i;
-				if(nU > 4){
-					ni = i + (nU-4);
+				if(nUCN > 4){
+					ni = i + (nUCN-4);
 				}
 				if(i == nUMax - 1){
 					// 最後尾のアイコンはずらす
@@ -98,7 +98,7 @@ public class MafiaLeagueChain : MonoBehaviour {
 			
 		}
 		if(nU >= 1){
-			if(dbMafiaLeague.m_ChainUserID[nU] == dbMafiaLeague.m_ChainUserID[nU-1]){
+			if(dbMafiaLeague.m_ChainUserID[nUCN] == dbMafiaLeague.m_ChainUserID[nUCN-1]){
 				gobjArrowL.transform.localPosition = new Vector3(0.0f, -1000.0f, 0.0f);
 				gobjArrowS.transform.localPosition = new Vector3((nUMax-2) * sAX + aCX, 0.0f, 0.0f);
 			}
