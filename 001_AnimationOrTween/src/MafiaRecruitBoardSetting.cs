@@ -105,7 +105,7 @@ public class MafiaRecruitBoardSetting : MonoBehaviour {
 		
 		prefabMafiaBoard = GameObject.Find("MafiaMainData(Clone)");
 		if(prefabMafiaBoard == null){
-			prefabMafiaBoard = Instantiate(Resources.Load( "Prefabs/MafiaMainBoard")) as GameObject;
+			prefabMafiaBoard = Instantiate(Resources.Load( "Prefabs/MafiaMainData")) as GameObject;
 		}
 		iop_MafiaData = prefabMafiaBoard.GetComponent<InOutPanelUnion>();
 		iop_MafiaData.GetComponent<MafiaMainData>().SetMainData(dbMafiaState.oneMafia,false);
