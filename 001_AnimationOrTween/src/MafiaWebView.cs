@@ -197,6 +197,7 @@ public class MafiaWebView : MonoBehaviour {
 	}
 	
 	public void SetVisible(bool isVisible){
+		this.isVisible = isVisible;
 		mWebViewObject.SetVisibility(isVisible);
 	}
 }
