@@ -37,10 +37,15 @@ public class MapCameraController : MonoBehaviour {
 			isDrag = false;
 			return;
 		}
+		bool wasPinch = pinchOldDist > 0f;
 		pinchOldDist = 0f;
 
 		// ドラッグ : フリック距離を超えたら動かす
 		Vector2 pos = TouchEX.GetPos(0);
+		if (wasPinch) {
+			touchStartPos = pos;
+			touchOldPos = pos;
+		}
 		if (TouchEX.IsDownBegan(0)) {
 			touchStartPos = pos;
 			touchOldPos = pos;
