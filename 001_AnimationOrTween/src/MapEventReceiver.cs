@@ -117,6 +117,7 @@ public class MapEventReceiver : MonoBehaviour {
 			break;
 		case BattleDef.eBattleType.Occupation:
 			BattleEntrance.SetOccupation(MapDef.attackEnemyID);
+			SeqList.Battle.EntryLoading(true);
 			break;
 		case BattleDef.eBattleType.SurpriseAttack:
 			BattleEntrance.SetSurpriseAttack(MapDef.attackEnemyID, MapDef.attackEnemyLevel);

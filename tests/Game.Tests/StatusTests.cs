@@ -73,6 +73,21 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AnOccupationBalloonsFightButtonEntersTheBattleToo()
+		{
+			using (StartServer(DataWith("asset_battleinfo_getall", "{\"returnData\": [{\"type\": 1, \"posX\": 150, \"posY\": 138, \"enemyID\": 1, \"enemyLevel\": 3, \"Information_JP\": \"\", \"Information_EN\": \"\"}]}")))
+			{
+				ToTheTown();
+				Assert.True(Player.RunUntil(() => MapDef.isTimerDownloadEnd, 60));
+				Frames(1);
+				Tap(Resolve("AtkBalloon_150_138/Balloon"));
+				Tap(Resolve("AtkBalloon_150_138/Window/Attack Button"));
+				Assert.True(Player.RunUntil(() => Loading.nextSeq == SeqList.Battle, 60));
+				Assert.Equal(BattleDef.eBattleType.Occupation, BattleEntrance.battleType);
+			}
+		}
+
+		[Fact]
 		public void BpRecoversOneAtATimeAsItsTimerRunsAndStopsAtTheMaximum()
 		{
 			using (StartServer())
