@@ -301,7 +301,9 @@ public class MapLand : MonoBehaviour {
 						for ( int anOfsX = 0;anOfsX < 2;anOfsX++ ) {
 							int x = 12 + (b * 2) + anOfsX;
 							int y = 12 + (a * 2) + anOfsY;
-							landChipData[x, y].spr.color = BTcolor;
+							if ( landChipData[x, y].gobj != null ) {
+								landChipData[x, y].spr.color = BTcolor;
+							}
 						}
 					}
 				}
