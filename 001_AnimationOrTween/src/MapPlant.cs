@@ -613,6 +613,7 @@ public class MapPlant : MonoBehaviour
 			}
 		}
 
+		listID = -1;
 		Debug.Log("GetMapPosPlantID : ListID = " + listID);
 
 		return listID;
