@@ -11,6 +11,7 @@ public class MenuUnitSelected3D : MonoBehaviour
 	}
 
 	private GameObject	mModel;
+	private int			mLoadId;
 
 	// cam に映る表示枠の中央にモデルを置く
 	public void Init(Size size, Camera cam, Vector3 topLeft, Vector3 bottomRight)
@@ -31,13 +32,21 @@ public class MenuUnitSelected3D : MonoBehaviour
 
 	private IEnumerator CreateModel(int unitId)
 	{
+		int loadId = mLoadId;
 		UnitModelList unitModelList = GetComponent<UnitModelList>();
 		yield return StartCoroutine(unitModelList.AddChild(gameObject, unitId));
+		if (loadId != mLoadId) {
+			if (unitModelList.goUnit != null) {
+				Destroy(unitModelList.goUnit);
+			}
+			yield break;
+		}
 		mModel = unitModelList.goUnit;
 	}
 
 	public void DeleteModel()
 	{
+		mLoadId++;
 		if (mModel != null) {
 			Destroy(mModel);
 			mModel = null;
