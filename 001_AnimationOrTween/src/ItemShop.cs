@@ -116,6 +116,7 @@ public class ItemShop : MonoBehaviour
 			yield return 0;
 		}
 		this.EntryItem();
+		this.commonLoadingIndicatorController.Draw(false);
 		this.gameObjectCollisionMask.active = false;
 		yield break;
 	}

@@ -161,6 +161,7 @@ public class Present : MonoBehaviour
 		}
 		this.EntryItemUnopened();
 		this.EntryItemHistory();
+		this.commonLoadingIndicatorController.Draw(false);
 		this.gameObjectCollisionMask.active = false;
 		Debug.Log("Start2 End");
 		yield break;
