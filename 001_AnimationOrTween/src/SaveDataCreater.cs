@@ -64,6 +64,7 @@ public class SaveDataCreater
 
 	public bool readBoolean()
 	{
+		if (pos >= data.Length) return false;
 		return data[pos++] != 0;
 	}
 
