@@ -121,7 +121,7 @@ public class Seq_UnitEvolutionEffect : MonoBehaviour
 				if (!mainCamera.animation.isPlaying)
 				{
 					mainCamera.animation.Play("EvolutionEffectCamera2");
-					mProc = eProc.FadeOut;
+					mProc = eProc.Camera2;
 				}
 				break;
 			case eProc.Camera2:
