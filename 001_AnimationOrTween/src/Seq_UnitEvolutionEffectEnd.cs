@@ -102,7 +102,7 @@ public class Seq_UnitEvolutionEffectEnd : MonoBehaviour
 				if (Fade.fadeObject.isEndFadeIn)
 				{
 					mainCamera.animation.Play("EvolutionEffectCamera10");
-					mProc = eProc.FadeOut;
+					mProc = eProc.Camera0;
 				}
 				break;
 			case eProc.Camera0: // アニメーション再生終了までループ
