@@ -46,7 +46,9 @@ public class UIPopupListCustom : MonoBehaviour
 		{
 			GameObject go = new GameObject("Item" + i);
 			go.transform.parent = mList.transform;
-			go.AddComponent<UILabel>().text = items[i];
+			UILabel lbl = go.AddComponent<UILabel>();
+			lbl.font = font;
+			lbl.text = items[i];
 			go.AddComponent<BoxCollider>();
 			string item = items[i];
 			go.AddComponent<UIEventListener>().onClick = delegate(GameObject g)
