@@ -116,7 +116,7 @@ public class UnitPanelsCtrl : MonoBehaviour {
 			total_page++;
 			InitPanel(-1);
 		}
-		if (total_page > 0 && scrollpos.x + UnitBtnWidth * UnitPanelObjNum - (scrollx0 + UnitBtnWidth * one_page_num) > UnitBtnWidth * one_page_num) {
+		else if (total_page > 0 && scrollpos.x + UnitBtnWidth * UnitPanelObjNum - (scrollx0 + UnitBtnWidth * one_page_num) > UnitBtnWidth * one_page_num) {
 
 			scrollpos.x -= UnitBtnWidth * one_page_num;
 			scrollobj[p].transform.localPosition = scrollpos;
