@@ -134,10 +134,10 @@ namespace Jalsato
 							var idx = 0;
 							var paramArr = new string[param.Count];
 							foreach (string key in param.Keys) {
-								paramArr[idx] = key + "=" + param[key];
+								paramArr[idx] = Uri.EscapeDataString(key) + "=" + Uri.EscapeDataString(param[key] ?? string.Empty);
 								idx++;
 							}
-							url += Uri.EscapeUriString("?" + String.Join("&", paramArr));
+							url += "?" + String.Join("&", paramArr);
 						}
 					} else {
 	                    	foreach (string key in param.Keys) {
