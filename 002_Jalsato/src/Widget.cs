@@ -14,10 +14,12 @@ namespace Jalsato
 
 			GLog.d("Jalsato.ShareDialog#SetCaptureSize");
 
+			if (Application.platform == RuntimePlatform.Android) {
 			using(AndroidJavaClass jc = new AndroidJavaClass("net.jalsato.asdk.unity.WidgetPlugin"))
 			using(AndroidJavaObject plugin = jc.CallStatic<AndroidJavaObject>("getInstance"))
 			{
 				plugin.Call("setCaptureSize", newSize);
+			}
 			}
 		}
 
