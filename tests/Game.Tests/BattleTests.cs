@@ -6,7 +6,7 @@ using static BattleDef.eWeaponType;
 
 namespace Game.Tests
 {
-	/// <summary>Jobs 13 and 14: formation edit (the town menu's UNIT icon) and the battle, entered from the town as a
+	/// <summary>Formation edit (the town menu's UNIT icon) and the battle, entered from the town as a
 	/// player enters them.</summary>
 	public class BattleTests : World
 	{

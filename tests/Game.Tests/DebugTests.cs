@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Job 24: the battle debug scene starts the battle sequence against the enemy its inspector chose.</summary>
+	/// <summary>The battle debug scene starts the battle sequence against the enemy its inspector chose.</summary>
 	public class DebugTests : World
 	{
 		[Fact]

@@ -6,7 +6,7 @@ using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
-	/// <summary>Job 21: the Mafia league, entered from the town's league button; job 22's entry to the ranking from it.</summary>
+	/// <summary>The Mafia league, entered from the town's league button, and its entry to the ranking.</summary>
 	public class LeagueTests : World
 	{
 		/// <summary>From the start to the town, whose league button shows once the first mission's clear has unlocked it, and

@@ -7,7 +7,7 @@ using static Host.Commands;
 
 namespace Game.Tests
 {
-	/// <summary>Job 20: the mafia family, entered from the town as its family panel (GangInfo) enters it.</summary>
+	/// <summary>The mafia family, entered from the town as its family panel (GangInfo) enters it.</summary>
 	public class MafiaTests : World, System.IDisposable
 	{
 		readonly string data = DataWith();

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Job 5: the town map, from the start; building through the build card and BuildOKMenu.</summary>
+	/// <summary>The town map, from the start; building through the build card and BuildOKMenu.</summary>
 	public class MapTests : World
 	{
 		internal static PlantData At(MapPlantList list, int x, int y)

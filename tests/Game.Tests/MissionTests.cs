@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Jobs 18 and 19: missions from the server counted, cleared and rewarded on the map; the map and battle tutorials.</summary>
+	/// <summary>Missions from the server counted, cleared and rewarded on the map; the map and battle tutorials.</summary>
 	public class MissionTests : World
 	{
 		const string Window = "MissionEvent/Camera/Anchor/Panel/EventWindow/Window";

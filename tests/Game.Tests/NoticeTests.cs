@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Job 23: the town's notices, activity feed and league reminders; the telop's turn of texts.</summary>
+	/// <summary>The town's notices, activity feed and league reminders; the telop's turn of texts.</summary>
 	public class NoticeTests : World
 	{
 		/// <summary>From the start into the town, past the first mission's talk, and a tap on the notice button: the list

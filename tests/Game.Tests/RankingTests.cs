@@ -5,7 +5,7 @@ using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
-	/// <summary>Job 22: the ranking sequence, entered after the download; job 23: notices, activity feed and local notifications in the town.</summary>
+	/// <summary>The ranking sequence, entered after the download; notices, activity feed and local notifications in the town.</summary>
 	public class RankingTests : World
 	{
 		/// <summary>Runs from the start through the download to the title, then enters the ranking.</summary>

@@ -7,7 +7,7 @@ using static Host.Commands;
 
 namespace Game.Tests
 {
-	/// <summary>Jobs 16 and 17: the item shop and the present box, entered from the town as its menu and notices enter them;
+	/// <summary>The item shop and the present box, entered from the town as its menu and notices enter them;
 	/// the menu's icons, locked until the missions unlock them.</summary>
 	public class ShopTests : World
 	{

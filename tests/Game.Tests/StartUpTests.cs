@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Jobs 1 and 2: start-up, sign-in, register, and the download into the title.</summary>
+	/// <summary>Start-up, sign-in, register, and the download into the title.</summary>
 	public class StartUpTests : World
 	{
 		[Fact]

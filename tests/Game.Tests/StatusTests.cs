@@ -5,7 +5,7 @@ using static Host.Commands;
 
 namespace Game.Tests
 {
-	/// <summary>Jobs 8 and 9: the town's status bar, BP, level-up, menu buttons and attack balloons.</summary>
+	/// <summary>The town's status bar, BP, level-up, menu buttons and attack balloons.</summary>
 	public class StatusTests : World
 	{
 		static void ToTheTown()

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Jobs 6 and 7 from the start: the town's building timers, collection and area expansion; the warehouse
+	/// <summary>From the start: the town's building timers, collection and area expansion; the warehouse
 	/// and the stock plant.</summary>
 	public class TimerTests : World
 	{
@@ -96,7 +96,7 @@ namespace Game.Tests
 				Touch(MapCmn.GetAreaCenterMapPos(7, 5));
 				Assert.Equal(MapDef.GAME_MODE_EXAREA_DECIDE, MapDef.gameMode);
 				Assert.Equal("Thugs hold the land next door.", area.labelAreaBalloon.text);
-				GameResData.bp = 1;		// the status bar's battle points (job 8)
+				GameResData.bp = 1;		// the status bar's battle points
 				Tap("ExAreaMenu/Battle");
 				Assert.True(Player.RunUntil(() => server.Log.Exists(l => l.StartsWith("unit_enemy_get ")), 60f));
 				Assert.Equal(BattleDef.eBattleType.AreaExpand, BattleEntrance.battleType);

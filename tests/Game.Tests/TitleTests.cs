@@ -6,7 +6,7 @@ using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
-	/// <summary>Job 3: the title and the screens DB_Download opens for the server's codes 119, 200 and 333.</summary>
+	/// <summary>The title and the screens DB_Download opens for the server's codes 119, 200 and 333.</summary>
 	public class TitleTests : World
 	{
 		class Runner : MonoBehaviour { }
