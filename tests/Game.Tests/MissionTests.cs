@@ -98,7 +98,7 @@ namespace Game.Tests
 				Assert.Equal(3.0, Posted(server, "mission_set_clear_stat")["missionID_0"]);
 
 				// the Gang Office moved (to where the move starts, the map's middle) through its window's move button and the OK button
-				Vector2 office = MapPlantList.GetInstance().plantList.Cast<PlantData>().First(p => p.plantID == 11).mapPos;
+				Vector2 office = MapPlantList.GetInstance().plantList.Cast<PlantData>().First(p => p.plantID == DefineAsset.GANG_OFFICE).mapPos;
 				Touch((int)office.x, (int)office.y, true);		// its balloon first: the server's collection is done
 				Touch((int)office.x, (int)office.y);
 				TapWhenTouchable("gobjMoveBtn");
@@ -170,12 +170,12 @@ namespace Game.Tests
 					{ "workActionID_2", 7 }, { "work_arg_2_2", 3 } });
 				counter.occurMission.Add(m);
 
-				counter.ClearCheck_AssetBuild(67);
+				counter.ClearCheck_AssetBuild(DefineAsset.SHACK);
 				counter.ClearCheck_AssetBuild(1);
 				Assert.Equal(new[] { 1, 2, 0 }, m.WorkCounter1);
 				Assert.Equal(new[] { false, false, true }, m.WorkClear);
 				Assert.True(counter.clearCheck);
-				counter.ClearCheck_AssetBuild(67);
+				counter.ClearCheck_AssetBuild(DefineAsset.SHACK);
 				Assert.Equal(new[] { true, true, true }, m.WorkClear);
 			}
 		}

@@ -124,7 +124,7 @@ namespace Game.Tests
 				Upgrade(146, 154, "gobjUpgradeStorageUI");
 				Assert.True(Posted(server, "warehouse_upgrade", 146, 154));
 				Assert.Equal(TimerStorage.CND_UPGRADE, GameResData.storageData[st].cnd);
-				Assert.Equal(DB_AssetData.GetUpgradeData_UpgradeTime(48, 2) * 1000L, GameResData.storageData[st].timerMax);
+				Assert.Equal(DB_AssetData.GetUpgradeData_UpgradeTime(DefineAsset.STORAGE, 2) * 1000L, GameResData.storageData[st].timerMax);
 				Assert.True(Fast(() => GameResData.storageData[st].cnd == TimerStorage.CND_CMP_WAIT));
 				Assert.Equal("Balloon_UpgradeComp", warehouse.blnSpr.spriteName);
 				Touch(146, 154, true);
@@ -149,7 +149,7 @@ namespace Game.Tests
 				Move(146, 154, 142, 154);
 				Assert.True(Posted(server, "warehouse_move", 146, 154));
 				Assert.Equal(st, GameResData.GetStorageDataListID(142, 154));
-				Assert.Equal(48, MapTests.At(list, 142, 154).plantID);
+				Assert.Equal(DefineAsset.STORAGE, MapTests.At(list, 142, 154).plantID);
 				Move(150, 150, 152, 144);
 				Assert.True(Posted(server, "resource_stock_move", 150, 150));
 				Assert.Equal(sp, GameResData.GetStockPlantListID(152, 144));
