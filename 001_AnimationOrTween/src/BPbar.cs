@@ -100,9 +100,7 @@ public class BPbar : MonoBehaviour
 	{
 		if (GameResData.bp_restTime > 0)
 		{
-			float elapsedMs = Time.deltaTime * 1000 + elapsedFraction;
-			long elapedTime = (long)elapsedMs;
-			elapsedFraction = elapsedMs - elapedTime;
+			long elapedTime = Timer.ElapsedMilliSec(ref elapsedFraction);
 			GameResData.bp_restTime -= elapedTime; 		// 単位を miriにして
 			if (GameResData.bp_restTime <= 0)
 			{

@@ -128,9 +128,7 @@ public class DB_Download {
 		
 		float elapsedFraction = 0f;		// 経過時間の端数（ミリ秒未満）
 		while (!isFinish) {
-			float elapsedMs = Time.deltaTime * 1000.0f + elapsedFraction;
-			timeoutTimer -= (long)elapsedMs;
-			elapsedFraction = elapsedMs - (long)elapsedMs;
+			timeoutTimer -= Timer.ElapsedMilliSec(ref elapsedFraction);
 			
 			if (timeoutTimer <= 0) {
 				timeoutTimer = 0;

@@ -49,9 +49,7 @@ public class MapPlantList : MonoBehaviour {
 		if (!MapDef.isTimerDownloadEnd) {
 			return;
 		}
-		float elapsedMs = Time.deltaTime * 1000 + elapsedFraction;
-		long delta = (long)elapsedMs;
-		elapsedFraction = elapsedMs - delta;
+		long delta = Timer.ElapsedMilliSec(ref elapsedFraction);
 		for (int i = 0; i < plantList.Count; i++) {
 			PlantData plData = (PlantData)plantList[i];
 			if ((plData.cnd != 1 && plData.cnd != 3 && plData.cnd != 5) || (plData.cnd > 2 && plData.otherTimerID != -1)) {

@@ -1,5 +1,7 @@
+using UnityEngine;
+
 /// <summary>
-/// 残り時間 (ミリ秒) の表示
+/// 残り時間 (ミリ秒) の表示と経過時間
 /// </summary>
 public class Timer
 {
@@ -14,5 +16,14 @@ public class Timer
 			return string.Format("{0}:{1:00}:{2:00}", h, m, s);
 		}
 		return string.Format("{0:00}:{1:00}", m, s);
+	}
+
+	// このフレームの経過ミリ秒 (ミリ秒未満の端数は fraction に持ち越す)
+	public static long ElapsedMilliSec(ref float fraction)
+	{
+		float ms = Time.deltaTime * 1000 + fraction;
+		long elapsed = (long)ms;
+		fraction = ms - elapsed;
+		return elapsed;
 	}
 }

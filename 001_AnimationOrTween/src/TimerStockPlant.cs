@@ -44,9 +44,7 @@ public class TimerStockPlant : MonoBehaviour {
 	}
 	
 	void Update () {
-		float elapsedMs = Time.deltaTime * 1000 + elapsedFraction;
-		elapedTime = (long)elapsedMs;
-		elapsedFraction = elapsedMs - elapedTime;
+		elapedTime = Timer.ElapsedMilliSec(ref elapsedFraction);
 		
 		if(isMap)
 			UpdateInMap();

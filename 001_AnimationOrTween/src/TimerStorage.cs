@@ -18,9 +18,7 @@ public class TimerStorage : MonoBehaviour {
 	
 	void Update () {
 		if(!MapDef.isTimerDownloadEnd) return;
-		float elapsedMs = Time.deltaTime * 1000 + elapsedFraction;
-		long elapedTime = (long)elapsedMs;
-		elapsedFraction = elapsedMs - elapedTime;
+		long elapedTime = Timer.ElapsedMilliSec(ref elapsedFraction);
 		
 		
 		for(int i = 0; i < 10; i++){

@@ -22,9 +22,7 @@ public class TimerUpgradeNum : MonoBehaviour
 			return;
 		}
 		
-		float elapsedMs = Time.deltaTime * 1000 + elapsedFraction;
-		long elapedTime = (long)elapsedMs;
-		elapsedFraction = elapsedMs - elapedTime;
+		long elapedTime = Timer.ElapsedMilliSec(ref elapsedFraction);
 		GameResData.assetSameUpgradeNumData.timerNow -= elapedTime;
 		if(GameResData.assetSameUpgradeNumData.timerNow <= 0){
 			GameResData.assetSameUpgradeNumData.timerNow = 0;				

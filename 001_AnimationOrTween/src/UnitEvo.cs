@@ -59,9 +59,7 @@ public class UnitEvo : MonoBehaviour
 		{
 			return;
 		}
-		float elapsedMs = Time.deltaTime * 1000.0f + elapsedFraction;
-		long elapedTime = (long)elapsedMs;
-		elapsedFraction = elapsedMs - elapedTime;
+		long elapedTime = Timer.ElapsedMilliSec(ref elapsedFraction);
 
 		for( int i = 0; i < 1; i++ )
 		{

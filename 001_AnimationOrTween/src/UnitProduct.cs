@@ -60,9 +60,7 @@ public class UnitProduct : MonoBehaviour
 		{
 			return;
 		}
-		float elapsedMs = Time.deltaTime * 1000.0f + elapsedFraction;
-		long elapedTime = (long)elapsedMs;
-		elapsedFraction = elapsedMs - elapedTime;
+		long elapedTime = Timer.ElapsedMilliSec(ref elapsedFraction);
 
 		for( int i = 0; i < 20; i++ )
 		{
