@@ -265,7 +265,7 @@ public class BattleUnitCard : MonoBehaviour
                 dragState = eDragState.NoTouch;
 			} else {
 				dragDistance = TouchEX.GetPos(0) - dragStartPos;
-				if (dragDistance.y >= DRAG_DISTANCE_START) {
+				if (dragDistance.y >= DRAG_DISTANCE_START && !enableTouchOnly) {
 					Debug.Log ("ドラッグ開始->" + gameObject.name);
 					dragDistance = Vector2.zero;
 					dragState = eDragState.Draging;
