@@ -86,11 +86,13 @@ namespace Game.Tests
 			return line == null ? null : (Hashtable)MiniJSON.jsonDecode(line.Substring(line.IndexOf(" data=") + 6));
 		}
 
-		/// <summary>In the town, the first mission's talk tapped through to its clear, whose answer unlocks the menus.</summary>
+		/// <summary>In the town, the first mission's talk tapped through to its clear, whose answer unlocks the menus, until the
+		/// mission's windows have closed and the menu is back (it then fetches the notices, as a player would wait for).</summary>
 		protected static void ClearTheFirstMission()
 		{
 			foreach (string b in new[] { "EventWindow/Window", "EventWindow/Window", "EventWindow/Window", "MissionResult/Camera/Anchor/PanelWindow/OKButton" })
 				TapWhenTouchable(b);
+			Assert.True(Player.RunUntil(() => MenuTools.FindObject<MenuState>().state == MenuState.State.REVOLVER, 60));
 		}
 
 		/// <summary>Waits for the object to take touches and taps it.</summary>
